@@ -1,0 +1,70 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// One tail slot in the picker: shows the tail icon (greyed when locked) and forwards taps to the
+/// picker's selectTail.
+/// </summary>
+public class CharacterTailCellManager : MonoBehaviour 
+{
+	public GameObject	cell;
+	public GameObject	cellOn;
+	public GameObject	tailIcon;
+
+	public GameObject	levelText;
+	public GameObject	levelLabel;
+
+	private GameData.TAIL_ID	_tailID;
+	private bool				_isActiveCell;
+	private bool				_isLock;
+	private Action<GameData.TAIL_ID>	_selectTail;
+
+//////////////////////////////////////////
+
+	#region PUBLIC_FUNCTION
+
+	public void initTailCell(GameData.TAIL_ID tailID, bool isLock, bool isSelected, Action<GameData.TAIL_ID> selectedTail)
+	{
+		levelText.SetActive(false);
+		levelLabel.SetActive(false);
+
+		cellOn.SetActive(false);
+		_selectTail = selectedTail;
+
+		_tailID = tailID;
+		_selectTail = selectedTail;
+
+		if(isLock)
+		{
+			// Locked tails use the "_off" variant of the icon sprite.
+			string tailIconName = "ui_tail_icon_" + tailID.ToString() + "_off";
+			tailIcon.GetComponent<UISprite>().spriteName = tailIconName;
+		}
+		else
+		{
+			string tailIconName = "ui_tail_icon_" + tailID.ToString();
+			tailIcon.GetComponent<UISprite>().spriteName = tailIconName;
+		}
+
+		updateTailCell(isSelected);
+	}
+
+	public void updateTailCell(bool isSelected)
+	{
+		if(isSelected)
+		{
+			cell.GetComponent<UISprite>().spriteName = "ui_character_info_tail_off";
+		}
+		else
+		{
+			cell.GetComponent<UISprite>().spriteName = "ui_character_info_tail_lock";
+		}
+	}
+
+	public void onSelectTail()
+	{
+		_selectTail((GameData.TAIL_ID)_tailID);
+	}
+
+	#endregion
+}
