@@ -630,6 +630,8 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	public void showCoinShop(Action closeCoinShop = null)
 	{
+		coinShopUI.SetActive(true);
+		coinShopUI.GetComponent<CoinShopManager>().initCoinShop(closeCoinShop);
 	}
 
 	public void showGemShop(Action closeGemShop = null)
@@ -891,7 +893,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 	}
 
 	//yes no popup
-	public void showPopup(PopupManager.POPUP_TYPE popupType, string text, Action onYes, Action onNo)
+	public void showPopup(PopupManager.POPUP_TYPE popupType, string text, Action onYes, Action onNo = null)
 	{
 		popupPanel.GetComponent<PopupManager>().showPopup(popupType, text, onYes, onNo);
 	}

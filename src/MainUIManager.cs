@@ -396,7 +396,7 @@ public class MainUIManager : MonoBehaviour
 	
 	public void onSelectCoinShop()
 	{
-		
+		GameData.getInstance().getMainGame().showCoinShop();
 	}
 	
 	public void onSelectGemShop()

@@ -82,7 +82,7 @@ public class PvpGameUIManager : MonoBehaviour {
 
         readyPanel.SetActive (true);
         enemyTurnPanel.SetActive (false);
-        if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KR) {
+        if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN) {
             enemyTurnPanel.GetComponent<UISprite>().spriteName = "ui_pvp_text_rivalturn_kr";
             enemyTurnOn.GetComponent<UISprite>().spriteName = "ui_pvp_text_rivalturn_on_kr";
         } else {

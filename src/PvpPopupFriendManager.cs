@@ -34,7 +34,7 @@ public class PvpPopupFriendManager : MonoBehaviour {
         _roomName = string.Empty;
         roomNameLabel.text = string.Empty;
         descriptionLabel.text = LanguageManager.getInstance().getFriendPvpDescription();
-        if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KR) {
+        if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN) {
             matchLabel.spriteName = "ui_pvp_button_text_match_kr";    
         } else {
             matchLabel.spriteName = "ui_pvp_button_text_match_en";

@@ -57,7 +57,7 @@ public class PvpPopupMatchManager : MonoBehaviour {
         descriptionLabel.text = LanguageManager.getInstance().getConnectingRoom();
 
         GPGSManager.PVP_LEVEL pvpLevel = GPGSManager.getInstance().pvpData.pvpLevel;
-        if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KR) {
+        if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN) {
             if (pvpLevel == GPGSManager.PVP_LEVEL.EASY) {
                 matchTitle.spriteName = "ui_pvp_match_text_beginner_kr";
             } else if (pvpLevel == GPGSManager.PVP_LEVEL.NORMAL) {
@@ -82,7 +82,7 @@ public class PvpPopupMatchManager : MonoBehaviour {
             matchTitle.transform.localPosition = new Vector3 (0, 53, 0);
             worldMatchPanel.transform.localPosition = new Vector3 (0, -3, 0);
 
-            if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KR) {
+            if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN) {
                 matchTitle.spriteName = "ui_pvp_match_text_match_kr";
             } else {
                 matchTitle.spriteName = "ui_pvp_match_text_match_en";
@@ -116,7 +116,7 @@ public class PvpPopupMatchManager : MonoBehaviour {
         int pvpTierLevel = GPGSManager.getInstance().getPvpTierLevel(GPGSManager.getInstance().enemyInfo.winCount);
         enemyTier.GetComponent<UISprite>().spriteName = "ui_pvp_level" + pvpTierLevel.ToString ();
 
-        if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KR) {
+        if (LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN) {
             descriptionLabel.text = "상대방 입장중...";
         } else {
             descriptionLabel.text = string.Empty;

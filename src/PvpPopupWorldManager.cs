@@ -61,7 +61,7 @@ public class PvpPopupWorldManager : MonoBehaviour {
 		normalButton.SetActive(false);
 		hardButton.SetActive(false);
 
-		if(LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREANS) {
+		if(LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN) {
 			easyButtonText.spriteName = "ui_pvp_button_text_beginner_kr";
 			normalButtonText.spriteName = "ui_pvp_button_text_middle_kr";
 			hardButtonText.spriteName = "ui_pvp_button_text_higher_kr";

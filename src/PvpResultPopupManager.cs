@@ -85,7 +85,7 @@ public class PvpResultPopupManager : MonoBehaviour {
 
 		rematchButton.GetComponent<UISprite>().spriteName = "ui_pvp_button_rematch";
 
-		if(LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREANS) {
+		if(LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN) {
 			rematchButtonText.spriteName = "ui_pvp_button_text_rematch_kr";
 		} else {
 			rematchButtonText.spriteName = "ui_pvp_button_text_rematch_en";

@@ -47,7 +47,7 @@ public class TutorialPopupManager : MonoBehaviour
 	/// Activates the popup, restarts its tweens and sets isPause to true. The matching unpause
 	/// happens only in onClose.
 	/// </summary>
-	public void initTutorialPopup(TUTORIAL_TYPE type, System.Action completeClosePopup)
+	public void initTutorialPopup(TUTORIAL_TYPE type, System.Action completeClosePopup = null)
 	{
 		gameObject.SetActive(true);
 		// Cleared on every open so the close button stays inactive until completeOpenTutorial is
