@@ -3,17 +3,20 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using LitJson;
 
 /// <summary>
 /// Posts in-app receipts to the receipt-check server (address from GAME_RECEIPT_URL) and raises
 /// OnHttpRequestVerification(requestID, body) on the frame loop. A connection error gives an empty
-/// body.
+/// body. Game time waits for an answer on its way for up to ANSWER_WAIT_TIME of real time, so an
+/// answer from a near server arrives on the next frame.
 /// </summary>
 public class RequestServer : Singleton<RequestServer>
 {
 	private const string DEFAULT_RECEIPT_URL = "http://127.0.0.1:47700/";
+	private static readonly TimeSpan ANSWER_WAIT_TIME = TimeSpan.FromSeconds(2);
 	private static readonly HttpClient _httpClient = new HttpClient() { Timeout = TimeSpan.FromSeconds(30) };
 
 	public event Action<int, string> OnHttpRequestVerification;
@@ -24,10 +27,16 @@ public class RequestServer : Singleton<RequestServer>
 	public Dictionary<int, bool> isProvideDic = new Dictionary<int, bool>();
 
 	private ConcurrentQueue<KeyValuePair<int, string>> _responseQueue = new ConcurrentQueue<KeyValuePair<int, string>>();
+	private List<Task> _postTaskList = new List<Task>();
+	private DateTime _answerWaitEnd;
 
 	#region base methods.
 	private void Update()
 	{
+		_postTaskList.RemoveAll(postTask => postTask.IsCompleted);
+		TimeSpan waitTime = _answerWaitEnd - DateTime.UtcNow;
+		if(_postTaskList.Count > 0 && waitTime > TimeSpan.Zero)	Task.WaitAll(_postTaskList.ToArray(), waitTime);
+
 		KeyValuePair<int, string> response;
 		while(_responseQueue.TryDequeue(out response))
 		{
@@ -51,7 +60,8 @@ public class RequestServer : Singleton<RequestServer>
 
 		string url = getReceiptUrl();
 		Debug.Log("REQUEST SERVER RECEIPT " + requestID + " ITEM " + itemIndex + " -> " + url);
-		_postReceipt(requestID, url, requestData.ToJson());
+		_answerWaitEnd = DateTime.UtcNow + ANSWER_WAIT_TIME;
+		_postTaskList.Add(_postReceipt(requestID, url, requestData.ToJson()));
 
 		return requestID;
 	}
@@ -66,7 +76,7 @@ public class RequestServer : Singleton<RequestServer>
 	#endregion
 
 	#region private methods.
-	private async void _postReceipt(int requestID, string url, string body)
+	private async Task _postReceipt(int requestID, string url, string body)
 	{
 		string resData = string.Empty;
 		try
