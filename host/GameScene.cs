@@ -85,7 +85,9 @@ namespace GameHost
 			_add<MissionManager>(game.missionPopup, false);
 			_add<CoinShopManager>(game.coinShopUI, false);
 			_add<GemShopManager>(game.gemShopUI, false);
-			_add<UnlockPopupManager>(game.unlockPanel, false);
+			// the unlock popup's opening scale tween calls completeOpenPopup when it finishes (its On Finished event)
+			UnlockPopupManager unlock = _add<UnlockPopupManager>(game.unlockPanel, false);
+			unlock.unlockBg.GetComponent<TweenScale>().onFinished = unlock.completeOpenPopup;
 			_add<ContinueManager>(game.continuePopupUI, false);
 			_add<SharePopupManager>(game.sharePopupUI, false);
 			_add<ShopManager>(game.shopPopupUI, false);
@@ -94,8 +96,15 @@ namespace GameHost
 			_add<PopupManager>(game.popupPanel, false);
 			_add<PromotionPopupManager>(game.promotionPopupPanel, false);
 			_add<ReviewPopupManager>(game.reviewPanel, false);
-			_add<TutorialPopupManager>(game.tutorialUI, false);
-			_add<ResultPopupManager>(game.resultPanel, false);
+			// the tutorial's opening position tween calls completeOpenTutorial when it finishes (its On Finished event)
+			TutorialPopupManager tutorial = _add<TutorialPopupManager>(game.tutorialUI, false);
+			tutorial.tutorialBg.GetComponent<TweenPosition>().onFinished = tutorial.completeOpenTutorial;
+			// the result's mission label lies on its mission panel; the new-best mark and the video buttons are sprites
+			ResultPopupManager result = _add<ResultPopupManager>(game.resultPanel, false);
+			result.missionLabel.transform.SetParent(result.missionPanel.transform, false);
+			result.bestNew.AddComponent<UISprite>().spriteName = "ui_result_new";
+			result.bonusPopup.GetComponent<ResultBonusPopupManager>().videoButton.AddComponent<UISprite>().spriteName = "ui_button_video";
+			game.continuePopupUI.GetComponent<ContinueManager>().videoButton.AddComponent<UISprite>().spriteName = "ui_button_video";
 			_add<ShareUIManager>(game.gameShareUI, false);
 			_add<CountManager>(game.countPanel, false);
 			game.gameTopUI.SetActive(false);
@@ -106,6 +115,13 @@ namespace GameHost
 			_replace(ref ui.mainTrainPanel, game.mainTrainPanel);
 			_replace(ref ui.mainTitle, game.mainTitle.gameObject);
 			CharacterSelectManager characterSelect = _add<CharacterSelectManager>(ui.characterSelectUI, false);
+			// the info panel holds the level, gauge and tail cells, the lock panel its icon and text, the price panel its icon and price
+			foreach (Component c in new Component[] { characterSelect.infoIcon, characterSelect.infoGaugeBar, characterSelect.infoGaugeLabel, characterSelect.infoLevelLabel })
+				c.transform.SetParent(characterSelect.infoBg.transform, false);
+			characterSelect.lockIcon.transform.SetParent(characterSelect.lockBg.transform, false);
+			characterSelect.lockDescriptionLabel.transform.SetParent(characterSelect.lockBg.transform, false);
+			characterSelect.selectButtonIcon.transform.SetParent(characterSelect.selectButtonPanel.transform, false);
+			characterSelect.selectButtonLabel.transform.SetParent(characterSelect.selectButtonPanel.transform, false);
 			_add<MapSelectManager>(ui.mapSelectUI, false);
 			_add<ModeSelectManager>(ui.modeSelectUI, false);
 			_add<CollectionManager>(ui.collectionUI, false);
@@ -132,7 +148,7 @@ namespace GameHost
 			for (int i = 0; i < slots; i++)
 			{
 				GameObject slot = new GameObject("tailSlot" + i);
-				slot.transform.SetParent(characterSelect.transform, false);
+				slot.transform.SetParent(characterSelect.infoBg.transform, false);
 				slot.AddComponent<CharacterTailCellManager>();
 				GameObject icon = new GameObject("icon");
 				icon.transform.SetParent(slot.transform, false);

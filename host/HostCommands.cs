@@ -227,6 +227,9 @@ namespace GameHost
 					break;
 				}
 				sb.AppendLine("map: train at (" + hx + "," + hy + "), block " + heroIndex + ", next turn " + next);
+				// the slide hint over the train after a revive or a dash: the way to swipe
+				GameObject slide = (GameObject)_field(game, "_reviveSlide");
+				if (slide != null && slide.activeInHierarchy) sb.AppendLine("slide hint: " + slide.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
 			}
 			for (int r = 0; r < ROWS; r++)
 			{

@@ -17,6 +17,8 @@ public abstract class UITweener : MonoBehaviour
 	private float _startTime;
 
 	public float tweenFactor { get { return _factor; } set { _factor = Mathf.Clamp01(value); } }
+	/// <summary>Called when a Once tween reaches its end (the scene wires it, as the kit's On Finished list).</summary>
+	public System.Action onFinished;
 
 	void Awake()
 	{
@@ -49,7 +51,7 @@ public abstract class UITweener : MonoBehaviour
 			finished = true;
 		}
 		Sample(_factor);
-		if (finished) enabled = false;
+		if (finished) { enabled = false; if (onFinished != null) onFinished(); }
 	}
 
 	/// <summary>Back to the start of the current direction, applied at once; the delay counts again.</summary>

@@ -304,6 +304,7 @@ namespace UnityEngine
 		{
 			if (o._destroyed) return;
 			if (o is Transform) { Debug.LogError("Destroying the transform of " + o.name + " is not allowed"); return; }
+			if (!(o is GameObject) && !(o is Component)) { o._destroyed = true; return; }	// an asset (texture, clip): freed
 			List<Component> comps;
 			GameObject g = o as GameObject;
 			if (g != null) comps = Subtree(g).SelectMany(d => d._components).ToList();
