@@ -81,8 +81,13 @@ namespace GameHost
 			_add<ComboEffectManager>(game.comboAnimation, true);
 			_add<PvpGameUIManager>(game.gameTopPvpPanel, true);
 			_add<PausePopupManager>(game.pausePopup, false);
-			_add<SettingManager>(game.settingPopup, false);
-			_add<MissionManager>(game.missionPopup, false);
+			// the remove-ads button and its done mark, the missions' reward buttons are sprites
+			SettingManager setting = _add<SettingManager>(game.settingPopup, false);
+			setting.removeAdsButton.AddComponent<UISprite>().spriteName = "ui_setting_remove_ads";
+			setting.removeAdsComplete.AddComponent<UISprite>().spriteName = "ui_setting_remove_ads_complete";
+			MissionManager mission = _add<MissionManager>(game.missionPopup, false);
+			foreach (GameObject button in new GameObject[] { mission.mission1RewardButton, mission.mission2RewardButton, mission.mission3RewardButton })
+				button.AddComponent<UISprite>().spriteName = "ui_mission_reward";
 			_add<CoinShopManager>(game.coinShopUI, false);
 			_add<GemShopManager>(game.gemShopUI, false);
 			// the unlock popup's opening scale tween calls completeOpenPopup when it finishes (its On Finished event)
@@ -122,11 +127,18 @@ namespace GameHost
 			characterSelect.lockDescriptionLabel.transform.SetParent(characterSelect.lockBg.transform, false);
 			characterSelect.selectButtonIcon.transform.SetParent(characterSelect.selectButtonPanel.transform, false);
 			characterSelect.selectButtonLabel.transform.SetParent(characterSelect.selectButtonPanel.transform, false);
-			_add<MapSelectManager>(ui.mapSelectUI, false);
-			_add<ModeSelectManager>(ui.modeSelectUI, false);
+			// the menu's mission new mark, the map's choose button and chosen mark are sprites
+			ui.mainMissionNew.AddComponent<UISprite>().spriteName = "ui_main_new";
+			MapSelectManager mapSelect = _add<MapSelectManager>(ui.mapSelectUI, false);
+			mapSelect.chooseButton.AddComponent<UISprite>().spriteName = "ui_button_choose";
+			mapSelect.selectedMark.AddComponent<UISprite>().spriteName = "ui_map_selected";
+			// the stage lock panel holds its text
+			ModeSelectManager modeSelect = _add<ModeSelectManager>(ui.modeSelectUI, false);
+			modeSelect.stageLockLabel.transform.SetParent(modeSelect.stageLock.transform, false);
 			_add<CollectionManager>(ui.collectionUI, false);
 			_add<PvpPopupManager>(ui.pvpUI, false);
-			_add<PvpResultPopupManager>(ui.pvpResultUI, false);
+			// the match result opens over the game (GPGSProcess at RESULT_POPUP), while mainPanel is hidden
+			_add<PvpResultPopupManager>(ui.pvpResultUI, false).transform.SetParent(game.transform, false);
 
 			// the menu rails: ten rails 120 apart that MainRailManager scrolls and MainTrainManager paints
 			MainTrainManager train = game.mainTrainPanel.GetComponent<MainTrainManager>();

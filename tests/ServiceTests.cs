@@ -1,0 +1,143 @@
+// Services (job 8): the receipt check as the phone's purchase message drives it, the play-games
+// sign-in at the start with its first achievement, and achievements only while signed in.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using GameHost;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+public class ServiceTests
+{
+	const string SERVER_URL = "http://127.0.0.1:47710/";
+	const string PURCHASE = "{\"itemIndex\":\"3\",\"receipt1\":\"a\",\"receipt2\":\"b\"}";
+
+	// The log (standard error) written while act runs.
+	static string _log(Action act)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter error = Console.Error;
+		Console.SetError(log);
+		try { act(); } finally { Console.SetError(error); }
+		return log.ToString();
+	}
+
+	static int _count(string text, string part) { return text.Split(part).Length - 1; }
+
+	static void _startWithServer(string url)
+	{
+		Environment.SetEnvironmentVariable("GAME_RECEIPT_URL", SERVER_URL);
+		ReceiptServer.Start();
+		Environment.SetEnvironmentVariable("GAME_RECEIPT_URL", url);
+		TestHost.NewSaveDir();
+		TestHost.Start();
+		TestHost.Step(0.5f);
+	}
+
+	[Fact]
+	public void UnpaidReceiptShowsPurchaseFailedAndGivesNothing()
+	{
+		_startWithServer(SERVER_URL);
+		string log = _log(() => { TestHost.Native("completePurchaseItem", PURCHASE); TestHost.Step(0.1f); });
+		Assert.Contains("PROMO CODE INAPP RESPONSE DATA = {\"error\":1,\"itemIndex\":3}", log);
+		Assert.Equal(1, _count(log, "PLUGIN MESSAGE BOX = Purchase failed"));
+		// the timeout was stopped by the answer: nothing more after 8 s
+		Assert.DoesNotContain("Purchase failed", _log(() => TestHost.Step(9f)));
+		Assert.Equal(0, GameData.getInstance().playData.dashTicket);
+		Assert.True(Singleton<RequestServer>.Instance.isProvideDic[0]);
+	}
+
+	[Fact]
+	public void ConnectionErrorAndNoAnswerEachShowPurchaseFailedOnce()
+	{
+		// nothing listens here: the post fails at once and the answer is empty
+		_startWithServer("http://127.0.0.1:47712/");
+		string log = _log(() => { TestHost.Native("completePurchaseItem", PURCHASE); TestHost.Step(0.1f); });
+		Assert.Contains("PROMO CODE INAPP RESPONSE DATA = \n", log.Replace("\r", ""));
+		Assert.Equal(1, _count(log, "Purchase failed"));
+		Assert.Equal(0, GameData.getInstance().playData.dashTicket);
+
+		// a server that takes the post and never answers: the 8 s of game time run out
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 47711);
+		silent.Start();
+		try
+		{
+			_startWithServer("http://127.0.0.1:47711/");
+			TestHost.Native("completePurchaseItem", PURCHASE);
+			Assert.DoesNotContain("Purchase failed", _log(() => TestHost.Step(7.9f)));
+			log = _log(() => TestHost.Step(0.2f));
+			Assert.Contains("PROMO CODE STOP VERIFICATION", log);
+			Assert.Equal(1, _count(log, "Purchase failed"));
+			Assert.True(Singleton<RequestServer>.Instance.isProvideDic[0]);
+			Assert.Equal(0, GameData.getInstance().playData.dashTicket);
+		}
+		finally { silent.Stop(); }
+	}
+
+	[Fact]
+	public void PaidReceiptGivesDashTicketsOncePerRequest()
+	{
+		_startWithServer(SERVER_URL);
+		ReceiptServer.AnswerPaidForTests = true;
+		try
+		{
+			string log = _log(() => { TestHost.Native("completePurchaseItem", PURCHASE); TestHost.Step(0.1f); TestHost.Step(9f); });
+			Assert.Equal(1, _count(log, "PLUGIN MESSAGE BOX = Purchase complete"));
+			Assert.DoesNotContain("Purchase failed", log);
+			Assert.Equal(5, GameData.getInstance().playData.dashTicket);
+
+			// a second purchase is a new request and gives again
+			TestHost.Native("completePurchaseItem", PURCHASE);
+			TestHost.Step(0.1f);
+			Assert.Equal(10, GameData.getInstance().playData.dashTicket);
+		}
+		finally { ReceiptServer.AnswerPaidForTests = false; }
+
+		// saved: a new start from the same folder has them
+		TestHost.Start();
+		Assert.Equal(10, GameData.getInstance().playData.dashTicket);
+	}
+
+	[Fact]
+	public void SignInAfterTheStartNamesThePlayerAndReportsTheFirstAchievement()
+	{
+		Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", "Kim");
+		Environment.SetEnvironmentVariable("GAME_PLAYER_ID", "kim-7");
+		try
+		{
+			TestHost.NewSaveDir();
+			TestHost.Start();
+			TestHost.Step(1.4f);
+			Assert.False(GPGSManager.getInstance().isLoginGPGS);
+			TestHost.Step(0.2f);
+			Assert.True(GPGSManager.getInstance().isLoginGPGS);
+			Assert.False(GPGSManager.getInstance().isTryLogin);
+			Assert.Equal("Kim", GPGSManager.getInstance().playerInfo.name);
+			Assert.Equal("kim-7", GPGSManager.getInstance().playerInfo.userID);
+			Assert.Equal(100, PlayGamesPlatform.Instance.AchievementProgress["ACHIEVEMENT_ID_1"]);
+			Assert.Contains("PLAY GAMES LEADERBOARD OPENED LEADERBOARD_ID", _log(() => TestHost.Click("MainUIManager.onSelectRankingButton")));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", null);
+			Environment.SetEnvironmentVariable("GAME_PLAYER_ID", null);
+		}
+	}
+
+	[Fact]
+	public void AchievementBeforeSignInTriesSignInInsteadOfReporting()
+	{
+		TestHost.NewSaveDir();
+		TestHost.Start();
+		AchievementManager.getInstance().setAchievement(GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_5);
+		Assert.False(PlayGamesPlatform.Instance.AchievementProgress.ContainsKey("ACHIEVEMENT_ID_5"));
+		// the sign-in it started went through and reported the first achievement
+		Assert.True(GPGSManager.getInstance().isLoginGPGS);
+		Assert.True(PlayGamesPlatform.Instance.AchievementProgress.ContainsKey("ACHIEVEMENT_ID_1"));
+
+		AchievementManager.getInstance().setAchievement(GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_5);
+		Assert.Equal(100, PlayGamesPlatform.Instance.AchievementProgress["ACHIEVEMENT_ID_5"]);
+	}
+}
