@@ -73,7 +73,7 @@ public class RunTests
 		// no swipe at the next corner: the train falls and the run ends
 		score = Score();
 		TestHost.Step(5f);
-		Assert.True((bool)F(GameScene.mainGame, "_isRunDropAction"));
+		Assert.True(((GameObject)F(GameScene.mainGame, "_heroObj")).transform.localScale.x < GameData.RATIO_X / 2);
 		Assert.False(GameData.getInstance().isStartGame);
 		Assert.Equal(score.ToString(), TestHost.Label("resultPanel/scoreLabel"));
 	}

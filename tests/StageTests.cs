@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using GameHost;
-using UnityEngine;
 using Xunit;
 
 public class StageTests
@@ -120,7 +119,7 @@ public class StageTests
 		play(skipCorner: 3);
 		Assert.False(GameScene.mainGame.stageResultAnimation.activeSelf);	// the start banner has gone, no clear
 		Assert.Equal("1", TestHost.Label("resultPanel/bestLabel"));
-		Assert.Contains("BEST_STAGE=0", saved(dir));
+		Assert.DoesNotContain("BEST_STAGE", saved(dir));	// nothing for the next stage
 		TestHost.Click("ResultPopupManager.onSelectRetry");
 		TestHost.Step(0.5f);
 		Assert.Equal("1", TestHost.Label("mainStageLabel"));
