@@ -28,13 +28,19 @@ public class RunTests
 		TestHost.Click("MainUIManager.onSelectStartButton");
 	}
 
-	// Frames until the train reaches another rail, swiping the way on each corner it stands on (again after 1 s if held).
+	static int _holds;
+
+	// Frames until the train reaches another rail, swiping the way on each corner it stands on (again if held there 1 s).
 	static void Next()
 	{
 		int from = Hero(), frames = 0;
 		while (Hero() == from && !(bool)F(GameScene.mainGame, "_isRunDropAction"))
 		{
-			if (IsCorner(from) && frames++ % 60 == 0) TestHost.Swipe(Way(from).ToString());
+			if (IsCorner(from) && frames++ % 60 == 0)
+			{
+				if (frames > 1) _holds++;
+				TestHost.Swipe(Way(from).ToString());
+			}
 			else TestHost.Step(1f / 60f);
 		}
 	}
@@ -44,6 +50,9 @@ public class RunTests
 	{
 		StartRun();
 		TestHost.Step(0.5f);
+		// a best under 300: the dash is locked
+		Assert.True(GameScene.mainGame.dashButtonLock.activeSelf);
+		Assert.False(GameScene.mainGame.dashButton.activeSelf);
 		Match m = Regex.Match(TestHost.Map(), @"train at \(0,\d\), block \d, next turn (\w+) at block (\d+)");
 		Assert.True(m.Success);
 		Assert.Contains("T", TestHost.Map().Split('\n')[14]);
@@ -59,9 +68,11 @@ public class RunTests
 		TestHost.Swipe(way);
 		Assert.Equal(corner + 1, Hero());
 
-		// the next two corners hold too; after the third the run goes on with swipes
+		// the next two corners hold too (a swipe before the hold is not taken); after the third the run goes on with swipes
 		int score = Score();
+		_holds = 0;
 		while (Score() < 60) Next();
+		Assert.Equal(2, _holds);
 		Assert.False((bool)F(GameScene.mainGame, "_isShowTutorial"));
 		Assert.True(Score() > score);
 		int coins = 0;
@@ -230,6 +241,8 @@ public class RunTests
 	{
 		StartRun("TUTORIAL_COUNT=1;BEST_SCORE=600;DASH_TICKET=1");
 		TestHost.Step(0.2f);
+		MainGame game = GameScene.mainGame;
+		Assert.True(game.dashButtonTicketPanel.activeSelf && game.powerDashButtonBuy.activeSelf);
 		// power dash takes two tickets: with one the shop opens and the run waits
 		TestHost.Click("MainGame.onPowerDashButton");
 		Assert.Contains("SHOP", TestHost.Show());
@@ -245,7 +258,7 @@ public class RunTests
 		// the dash ends at 200 and the train waits for the slide
 		Assert.Equal(200, Score());
 		Assert.False(GameData.getInstance().isStartGame);
-		TestHost.Swipe(((GameData.BLOCK_WAY)F(GameScene.mainGame, "_reviveBlockWay")).ToString());
+		TestHost.Swipe(Regex.Match(TestHost.Map(), @"slide hint: slide_(\w+)").Groups[1].Value);
 		Assert.True(GameData.getInstance().isStartGame);
 		Assert.Equal(201, Score());
 	}
