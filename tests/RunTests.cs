@@ -221,7 +221,7 @@ public class RunTests
 		GameObject car = (GameObject)F(cars[0], "obj");
 		Assert.Equal(Hero() - 1, (int)F(cars[0], "index"));
 		Assert.Equal("1/20", TestHost.Label("infectionLabel"));
-		Assert.Contains("o", TestHost.Map());
+		Assert.Contains("o", string.Concat(TestHost.Map().Split('\n')[1..16]));
 
 		IList blocks = (IList)F(game, "_blockList");
 		for (int checks = 0; checks < 8; )
@@ -262,5 +262,4 @@ public class RunTests
 		Assert.True(GameData.getInstance().isStartGame);
 		Assert.Equal(201, Score());
 	}
-
 }
