@@ -79,7 +79,11 @@ namespace GameHost
 			_add<StationManager>(game.stationPanel, true);
 			_add<StageResultAnimationManager>(game.stageResultAnimation, true);
 			_add<ComboEffectManager>(game.comboAnimation, true);
-			_add<PvpGameUIManager>(game.gameTopPvpPanel, true);
+			PvpGameUIManager pvpTop = _add<PvpGameUIManager>(game.gameTopPvpPanel, true);
+			// the ready overlay holds its background, icon and labels; the rival-turn text holds its lit copy
+			foreach (Component c in new Component[] { pvpTop.readyBg, pvpTop.readyIcon, pvpTop.readyLabel, pvpTop.readyStageLabel })
+				c.transform.SetParent(pvpTop.readyPanel.transform, false);
+			pvpTop.enemyTurnOn.transform.SetParent(pvpTop.enemyTurnPanel.transform, false);
 			_add<PausePopupManager>(game.pausePopup, false);
 			// the remove-ads button and its done mark, the missions' reward buttons are sprites
 			SettingManager setting = _add<SettingManager>(game.settingPopup, false);
@@ -136,7 +140,12 @@ namespace GameHost
 			ModeSelectManager modeSelect = _add<ModeSelectManager>(ui.modeSelectUI, false);
 			modeSelect.stageLockLabel.transform.SetParent(modeSelect.stageLock.transform, false);
 			_add<CollectionManager>(ui.collectionUI, false);
-			_add<PvpPopupManager>(ui.pvpUI, false);
+			// each world level button holds its text and ticket count
+			PvpPopupWorldManager world = _add<PvpPopupManager>(ui.pvpUI, false).pvpWorldPanel.GetComponent<PvpPopupWorldManager>();
+			foreach (Component[] button in new[] { new Component[] { world.easyButton.transform, world.easyButtonText, world.easyPvpTicketLabel },
+				new Component[] { world.normalButton.transform, world.normalButtonText, world.normalPvpTicketLabel },
+				new Component[] { world.hardButton.transform, world.hardButtonText, world.hardPvpTicketLabel } })
+				foreach (Component c in button.Skip(1)) c.transform.SetParent(button[0].transform, false);
 			// the match result opens over the game (GPGSProcess at RESULT_POPUP), while mainPanel is hidden
 			_add<PvpResultPopupManager>(ui.pvpResultUI, false).transform.SetParent(game.transform, false);
 

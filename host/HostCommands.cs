@@ -226,6 +226,9 @@ namespace GameHost
 					next = way.Substring(way.IndexOf('_') + 1) + " at block " + i + " (" + (i - heroIndex) + " ahead)";
 					break;
 				}
+				// the turn is swiped while the train stands on its corner rail
+				object here = heroIndex < blocks.Count ? _field(blocks[heroIndex], "cornerType") : null;
+				if (here != null) next += ", on a " + here.ToString().Substring(here.ToString().IndexOf('_') + 1) + " corner now";
 				sb.AppendLine("map: train at (" + hx + "," + hy + "), block " + heroIndex + ", next turn " + next);
 				// the slide hint over the train after a revive or a dash: the way to swipe
 				GameObject slide = (GameObject)_field(game, "_reviveSlide");
