@@ -18,7 +18,6 @@ namespace GameHost
 
 		// input for the coming frames, one entry per frame (a swipe takes three)
 		static readonly Queue<Action> _input = new Queue<Action>();
-		public static bool hasInput { get { return _input.Count > 0; } }
 
 		#region frames
 		// One frame: the next queued input, then the engine's step.
@@ -56,18 +55,17 @@ namespace GameHost
 				default: throw new ArgumentException("swipe up|left|right");
 			}
 			Vector2 to = from + move;
-			_input.Enqueue(() => { EngineHost.SetTouches(_touch(TouchPhase.Began, from, Vector2.zero)); EngineHost.SetMouse(true, true, false, from); });
-			_input.Enqueue(() => { EngineHost.SetTouches(_touch(TouchPhase.Moved, to, move)); EngineHost.SetMouse(false, true, false, to); });
-			_input.Enqueue(() => { EngineHost.SetTouches(_touch(TouchPhase.Ended, to, Vector2.zero)); EngineHost.SetMouse(false, false, true, to); });
+			_input.Enqueue(() => { EngineHost.SetTouches(_touch(TouchPhase.Began, from)); EngineHost.SetMouse(true, false, from); });
+			_input.Enqueue(() => { EngineHost.SetTouches(_touch(TouchPhase.Moved, to)); EngineHost.SetMouse(false, false, to); });
+			_input.Enqueue(() => { EngineHost.SetTouches(_touch(TouchPhase.Ended, to)); EngineHost.SetMouse(false, true, to); });
 		}
 
-		static Touch _touch(TouchPhase phase, Vector2 position, Vector2 delta)
+		static Touch _touch(TouchPhase phase, Vector2 position)
 		{
 			Touch t = new Touch();
 			t.fingerId = 0;
 			t.phase = phase;
 			t.position = position;
-			t.deltaPosition = delta;
 			return t;
 		}
 

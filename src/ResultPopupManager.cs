@@ -27,7 +27,6 @@ public class ResultPopupManager : MonoBehaviour
 
 	public GameObject	bonusPopup;
 
-	private GameData.ScoreData	_scoreData;
 	private bool		_isShowResultMission;
 	private bool		_isReadyBonus;
 	private int			_beforeBestScore;
@@ -57,7 +56,6 @@ public class ResultPopupManager : MonoBehaviour
 	public void updateResultUI(GameData.ScoreData scoreData)
 	{
 		GameData gameData = GameData.getInstance();
-		_scoreData = scoreData;
 		_isShowResultMission = false;
 		_isReadyBonus = false;
 		_beforeBestScore = gameData.playData.bestScore;

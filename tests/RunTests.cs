@@ -1,4 +1,4 @@
-// A normal run (job 3, with dash 6 and the first-run tutorial 9): rails, corners, score, speed, coins, traps, tail cars, dash.
+// A normal run (job 3, with dash 6 and the first-run tutorial and turn tutorial popup 9): rails, corners, score, speed, coins, traps, tail cars, dash.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -261,5 +261,32 @@ public class RunTests
 		TestHost.Swipe(Regex.Match(TestHost.Map(), @"slide hint: slide_(\w+)").Groups[1].Value);
 		Assert.True(GameData.getInstance().isStartGame);
 		Assert.Equal(201, Score());
+	}
+
+	[Fact]
+	public void ThreeLowRunsBringTheTurnTutorialPopupBackAtTheNextStart()
+	{
+		// the count of low runs is not saved: the runs are played in one session
+		StartRun("TUTORIAL_COUNT=1");
+		for (int run = 0; run < 3; run++)
+		{
+			Assert.Contains("popups: none", TestHost.Show());
+			TestHost.Step(8f);	// no swipe: the train falls at the first corner, under 50
+			Assert.True(Score() <= 50 && !GameData.getInstance().isStartGame);
+			TestHost.Click("ResultPopupManager.onSelectRetry");
+		}
+		string show = TestHost.Show();
+		Assert.Contains("popups: TUTORIAL", show);
+		Assert.Contains("tutorialUI/description : ui_in_stage_tutorial_text_turn_en", show);
+		Assert.Equal(LanguageManager.getInstance().getTipTurn(), TestHost.Label("tutorialUI/tipLabel"));
+		Assert.Contains("TUTORIAL_COUNT=2", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_SAVE_DIR"), "savedata.txt")));
+		int at = Hero();
+		TestHost.Step(2f);
+		Assert.Equal(at, Hero());	// the run waits while it is open
+
+		TestHost.Back();
+		Assert.Contains("popups: none", TestHost.Show());
+		TestHost.Step(2f);
+		Assert.True(Hero() > at && GameData.getInstance().isStartGame);
 	}
 }

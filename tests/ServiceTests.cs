@@ -1,5 +1,6 @@
-// Services (job 8): the receipt check as the phone's purchase message drives it, the play-games
-// sign-in at the start with its first achievement, and achievements only while signed in.
+// Services (job 8): the receipt check as the phone's purchase message drives it, the billing's
+// failures and restores (job 14), the play-games sign-in at the start with its first achievement,
+// and achievements only while signed in.
 using System;
 using System.IO;
 using System.Net;
@@ -98,6 +99,39 @@ public class ServiceTests
 		// saved: a new start from the same folder has them
 		TestHost.Start();
 		Assert.Equal(10, GameData.getInstance().playData.dashTicket);
+	}
+
+	[Fact]
+	public void BillingFailuresGiveNothingAndRestoredRemoveAdsStopsInterstitials()
+	{
+		TestHost.NewSaveDir();
+		MainGame game = TestHost.Start();
+		TestHost.Step(0.5f);
+		TestHost.Click("MainUIManager.onSelectSettingButton");
+		game.showConnectPanel();
+		Assert.True(game.connectPanel.activeSelf);
+		string log = _log(() => { Program.Execute("buy 3", TextWriter.Null); Program.Execute("restore", TextWriter.Null); });
+		Assert.Contains("PLUGIN MESSAGE BOX = Purchase failed", log);
+		Assert.Contains("PLUGIN MESSAGE BOX = There are no purchases to restore", log);
+		Assert.DoesNotContain("PROVIDE ITEM", log);
+		Assert.False(game.connectPanel.activeSelf);
+		Assert.Equal(0, GameData.getInstance().playData.dashTicket);
+		Assert.True(game.adsBg.activeSelf);
+		Assert.Contains("PLUGIN SHOW INTERSTITIAL", _log(game.showInterstitial));
+
+		// the phone's restore of the remove-ads purchase
+		log = _log(() => TestHost.Native("restoreItem", "{\"itemIndex\":\"6\"}"));
+		Assert.Contains("INAPP PROVIDE ITEM = REMOVE_ADS", log);
+		Assert.DoesNotContain("Purchase complete", log);
+		Assert.False(game.adsBg.activeSelf);
+		Assert.Contains("settingPopup/removeAdsComplete : ui_setting_remove_ads_complete", TestHost.Show());
+		Assert.DoesNotContain("removeAdsButton", TestHost.Show());
+		Assert.DoesNotContain("INTERSTITIAL", _log(game.showInterstitial));
+
+		// saved: a new start has no ads
+		TestHost.Start();
+		Assert.False(GameScene.mainGame.adsBg.activeSelf);
+		Assert.True(GameData.getInstance().onOffDic[GameData.ONOFF_ID.IS_REMOVE_ADS]);
 	}
 
 	[Fact]

@@ -15,8 +15,6 @@ namespace GooglePlayGames
 	{
 		private static PlayGamesPlatform _instance;
 
-		private PlayGamesClientConfiguration _configuration;
-		private bool _authenticated;
 		private string _userName = string.Empty;
 		private string _id = string.Empty;
 		private readonly Dictionary<string, double> _achievementProgress = new Dictionary<string, double>();
@@ -33,7 +31,6 @@ namespace GooglePlayGames
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
-			Instance._configuration = configuration;
 			Debug.Log("PLAY GAMES INITIALIZE saved games = " + configuration.EnableSavedGames);
 		}
 
@@ -48,18 +45,15 @@ namespace GooglePlayGames
 
 		// What was reported, by achievement and by leaderboard.
 		public IReadOnlyDictionary<string, double> AchievementProgress { get { return _achievementProgress; } }
-		public IReadOnlyDictionary<string, long> LeaderboardScores { get { return _leaderboardScores; } }
 
 		public ILocalUser localUser { get { return this; } }
 		public string userName { get { return _userName; } }
 		public string id { get { return _id; } }
-		public bool authenticated { get { return _authenticated; } }
 
 		public void Authenticate(Action<bool> callback)
 		{
 			_userName = _setting("GAME_PLAYER_NAME", "Player");
 			_id = _setting("GAME_PLAYER_ID", "player-1");
-			_authenticated = true;
 			Debug.Log("PLAY GAMES SIGNED IN " + _userName + " (" + _id + ")");
 			if(callback != null)	callback(true);
 		}
@@ -84,11 +78,6 @@ namespace GooglePlayGames
 		public void ShowAchievementsUI()
 		{
 			Debug.Log("PLAY GAMES ACHIEVEMENTS OPENED");
-		}
-
-		public void ShowLeaderboardUI()
-		{
-			Debug.Log("PLAY GAMES LEADERBOARDS OPENED");
 		}
 
 		public void ShowLeaderboardUI(string leaderboardID)

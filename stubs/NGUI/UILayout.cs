@@ -11,12 +11,9 @@ public class UIScrollView : MonoBehaviour
 	public void ResetPosition() { transform.localPosition = _startPosition; }
 }
 
-/// <summary>Lays its children out in rows (Horizontal) or columns (Vertical) of cells.</summary>
+/// <summary>Lays its children out in rows of cells.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public int maxPerLine = 0;
@@ -31,9 +28,7 @@ public class UIGrid : MonoBehaviour
 			if (hideInactive && !child.gameObject.activeSelf) continue;
 			int line = maxPerLine > 0 ? index / maxPerLine : 0;
 			int place = maxPerLine > 0 ? index % maxPerLine : index;
-			int column = arrangement == Arrangement.Horizontal ? place : line;
-			int row = arrangement == Arrangement.Horizontal ? line : place;
-			child.localPosition = new Vector3(column * cellWidth, -row * cellHeight, child.localPosition.z);
+			child.localPosition = new Vector3(place * cellWidth, -line * cellHeight, child.localPosition.z);
 			index++;
 		}
 	}

@@ -1,23 +1,14 @@
 // Stand-in for the NGUI UI kit's tweens: UITweener, TweenColor, TweenAlpha, TweenScale, TweenPosition.
 using UnityEngine;
 
-/// <summary>Moves tweenFactor from 0 to 1 over duration (after delay) in Update and applies it; a Once tween disables itself at the end.</summary>
+/// <summary>Moves the tween's factor from 0 to 1 over duration in Update and applies it; the tween disables itself at the end.</summary>
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
-	public Style style = Style.Once;
-	public float delay = 0f;
 	public float duration = 1f;
 
 	[SerializeField] private float _factor;
-	[SerializeField] private bool _forward = true;
 	[SerializeField] private bool _primed;
-	private bool _started;
-	private float _startTime;
-
-	public float tweenFactor { get { return _factor; } set { _factor = Mathf.Clamp01(value); } }
-	/// <summary>Called when a Once tween reaches its end (the scene wires it, as the kit's On Finished list).</summary>
+	/// <summary>Called when the tween reaches its end (the scene wires it, as the kit's On Finished list).</summary>
 	public System.Action onFinished;
 
 	void Awake()
@@ -30,22 +21,10 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		if (!_started) { _started = true; _startTime = Time.time + delay; }
-		if (Time.time < _startTime) return;
 		float step = duration > 0f ? Time.deltaTime / duration : 1f;
-		_factor += _forward ? step : -step;
+		_factor += step;
 		bool finished = false;
-		if (style == Style.Loop)
-		{
-			if (_factor > 1f) _factor -= Mathf.Floor(_factor);
-			else if (_factor < 0f) _factor += Mathf.Ceil(-_factor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (_factor > 1f) { _factor = 2f - _factor; _forward = false; }
-			else if (_factor < 0f) { _factor = -_factor; _forward = true; }
-		}
-		else if (_factor >= 1f || _factor <= 0f)
+		if (_factor >= 1f || _factor <= 0f)
 		{
 			_factor = Mathf.Clamp01(_factor);
 			finished = true;
@@ -54,20 +33,11 @@ public abstract class UITweener : MonoBehaviour
 		if (finished) { enabled = false; if (onFinished != null) onFinished(); }
 	}
 
-	/// <summary>Back to the start of the current direction, applied at once; the delay counts again.</summary>
+	/// <summary>Back to the start, applied at once.</summary>
 	public void ResetToBeginning()
 	{
-		_started = false;
-		_factor = _forward ? 0f : 1f;
+		_factor = 0f;
 		Sample(_factor);
-	}
-
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
-	public void Play(bool forward)
-	{
-		_forward = forward;
-		enabled = true;
 	}
 
 	protected UIWidget widget { get { return (UIWidget)gameObject.FindComponent(typeof(UIWidget)); } }

@@ -1,17 +1,13 @@
-// Stand-in for the NGUI UI kit's widgets: UIWidget, UILabel, UISprite, UIButton.
+// Stand-in for the NGUI UI kit's widgets: UIWidget, UILabel, UISprite.
 using UnityEngine;
 
-/// <summary>Base of drawn UI elements: color (with alpha) and size in pixels.</summary>
+/// <summary>Base of drawn UI elements: color (with alpha).</summary>
 public class UIWidget : MonoBehaviour
 {
 	[SerializeField] private Color _color = Color.white;
-	[SerializeField] private int _width = 100;
-	[SerializeField] private int _height = 100;
 
 	public Color color { get { return _color; } set { _color = value; } }
 	public float alpha { get { return _color.a; } set { _color.a = Mathf.Clamp01(value); } }
-	public int width { get { return _width; } set { _width = Mathf.Max(0, value); } }
-	public int height { get { return _height; } set { _height = Mathf.Max(0, value); } }
 
 	/// <summary>Snaps the widget to whole pixels at unit scale (the placeholder art keeps the widget's size).</summary>
 	public virtual void MakePixelPerfect()
@@ -36,11 +32,4 @@ public class UISprite : UIWidget
 
 	public string spriteName { get { return _spriteName; } set { _spriteName = value ?? ""; } }
 	public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
-}
-
-/// <summary>A button; a disabled one ignores presses (the host presses buttons by calling their handlers).</summary>
-public class UIButton : MonoBehaviour
-{
-	[SerializeField] private bool _isEnabled = true;
-	public bool isEnabled { get { return _isEnabled; } set { _isEnabled = value; } }
 }

@@ -38,15 +38,6 @@ public static class ReceiptServer
 		Task.Run(() => _serve(listener));
 	}
 
-	public static void Stop()
-	{
-		if(_listener == null)	return;
-
-		HttpListener listener = _listener;
-		_listener = null;
-		listener.Close();
-	}
-
 	private static async Task _serve(HttpListener listener)
 	{
 		while(listener.IsListening)

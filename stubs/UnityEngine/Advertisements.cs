@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Failed, Finished }
 
 	public class ShowOptions
 	{
@@ -15,15 +15,13 @@ namespace UnityEngine.Advertisements
 		public static bool isInitialized { get; private set; }
 		public static bool isShowing { get; private set; }
 
-		public static void Initialize(string gameId, bool testMode = false)
+		public static void Initialize(string gameId)
 		{
 			isInitialized = true;
-			Debug.Log("ads: initialized (" + gameId + (testMode ? ", test mode" : "") + ")");
+			Debug.Log("ads: initialized (" + gameId + ")");
 		}
 
 		public static bool IsReady(string placementId = null) { return isInitialized && !isShowing; }
-
-		public static void Show(ShowOptions showOptions) { Show(null, showOptions); }
 
 		/// <summary>The ad plays during this frame; on the next frame it is closed and the callback hears Finished (Failed when not ready).</summary>
 		public static void Show(string placementId = null, ShowOptions showOptions = null)

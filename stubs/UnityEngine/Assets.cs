@@ -1,4 +1,4 @@
-// Stand-in for the engine's assets and sound: Resources, TextAsset, AudioClip, AudioSource, Texture2D, Sprite.
+// Stand-in for the engine's assets and sound: Resources, TextAsset, AudioClip, AudioSource, Texture2D.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,9 +18,7 @@ namespace UnityEngine
 		public float length { get { return 1f; } }
 	}
 
-	public class Sprite : Object { }
-
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	/// <summary>A texture whose pixels are kept in memory; the screen it reads is blank (the renderer is text).</summary>
 	public class Texture2D : Object
@@ -28,12 +26,11 @@ namespace UnityEngine
 		readonly Color[] _pixels;
 		public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = true)
 		{
-			this.width = width; this.height = height; this.format = format;
+			this.width = width; this.height = height;
 			_pixels = new Color[Math.Max(0, width) * Math.Max(0, height)];
 		}
 		public int width { get; private set; }
 		public int height { get; private set; }
-		public TextureFormat format { get; private set; }
 
 		/// <summary>Copies the source rectangle of the (blank, black) screen into the texture at (destX, destY).</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -53,7 +50,6 @@ namespace UnityEngine
 		static readonly string[] _dataExtensions = { ".json", ".txt", ".bytes" };
 		static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type type)
@@ -88,7 +84,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		[SerializeField] private AudioClip _clip;
-		public float volume = 1f;
 		public bool loop;
 		public bool mute;
 		bool _playing;
@@ -109,7 +104,7 @@ namespace UnityEngine
 
 		public void Stop() { _playing = false; }
 
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
+		public void PlayOneShot(AudioClip oneShot)
 		{
 			if (oneShot == null || !CanPlay()) return;
 			if (!mute) Console.Error.WriteLine("sound: " + oneShot.name);

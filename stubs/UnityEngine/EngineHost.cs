@@ -14,7 +14,7 @@ namespace UnityEngine
 		const int MaxWiringDepth = 6;
 
 		sealed class Hooks { public MethodInfo Awake, Start, Update, LateUpdate, OnEnable, OnDisable, OnDestroy, OnApplicationPause; }
-		sealed class InvokeEntry { public MonoBehaviour owner; public string name; public double due; public float repeat; public bool cancelled; }
+		sealed class InvokeEntry { public MonoBehaviour owner; public string name; public double due; public bool cancelled; }
 
 		static readonly List<GameObject> _objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
@@ -23,7 +23,6 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, double>> _destroyQueue = new List<KeyValuePair<Object, double>>();
 		static readonly List<Action> _nextFrame = new List<Action>();
-		static readonly List<Exception> _exceptions = new List<Exception>();
 		static readonly Dictionary<Type, Hooks> _hooks = new Dictionary<Type, Hooks>();
 		static readonly Dictionary<string, MethodInfo> _named = new Dictionary<string, MethodInfo>();
 		static readonly Dictionary<Type, FieldInfo[]> _wireFields = new Dictionary<Type, FieldInfo[]>();
@@ -41,9 +40,6 @@ namespace UnityEngine
 			get { return _objects.Where(g => !g._destroyed && !InTemplate(g)).ToList(); }
 		}
 
-		/// <summary>Exceptions thrown by scripts (logged, and the frame went on), oldest first.</summary>
-		public static IReadOnlyList<Exception> Exceptions { get { return _exceptions; } }
-
 		public static string PathOf(GameObject go)
 		{
 			string path = go.name;
@@ -60,7 +56,7 @@ namespace UnityEngine
 				foreach (Component c in g._components) c._destroyed = true;
 			}
 			_objects.Clear(); _behaviours.Clear(); _pendingStart.Clear(); _coroutines.Clear(); _invokes.Clear();
-			_destroyQueue.Clear(); lock (_nextFrame) _nextFrame.Clear(); _exceptions.Clear(); _wireChain.Clear();
+			_destroyQueue.Clear(); lock (_nextFrame) _nextFrame.Clear(); _wireChain.Clear();
 			_inStep = _inEndOfFrame = false;
 			Time.ResetClock();
 			Input.Clear();
@@ -109,7 +105,7 @@ namespace UnityEngine
 		}
 
 		public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
-		public static void SetMouse(bool down, bool held, bool up, Vector3 position) { Input.SetMouse(down, held, up, position); }
+		public static void SetMouse(bool down, bool up, Vector3 position) { Input.SetMouse(down, up, position); }
 		public static void SetKeyDown(KeyCode key) { Input.SetKeyDown(key); }
 
 		/// <summary>Completes the newest open on-screen keyboard with this text; false when none is open.</summary>
@@ -166,14 +162,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>The named method of a script class, any access, with no parameter or (withArgument) one.</summary>
-		internal static MethodInfo FindNamedMethod(Type t, string name, bool withArgument)
+		/// <summary>The named method of a script class, any access, with no parameter.</summary>
+		internal static MethodInfo FindNamedMethod(Type t, string name)
 		{
-			string key = t.FullName + ":" + name + ":" + withArgument;
+			string key = t.FullName + ":" + name;
 			if (!_named.TryGetValue(key, out MethodInfo m))
 			{
 				for (Type b = t; b != null && m == null; b = b.BaseType)
-					m = b.GetMethods(AnyInstance).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == (withArgument ? 1 : 0));
+					m = b.GetMethods(AnyInstance).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0);
 				_named[key] = m;
 			}
 			return m;
@@ -192,7 +188,6 @@ namespace UnityEngine
 
 		static void Report(Exception e, string where)
 		{
-			_exceptions.Add(e);
 			Console.Error.WriteLine("Exception in " + where + ": " + e);
 		}
 
@@ -275,16 +270,16 @@ namespace UnityEngine
 				_pendingStart.Remove(mb);
 				mb._started = true;
 				MethodInfo start = HooksOf(mb).Start;
-				if (start != null && Call(mb, start) is IEnumerator routine) StartRoutine(mb, routine, "Start");
+				if (start != null && Call(mb, start) is IEnumerator routine) StartRoutine(mb, routine);
 			}
 		}
 		#endregion
 
 		#region destroy
-		internal static void QueueDestroy(Object o, float delay)
+		internal static void QueueDestroy(Object o)
 		{
 			if (o is null || o._destroyed) return;
-			_destroyQueue.Add(new KeyValuePair<Object, double>(o, Time._time + Math.Max(0f, delay)));
+			_destroyQueue.Add(new KeyValuePair<Object, double>(o, Time._time));
 		}
 
 		static void RunDestroyQueue()
@@ -329,7 +324,7 @@ namespace UnityEngine
 		#endregion
 
 		#region coroutines and invokes
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner._destroyed || !owner._go.activeInHierarchy)
@@ -337,7 +332,7 @@ namespace UnityEngine
 				Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, methodName = methodName, root = routine };
+			Coroutine co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			_coroutines.Add(co);
 			Advance(co);
@@ -414,9 +409,9 @@ namespace UnityEngine
 				if (ReferenceEquals(co.owner, owner) && !co.done && match(co)) Finish(co);
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string name, float time)
 		{
-			_invokes.Add(new InvokeEntry { owner = owner, name = name, due = Time._time + time, repeat = repeat });
+			_invokes.Add(new InvokeEntry { owner = owner, name = name, due = Time._time + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string name)
@@ -426,19 +421,14 @@ namespace UnityEngine
 			_invokes.RemoveAll(e => e.cancelled);
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return _invokes.Any(e => !e.cancelled && ReferenceEquals(e.owner, owner) && (name == null || e.name == name));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in _invokes.ToArray())
 			{
 				if (e.cancelled || e.owner._destroyed) { e.cancelled = true; continue; }
 				if (Time._time + 1e-6 < e.due) continue;
-				if (e.repeat > 0) e.due += e.repeat; else e.cancelled = true;
-				MethodInfo m = FindNamedMethod(e.owner.GetType(), e.name, false);
+				e.cancelled = true;
+				MethodInfo m = FindNamedMethod(e.owner.GetType(), e.name);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
 				else Call(e.owner, m);
 			}
@@ -507,13 +497,13 @@ namespace UnityEngine
 		#endregion
 
 		#region instantiate
-		internal static T Clone<T>(T original, Transform parent) where T : Object
+		internal static T Clone<T>(T original) where T : Object
 		{
 			if (original is null || original._destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is GameObject g) return CloneObject(g, parent) as T;
+			if (original is GameObject g) return CloneObject(g) as T;
 			if (original is Component c)
 			{
-				GameObject copy = CloneObject(c._go, parent);
+				GameObject copy = CloneObject(c._go);
 				int index = c._go._components.IndexOf(c);
 				return copy._components[index] as T;
 			}
@@ -523,11 +513,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>A copy of the object and its children with fresh components of the same types; public and [SerializeField] fields are copied, references into the copied hierarchy pointing at the copies; then Awake/OnEnable run.</summary>
-		static GameObject CloneObject(GameObject original, Transform parent)
+		static GameObject CloneObject(GameObject original)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
-			GameObject root = Build(original, parent, map, pairs, true);
+			GameObject root = Build(original, null, map, pairs, true);
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
 			foreach (KeyValuePair<Component, Component> p in pairs) Wire(p.Value);
 			bool template = InTemplate(root);
@@ -544,7 +534,6 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(isRoot ? o.name + "(Clone)" : o.name);
 			g._activeSelf = isRoot ? (o._template || o._activeSelf) : o._activeSelf;
-			g.tag = o.tag;
 			g.layer = o.layer;
 			map[o] = g;
 			map[o.transform] = g.transform;

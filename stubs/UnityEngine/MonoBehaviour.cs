@@ -25,8 +25,6 @@ namespace UnityEngine
 		internal enum Wait { Frame, Time, Routine, EndOfFrame }
 
 		internal MonoBehaviour owner;
-		internal string methodName;
-		internal IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal Wait wait;
 		internal int resumeFrame;
@@ -39,32 +37,27 @@ namespace UnityEngine
 	{
 		internal bool _awoken, _started, _live;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine); }
 
-		/// <summary>Starts the named method of this script (any access) as a coroutine; StopCoroutine(name) stops it.</summary>
-		public Coroutine StartCoroutine(string methodName, object value = null)
+		/// <summary>Starts the named method of this script (any access) as a coroutine.</summary>
+		public Coroutine StartCoroutine(string methodName)
 		{
-			System.Reflection.MethodInfo m = EngineHost.FindNamedMethod(GetType(), methodName, value != null);
+			System.Reflection.MethodInfo m = EngineHost.FindNamedMethod(GetType(), methodName);
 			if (m == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started: no such method on " + GetType().Name);
 				return null;
 			}
-			IEnumerator routine = EngineHost.Call(this, m, value != null ? new object[] { value } : null) as IEnumerator;
-			return EngineHost.StartRoutine(this, routine, methodName);
+			IEnumerator routine = EngineHost.Call(this, m) as IEnumerator;
+			return EngineHost.StartRoutine(this, routine);
 		}
 
-		public void StopCoroutine(string methodName) { EngineHost.StopRoutines(this, c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopRoutines(this, c => ReferenceEquals(c.root, routine)); }
 		public void StopCoroutine(Coroutine routine) { EngineHost.StopRoutines(this, c => ReferenceEquals(c, routine)); }
 		public void StopAllCoroutines() { EngineHost.StopRoutines(this, c => true); }
 
 		/// <summary>Calls the named method (any access, no arguments) after time seconds of game time.</summary>
-		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, 0f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 	}
 }

@@ -16,11 +16,10 @@ namespace UnityEngine
 
 		public virtual string name { get { return _name; } set { _name = value ?? ""; } }
 
-		/// <summary>Takes effect at the end of the frame (or after t seconds of game time).</summary>
-		public static void Destroy(Object obj, float t = 0f) { EngineHost.QueueDestroy(obj, t); }
+		/// <summary>Takes effect at the end of the frame.</summary>
+		public static void Destroy(Object obj) { EngineHost.QueueDestroy(obj); }
 
-		public static T Instantiate<T>(T original) where T : Object { return EngineHost.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return EngineHost.Clone(original, parent); }
+		public static T Instantiate<T>(T original) where T : Object { return EngineHost.Clone(original); }
 
 		/// <summary>There is one scene that is never unloaded, so every object already survives.</summary>
 		public static void DontDestroyOnLoad(Object target) { }
@@ -32,7 +31,6 @@ namespace UnityEngine
 			return (an || bn) ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -45,7 +43,6 @@ namespace UnityEngine
 		internal bool _template;
 		private readonly Transform _transform;
 
-		public string tag = "Untagged";
 		public int layer;
 
 		public GameObject() : this("New Game Object") { }
@@ -58,7 +55,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return _transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy
 		{
@@ -81,28 +77,22 @@ namespace UnityEngine
 			return c;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public T[] GetComponents<T>()
+		public T GetComponentInChildren<T>()
 		{
-			List<T> list = new List<T>();
-			foreach (Component c in _components) if (!c._destroyed && c is T t) list.Add(t);
-			return list.ToArray();
-		}
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> list = new List<T>();
-			Collect(this, includeInactive, list);
+			Collect(this, list);
 			return list.ToArray();
 		}
-		static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
+		static void Collect<T>(GameObject g, List<T> list)
 		{
-			if (g._destroyed || (!includeInactive && !g.activeInHierarchy)) return;
+			if (g._destroyed || !g.activeInHierarchy) return;
 			foreach (Component c in g._components) if (!c._destroyed && c is T t) list.Add(t);
-			foreach (Transform child in g._transform._children.ToArray()) Collect(child.gameObject, includeInactive, list);
+			foreach (Transform child in g._transform._children.ToArray()) Collect(child.gameObject, list);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -133,13 +123,9 @@ namespace UnityEngine
 		public GameObject gameObject { get { return _go; } }
 		public Transform transform { get { return _go.transform; } }
 		public override string name { get { return _go.name; } set { _go.name = value; } }
-		public string tag { get { return _go.tag; } set { _go.tag = value; } }
 
-		public Component GetComponent(Type type) { return _go.GetComponent(type); }
 		public T GetComponent<T>() { return _go.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return _go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _go.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInChildren<T>() { return _go.GetComponentInChildren<T>(); }
 	}
 
 	public abstract class Behaviour : Component
@@ -163,14 +149,12 @@ namespace UnityEngine
 	{
 		internal Transform _parent;
 		internal readonly List<Transform> _children = new List<Transform>();
-		private Vector3 _localPosition = Vector3.zero, _localScale = Vector3.one, _localEuler = Vector3.zero;
+		private Vector3 _localPosition = Vector3.zero, _localScale = Vector3.one;
 		private Quaternion _localRotation = Quaternion.identity;
 
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; _localEuler = value.eulerAngles; } }
-		public Vector3 localEulerAngles { get { return _localEuler; } set { _localEuler = value; _localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 
 		public Quaternion rotation
 		{
@@ -228,9 +212,6 @@ namespace UnityEngine
 			return cur;
 		}
 
-		/// <summary>Moves along the transform's own axes.</summary>
-		public void Translate(Vector3 translation) { position = position + rotation * translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 	}

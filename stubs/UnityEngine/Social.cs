@@ -1,8 +1,8 @@
 // Stand-in for the engine's social API (Social, ISocialPlatform, ILocalUser), which a play-games platform plugs into.
 // Members the game calls, which a platform implements:
 //   ISocialPlatform: localUser, ReportProgress(string achievementID, double progress, Action<bool>),
-//                    ReportScore(long score, string board, Action<bool>), ShowAchievementsUI(), ShowLeaderboardUI()
-//   ILocalUser:      Authenticate(Action<bool>), userName, id, authenticated
+//                    ReportScore(long score, string board, Action<bool>), ShowAchievementsUI()
+//   ILocalUser:      Authenticate(Action<bool>), userName, id
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -13,7 +13,6 @@ namespace UnityEngine.SocialPlatforms
 		void Authenticate(Action<bool> callback);
 		string userName { get; }
 		string id { get; }
-		bool authenticated { get; }
 	}
 
 	public interface ISocialPlatform
@@ -22,7 +21,6 @@ namespace UnityEngine.SocialPlatforms
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
 		void ReportScore(long score, string board, Action<bool> callback);
 		void ShowAchievementsUI();
-		void ShowLeaderboardUI();
 	}
 
 	/// <summary>The engine's own platform when no service is activated: there is no account to sign in to, so everything fails.</summary>
@@ -31,12 +29,10 @@ namespace UnityEngine.SocialPlatforms
 		public ILocalUser localUser { get { return this; } }
 		public string userName { get { return ""; } }
 		public string id { get { return ""; } }
-		public bool authenticated { get { return false; } }
 		public void Authenticate(Action<bool> callback) { Debug.Log("social: no platform to sign in to"); callback?.Invoke(false); }
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
 		public void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(false); }
 		public void ShowAchievementsUI() { Debug.Log("social: no platform for achievements"); }
-		public void ShowLeaderboardUI() { Debug.Log("social: no platform for leaderboards"); }
 	}
 }
 
@@ -52,6 +48,5 @@ namespace UnityEngine
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
 		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
 		public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
-		public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
 	}
 }

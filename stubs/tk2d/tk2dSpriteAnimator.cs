@@ -17,9 +17,6 @@ public class tk2dSpriteAnimationClip
 	public tk2dSpriteAnimationFrame[] frames;
 	public float fps;
 	public WrapMode wrapMode;
-
-	/// <summary>Seconds one pass takes at the clip's own fps.</summary>
-	public float length { get { return frames.Length / fps; } }
 }
 
 /// <summary>Plays clips by name; the clock runs in Update. A Once clip stops at its end and raises AnimationCompleted; a loop plays on. Frames flagged with an event raise AnimationEventTriggered when reached.</summary>
@@ -90,19 +87,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	private int _frame;
 
 	public tk2dSpriteAnimationClip CurrentClip { get { return _clip; } }
-	public bool Playing { get { return _playing; } }
-	public bool IsPlaying(string clipName) { return _playing && _clip != null && _clip.name == clipName; }
 
 	/// <summary>Frames per second of the clip now playing; Play sets it back to the clip's own.</summary>
 	public float ClipFps { get { return _clipFps; } set { _clipFps = Math.Max(0f, value); } }
 
 	public void Play(string clipName) { PlayClip(GetClipByName(clipName)); }
-
-	/// <summary>Plays the current clip again from its start.</summary>
-	public void Play()
-	{
-		if (_clip != null) PlayClip(_clip);
-	}
 
 	private void PlayClip(tk2dSpriteAnimationClip clip)
 	{
