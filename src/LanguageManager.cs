@@ -49,7 +49,7 @@ public class LanguageManager
 
 	public string getUnlockDownload()
 	{
-		return _text("무한의 계단을 설치하면 해금", "Unlocks when Infinite Stairs is installed");
+		return _text("연계 게임을 설치하면 해금", "Unlocks when the partner game is installed");
 	}
 
 	public string getPossibleUnlockCoinDescription()

@@ -31,7 +31,7 @@ public class CharacterTests
 		// left wraps over the empty sequences to the last train: mission-locked, the button does nothing
 		TestHost.Click("CharacterSelectManager.onLeftButton");
 		Assert.Equal("Rocket Train", TestHost.Label("trainNameLabel"));
-		Assert.Equal("Unlocks when Infinite Stairs is installed", TestHost.Label("lockDescriptionLabel"));
+		Assert.Equal("Unlocks when the partner game is installed", TestHost.Label("lockDescriptionLabel"));
 		TestHost.Click("CharacterSelectManager.onSelectButton");
 		Assert.False(_select().buyButton.activeSelf);
 		Assert.False(GameScene.mainUI.mainCoinLabel.GetComponent<TweenColor>().enabled);
