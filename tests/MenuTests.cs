@@ -10,22 +10,13 @@ public class MenuTests
 	static GameData data { get { return GameData.getInstance(); } }
 	static MainGame game { get { return GameScene.mainGame; } }
 
-	// A new save folder holding the given save lines, then the scene's start.
-	static string startWith(params string[] saveLines)
-	{
-		string dir = TestHost.NewSaveDir();
-		File.WriteAllLines(Path.Combine(dir, "savedata.txt"), saveLines);
-		TestHost.Start();
-		TestHost.Step(1f);
-		return dir;
-	}
 
 	static bool popup(GameData.POPUP_TYPE type) { return data.popupTypeList.Contains(type); }
 
 	[Fact]
 	public void PauseStopsTheRunTheCountResumesItAndHomeEndsIt()
 	{
-		startWith("TUTORIAL_COUNT=3");
+		TestHost.StartWith("TUTORIAL_COUNT=3");
 		TestHost.Click("MainUIManager.onSelectStartButton");
 		TestHost.Step(3f);
 		TestHost.Back();	// in a run the back key pauses
@@ -56,7 +47,7 @@ public class MenuTests
 	[Fact]
 	public void LeavePopupOnTheMainMenuClosesOnNoAndQuitsOnYes()
 	{
-		startWith();
+		TestHost.StartWith();
 		TestHost.Back();
 		Assert.Equal("Do you want to quit the game?", TestHost.Label("promotionPopupPanel/textLabel"));
 		TestHost.Back();	// the back key answers no
@@ -70,7 +61,7 @@ public class MenuTests
 	[Fact]
 	public void SettingsSwitchesAreSavedAndAppliedAndRemoveAdsIsShown()
 	{
-		startWith("ONOFF_DATA=IS_ON_BGM:1,IS_ON_SOUND:1,IS_ON_VIBRATOR:1,IS_REMOVE_ADS:1,IS_NEW_MODE:0");
+		TestHost.StartWith("ONOFF_DATA=IS_ON_BGM:1,IS_ON_SOUND:1,IS_ON_VIBRATOR:1,IS_REMOVE_ADS:1,IS_NEW_MODE:0");
 		TestHost.Click("MainUIManager.onSelectSettingButton");
 		SettingManager setting = game.settingPopup.GetComponent<SettingManager>();
 		Assert.False(setting.removeAdsButton.activeSelf);
@@ -95,7 +86,7 @@ public class MenuTests
 	[Fact]
 	public void CompletedMissionGivesItsRewardAndIsReplacedAndTheNewMarkFollows()
 	{
-		startWith("COIN_COUNT=50", "MISSION_DATA=TRAIN_BEST,0,100,100,0|MAP_TOTAL,0,1000,300,0|MEDAL_TOTAL,2,5,0,0");
+		TestHost.StartWith("COIN_COUNT=50", "MISSION_DATA=TRAIN_BEST,0,100,100,0|MAP_TOTAL,0,1000,300,0|MEDAL_TOTAL,2,5,0,0");
 		GameObject newMark = GameScene.mainUI.mainMissionNew;
 		Assert.True(newMark.activeSelf);
 		TestHost.Click("MainUIManager.onSelectMissionButton");
@@ -124,7 +115,7 @@ public class MenuTests
 	[Fact]
 	public void MapSelectTakesOnlyAnUnlockedMap()
 	{
-		string dir = startWith("TOTAL_SCORE=6000", "ACCESS_DATE=2");
+		string dir = TestHost.StartWith("TOTAL_SCORE=6000", "ACCESS_DATE=2");
 		TestHost.Click("MainUIManager.onSelectMapButton");
 		Assert.Equal("Grassland", TestHost.Label("mapSelectUI/nameLabel"));
 		TestHost.Click("MapSelectManager.onSelectRight");
@@ -146,7 +137,7 @@ public class MenuTests
 	[Fact]
 	public void CollectionShowsACellPerTrainAndPlaysOnlyAnOwnedOne()
 	{
-		startWith();
+		TestHost.StartWith();
 		TestHost.Click("MainUIManager.onSelectCharacterButton");
 		TestHost.Click("CharacterSelectManager.onSelectCollectionButton");
 		Assert.Equal("1/8", TestHost.Label("collectionUI/amountLabel"));
@@ -169,7 +160,7 @@ public class MenuTests
 	[Fact]
 	public void TicketShopOnADashRunsTheDashWhenClosedWithATicket()
 	{
-		startWith("TUTORIAL_COUNT=3");
+		TestHost.StartWith("TUTORIAL_COUNT=3");
 		TestHost.Click("MainUIManager.onSelectStartButton");
 		TestHost.Step(3f);
 		TestHost.Click("MainGame.onDashButton");
@@ -187,7 +178,7 @@ public class MenuTests
 	[Fact]
 	public void CoinShopBuysOnYesOnlyAndSendsToTheGemShopWithoutGems()
 	{
-		startWith("COIN_COUNT=100", "GEM_COUNT=250");
+		TestHost.StartWith("COIN_COUNT=100", "GEM_COUNT=250");
 		TestHost.Click("MainUIManager.onSelectCoinShop");
 		TestHost.Click("CoinShopManager.onSelectItem", "1");
 		Assert.Equal("Do you want to buy this?", TestHost.Label("popupPanel/textLabel"));
@@ -212,7 +203,7 @@ public class MenuTests
 	[Fact]
 	public void AttendanceGivesTheDaysRewardOnceADay()
 	{
-		startWith("ACCESS_DATE=6", "ACCESS_UPDATE_DATE=1", "ATTEND_DATE=1");
+		TestHost.StartWith("ACCESS_DATE=6", "ACCESS_UPDATE_DATE=1", "ATTEND_DATE=1");
 		TestHost.Native("StartGame", "p1");
 		Assert.Equal("Day 7", TestHost.Label("dayLabel"));
 		Assert.Equal(10, data.playData.gemCount);	// the seventh day gives gems
@@ -235,7 +226,7 @@ public class MenuTests
 	[Fact]
 	public void BackKeyClosesTheTopPopupAndWaitsForTheConnectPanel()
 	{
-		startWith();
+		TestHost.StartWith();
 		TestHost.Click("MainUIManager.onSelectSettingButton");
 		TestHost.Click("MainUIManager.onSelectCoinShop");
 		TestHost.Click("CoinShopManager.onSelectItem", "0");	// no gems: the gem shop

@@ -13,14 +13,6 @@ public class StageTests
 	static string saved(string dir) { return File.ReadAllText(Path.Combine(dir, "savedata.txt")); }
 	static int heroBlock() { return int.Parse(Regex.Match(TestHost.Map(), @"block (\d+),").Groups[1].Value); }
 
-	static string startWith(params string[] saveLines)
-	{
-		string dir = TestHost.NewSaveDir();
-		File.WriteAllLines(Path.Combine(dir, "savedata.txt"), saveLines);
-		TestHost.Start();
-		TestHost.Step(1f);
-		return dir;
-	}
 
 	// Plays as a player reading the map: swipes each corner when the train stands on it (but the
 	// one numbered skipCorner) until the result or the review popup shows; gives the corners swiped.
@@ -46,7 +38,7 @@ public class StageTests
 	[Fact]
 	public void StageRunReachesTheClearLineSavesStage2WhichOpensWithTheDoubleTurnTutorial()
 	{
-		string dir = startWith("TUTORIAL_COUNT=3", "BEST_SCORE=300");
+		string dir = TestHost.StartWith("TUTORIAL_COUNT=3", "BEST_SCORE=300");
 		TestHost.Click("MainUIManager.onSelectModeButton");
 		Assert.Equal("1", TestHost.Label("modeSelectUI/stageBestLabel"));
 		TestHost.Click("ModeSelectManager.onSelectStageMode");
@@ -84,7 +76,7 @@ public class StageTests
 	[Fact]
 	public void AStageLaysTheSegmentsOfItsListAtItsSpeedThenTheClearLine()
 	{
-		startWith("TUTORIAL_COUNT=3", "BEST_SCORE=300", "BEST_STAGE=14", "SELECTED_MODE=STAGE");
+		TestHost.StartWith("TUTORIAL_COUNT=3", "BEST_SCORE=300", "BEST_STAGE=14", "SELECTED_MODE=STAGE");
 		// stage 15 of the shipped list: its speed and corners (the first segment has four more ups)
 		string line = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Resources/Data/city.json")).First(l => l.Contains("\"stage\": 15,"));
 		float speed = float.Parse(Regex.Match(line, @"""speed"": ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
@@ -114,7 +106,7 @@ public class StageTests
 	[Fact]
 	public void AFallKeepsTheStageAndClearingTheLastStageShowsTheAllClear()
 	{
-		string dir = startWith("TUTORIAL_COUNT=3", "BEST_SCORE=300", "SELECTED_MODE=STAGE");
+		string dir = TestHost.StartWith("TUTORIAL_COUNT=3", "BEST_SCORE=300", "SELECTED_MODE=STAGE");
 		TestHost.Click("MainUIManager.onSelectStartButton");
 		play(skipCorner: 3);
 		Assert.False(GameScene.mainGame.stageResultAnimation.activeSelf);	// the start banner has gone, no clear
@@ -125,7 +117,7 @@ public class StageTests
 		Assert.Equal("1", TestHost.Label("mainStageLabel"));
 		Assert.Contains("next turn LEFT at block 9", TestHost.Map());
 
-		dir = startWith("TUTORIAL_COUNT=3", "BEST_SCORE=300", "BEST_STAGE=19", "SELECTED_MODE=STAGE");
+		dir = TestHost.StartWith("TUTORIAL_COUNT=3", "BEST_SCORE=300", "BEST_STAGE=19", "SELECTED_MODE=STAGE");
 		TestHost.Click("MainUIManager.onSelectStartButton");
 		Assert.Equal(40, play().Count);
 		TestHost.Click("ReviewPopupManager.onSelectLater");	// stage 20 cleared: the review request first

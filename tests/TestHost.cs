@@ -28,6 +28,16 @@ public static class TestHost
 		return game;
 	}
 
+	// A new save folder holding the given save lines, then the scene's start and its first second.
+	public static string StartWith(params string[] saveLines)
+	{
+		string dir = NewSaveDir();
+		File.WriteAllLines(Path.Combine(dir, "savedata.txt"), saveLines);
+		Start();
+		Step(1f);
+		return dir;
+	}
+
 	public static void Step(float seconds) { HostCommands.Wait(seconds); }
 	public static void Click(string componentAndMethod, string argument = null) { HostCommands.Click(componentAndMethod, argument); }
 	public static void Native(string method, string argument = null) { HostCommands.Native(method, argument); }
