@@ -220,13 +220,12 @@ namespace GameHost
 				{
 					object corner = _field(blocks[i], "cornerType");
 					if (corner == null) continue;
-					string way = corner.ToString();
-					next = way.Substring(way.IndexOf('_') + 1) + " at block " + i + " (" + (i - heroIndex) + " ahead)";
+					next = _turn(corner) + " at block " + i + " (" + (i - heroIndex) + " ahead)";
 					break;
 				}
 				// the turn is swiped while the train stands on its corner rail
-				object here = heroIndex < blocks.Count ? _field(blocks[heroIndex], "cornerType") : null;
-				if (here != null) next += ", on a " + here.ToString().Substring(here.ToString().IndexOf('_') + 1) + " corner now";
+				object here = _field(hero, "cornerType");
+				if (here != null) next += ", on a " + _turn(here) + " corner now";
 				sb.AppendLine("map: train at (" + hx + "," + hy + "), block " + heroIndex + ", next turn " + next);
 				// the slide hint over the train after a revive or a dash: the way to swipe
 				GameObject slide = (GameObject)_field(game, "_reviveSlide");
@@ -252,6 +251,13 @@ namespace GameHost
 				case GameData.RAIL_WAY.LEFT_UP: return '\\';
 				default: return '/';
 			}
+		}
+
+		// the way a corner turns to: UP_RIGHT -> RIGHT
+		static string _turn(object corner)
+		{
+			string way = corner.ToString();
+			return way.Substring(way.IndexOf('_') + 1);
 		}
 
 		static bool _visible(object info)

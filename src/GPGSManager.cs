@@ -264,10 +264,7 @@ public class GPGSManager : RealTimeMultiplayerListener
 			pvpData.speedLevel = 0;
 			pvpData.isWin = false;
 			playerInfo.initRound();
-			enemyInfo.isFirst = false;
-			enemyInfo.isClear = null;
-			enemyInfo.isDrop = false;
-			enemyInfo.isConclusionResult = false;
+			enemyInfo.initRound();
 			checkDisconnectTime = 0;
 			isInitConnectTime = false;
 

@@ -467,11 +467,7 @@ namespace UnityEngine
 			if (type == typeof(AudioClip)) return new AudioClip(name);
 			if (type != typeof(GameObject) && type != typeof(Transform) && (!CanAdd(type) || _wireChain.Contains(type))) return null;
 			GameObject g;
-			if (name.EndsWith("Prefab") || name.EndsWith("Prafab"))
-			{
-				g = new GameObject(name) { _template = true };
-				g._activeSelf = false;
-			}
+			if (name.EndsWith("Prefab") || name.EndsWith("Prafab")) g = MakeTemplate(name);
 			else
 			{
 				Transform existing = owner.transform.Find(name);
