@@ -51,7 +51,8 @@ public class ResultPopupManager : MonoBehaviour
 
 	/// <summary>
 	/// MainGame adds the run to the totals, play count and best stage right after this call, so
-	/// the unlocks that read those are checked one frame later.
+	/// the unlocks that read those are checked one frame later. What this stages is written with
+	/// MainGame's save that follows.
 	/// </summary>
 	public void updateResultUI(GameData.ScoreData scoreData)
 	{
@@ -170,7 +171,6 @@ public class ResultPopupManager : MonoBehaviour
 			bestNew.SetActive(true);
 			AchievementManager.getInstance().setScore(gameData.playData.bestScore);
 		}
-		SaveData.getInstance().updateSaveData();
 	}
 
 	/// <summary>
@@ -181,7 +181,6 @@ public class ResultPopupManager : MonoBehaviour
 		GameData gameData = GameData.getInstance();
 		string before = string.Join("|", gameData.missionStringDataList.ToArray());
 		gameData.updateMissionResult(scoreData.score, scoreData.medalType);
-		SaveData.getInstance().updateSaveData();
 
 		if(before == string.Join("|", gameData.missionStringDataList.ToArray())) return;
 
@@ -208,7 +207,6 @@ public class ResultPopupManager : MonoBehaviour
 		{
 			gameData.playData.bonusTotalCount = Mathf.Min(scoreData.tailCount, gameData.MAX_BONUS_TAIL);
 			SaveData.getInstance().setData(SaveData.SAVE_DATA.BONUS_TOTAL_COUNT, gameData.playData.bonusTotalCount.ToString());
-			SaveData.getInstance().updateSaveData();
 		}
 
 		_isReadyBonus = gameData.playData.bonusTotalCount >= gameData.MAX_BONUS_TAIL;
@@ -224,7 +222,6 @@ public class ResultPopupManager : MonoBehaviour
 		GameData gameData = GameData.getInstance();
 		gameData.playData.bonusTotalCount = 0;
 		SaveData.getInstance().setData(SaveData.SAVE_DATA.BONUS_TOTAL_COUNT, "0");
-		SaveData.getInstance().updateSaveData();
 		bonusCountLabel.text = "0/" + gameData.MAX_BONUS_TAIL;
 
 		bonusPopup.SetActive(true);
