@@ -35,7 +35,7 @@ public class CombineBlockManager
 	public void initBlockTypeList()
 	{
 		// The file is read once per name; a run that starts again keeps the loaded lists.
-		if (_loadFileName == stageFileName && _stageBlockList.Count > 0)
+		if (_loadFileName == stageFileName)
 		{
 			return;
 		}
@@ -45,12 +45,6 @@ public class CombineBlockManager
 		_loadFileName = stageFileName;
 
 		TextAsset textAsset = Resources.Load<TextAsset>("Data/" + stageFileName);
-		if (textAsset == null)
-		{
-			Debug.LogError("STAGE FILE NOT FOUND = " + stageFileName);
-			return;
-		}
-
 		LitJson.JsonData stageList = LitJson.JsonMapper.ToObject(textAsset.text)["stages"];
 		for (int i = 0; i < stageList.Count; i++)
 		{
@@ -61,7 +55,7 @@ public class CombineBlockManager
 			LitJson.JsonData blocks = stageList[i]["blocks"];
 			for (int j = 0; j < blocks.Count; j++)
 			{
-				blockList.Add((GameData.BLOCK_TYPE)Enum.Parse(typeof(GameData.BLOCK_TYPE), blocks[j].ToString()));
+				blockList.Add(_getBlockType(blocks[j].ToString()));
 			}
 			_stageBlockList.Add(blockList);
 		}
@@ -71,11 +65,6 @@ public class CombineBlockManager
 	public List<GameData.BLOCK_TYPE> getStageBlockList(GameData.MODE_STAGE_ID stageID)
 	{
 		initBlockTypeList();
-		if (_stageBlockList.Count == 0)
-		{
-			return new List<GameData.BLOCK_TYPE>() { GameData.BLOCK_TYPE.U5 };
-		}
-
 		return new List<GameData.BLOCK_TYPE>(_stageBlockList[_getStageIndex(stageID)]);
 	}
 
@@ -83,11 +72,6 @@ public class CombineBlockManager
 	public float getStageSpeed(GameData.MODE_STAGE_ID stageID)
 	{
 		initBlockTypeList();
-		if (_stageSpeedList.Count == 0)
-		{
-			return 0.35f;
-		}
-
 		return _stageSpeedList[_getStageIndex(stageID)];
 	}
 

@@ -146,7 +146,7 @@ public class SaveData
 		_dataDic[key] = value;
 	}
 
-	/// <summary>Writes every staged value to the save file (through a temporary file, so a crash leaves the old one).</summary>
+	/// <summary>Writes every staged value to the save file.</summary>
 	public void updateSaveData()
 	{
 		string path = _getSavePath();
@@ -156,9 +156,7 @@ public class SaveData
 		{
 			lines.Add(item.Key + "=" + item.Value);
 		}
-		string tempPath = path + ".tmp";
-		File.WriteAllLines(tempPath, lines);
-		File.Move(tempPath, path, true);
+		File.WriteAllLines(path, lines);
 	}
 
 	#endregion
