@@ -60,18 +60,19 @@ public class AttendPopupManager : MonoBehaviour
 			rewardIcon.spriteName = "ui_reward_coin";
 			rewardLabel.text = "x" + DAY_COIN_REWARD[dayOfWeek];
 			GameData.getInstance().playData.coinCount += DAY_COIN_REWARD[dayOfWeek];
-			GameData.getInstance().updateCoinCount(true);
+			GameData.getInstance().updateCoinCount(false);
 		}
 		else
 		{
 			rewardIcon.spriteName = "ui_reward_gem";
 			rewardLabel.text = "x" + WEEK_GEM_REWARD;
 			GameData.getInstance().playData.gemCount += WEEK_GEM_REWARD;
-			GameData.getInstance().updateGemCount(true);
+			GameData.getInstance().updateGemCount(false);
 		}
 
 		GameData.getInstance().playData.attendDate = date;
 		SaveData.getInstance().setData(SaveData.SAVE_DATA.ATTEND_DATE, date.ToString());
+		// one write for the reward and the day
 		SaveData.getInstance().updateSaveData();
 		GameData.getInstance().getMainGame().playBuySound();
 
