@@ -4,10 +4,9 @@
 // (host), the second connects. The guest's hello names the variant (room number); the host pairs
 // only with the same variant and refuses others, and a refused guest tries again every second.
 // Frames are a 4-byte big-endian length and the payload. Messages are delivered on the engine's
-// frame loop (a hidden per-frame pump); a closed socket is a peer that left. The service knows
+// frame loop (queued for the next frame); a closed socket is a peer that left. The service knows
 // nothing of the game's messages.
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -33,14 +32,12 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		private const string ACCEPTED = "OK";
 		private const string REFUSED = "REFUSED";
 
-		private readonly ConcurrentQueue<Action> _events = new ConcurrentQueue<Action>();
 		private readonly object _lock = new object();
 		private RealTimeMultiplayerListener _listener;
 		private volatile int _session;
 		private TcpListener _host;
 		private TcpClient _peer;
 		private NetworkStream _stream;
-		private RoomPump _pump;
 
 		public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
 		{
@@ -48,7 +45,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			_listener = listener;
 			int session;
 			lock(_lock)	session = ++_session;
-			_ensurePump();
 			Debug.Log("PLAY GAMES ROOM QUICK GAME variant " + variant + " on port " + _port());
 
 			Thread joinThread = new Thread(() => _join(session, variant));
@@ -82,25 +78,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			if(listener == null)	return;
 
 			Debug.Log("PLAY GAMES ROOM LEAVE");
-			_ensurePump();
-			_events.Enqueue(() => listener.OnLeftRoom());
-		}
-
-		// Called each frame by the pump: hands the socket threads' events to the listener.
-		internal void Pump()
-		{
-			Action roomEvent;
-			while(_events.TryDequeue(out roomEvent))	roomEvent();
-		}
-
-		private void _ensurePump()
-		{
-			if(_pump != null)	return;
-
-			GameObject pumpObject = new GameObject("PlayGamesRoom");
-			UnityEngine.Object.DontDestroyOnLoad(pumpObject);
-			_pump = pumpObject.AddComponent<RoomPump>();
-			_pump.client = this;
+			EngineHost.RunNextFrame(() => listener.OnLeftRoom());
 		}
 
 		private static int _port()
@@ -113,7 +91,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		// Delivers to the listener only while the room it belongs to is still the current one.
 		private void _post(int session, Action<RealTimeMultiplayerListener> roomEvent)
 		{
-			_events.Enqueue(() =>
+			EngineHost.RunNextFrame(() =>
 			{
 				if(session == _session && _listener != null)	roomEvent(_listener);
 			});
@@ -307,16 +285,5 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			return buffer;
 		}
 		#endregion
-	}
-
-	// The per-frame pump that the room adds to an object of its own.
-	internal class RoomPump : MonoBehaviour
-	{
-		internal RealTimeMultiplayerClient client;
-
-		private void Update()
-		{
-			if(client != null)	client.Pump();
-		}
 	}
 }
