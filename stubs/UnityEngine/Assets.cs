@@ -44,37 +44,27 @@ namespace UnityEngine
 		public void Apply() { }
 	}
 
-	/// <summary>Data files shipped under the output folder's Resources/ are read for real; anything else is a blank placeholder named after the path.</summary>
+	/// <summary>Data files shipped under the output folder's Resources/ are read for real; a sound is a blank placeholder named after the path.</summary>
 	public static class Resources
 	{
-		static readonly string[] _dataExtensions = { ".json", ".txt", ".bytes" };
 		static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
 
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-		public static Object Load(string path, Type type)
+		public static T Load<T>(string path) where T : Object
 		{
-			string key = type.FullName + ":" + path;
-			if (_cache.TryGetValue(key, out Object cached)) return cached;
-			string shortName = Path.GetFileName(path);
-			string file = null;
-			foreach (string ext in _dataExtensions)
-			{
-				string candidate = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-				if (File.Exists(candidate)) { file = candidate; break; }
-			}
+			string key = typeof(T).FullName + ":" + path;
+			if (_cache.TryGetValue(key, out Object cached)) return (T)cached;
 			Object asset;
-			if (file != null && type.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(File.ReadAllText(file)) { name = shortName };
-			else if (type == typeof(TextAsset)) { Debug.LogWarning("no data file Resources/" + path); return null; }
-			else if (type == typeof(Object) || type == typeof(GameObject)) asset = EngineHost.MakeTemplate(shortName);
-			else if (type == typeof(AudioClip)) asset = new AudioClip(shortName);
-			else if (type == typeof(Texture2D)) asset = new Texture2D(1, 1) { name = shortName };
-			else if (!type.IsAbstract && typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
-				asset = (Object)Activator.CreateInstance(type);
+			if (typeof(T) == typeof(TextAsset))
+			{
+				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+				if (!File.Exists(file)) { Debug.LogWarning("no data file Resources/" + path); return null; }
+				asset = new TextAsset(File.ReadAllText(file));
+			}
+			else if (typeof(T) == typeof(AudioClip)) asset = new AudioClip(path);
 			else return null;
-			asset.name = shortName;
+			asset.name = Path.GetFileName(path);
 			_cache[key] = asset;
-			return asset;
+			return (T)asset;
 		}
 
 		internal static void ClearCache() { _cache.Clear(); }

@@ -483,8 +483,8 @@ namespace UnityEngine
 			return g.GetComponent(type);
 		}
 
-		/// <summary>A placeholder asset object standing for a prefab (Resources or scene template).</summary>
-		internal static GameObject MakeTemplate(string name)
+		/// <summary>A detached, inactive object standing for a prefab the scene would carry.</summary>
+		static GameObject MakeTemplate(string name)
 		{
 			GameObject g = new GameObject(name) { _template = true };
 			g._activeSelf = false;
