@@ -196,7 +196,11 @@ public class GameData
 		public int accessDate, accessUpdateDate, attendDate;
 		public int pvpWinCount, pvpLoseCount, pvpPlayCount, pvpMaxPlayCount = 10;
 		public float interstitialStartTime, pvpInterstitialStartTime, pvpMaxInterstitialTime = 200f;
-		public string playerName = string.Empty;
+		/// <summary>The signed-in name (the play-games sign-in sets it on GPGSManager's player).</summary>
+		public string playerName
+		{
+			get { return GPGSManager.getInstance().playerInfo.name; }
+		}
 	}
 
 	public class ConfigInfo

@@ -89,8 +89,6 @@ public class SaveData
 		playData.attendDate = _getInt(SAVE_DATA.ATTEND_DATE, 0);
 		playData.pvpWinCount = _getInt(SAVE_DATA.PVP_WIN_COUNT, 0);
 		playData.pvpLoseCount = _getInt(SAVE_DATA.PVP_LOSE_COUNT, 0);
-		string playerName = Environment.GetEnvironmentVariable("GAME_PLAYER_NAME");
-		playData.playerName = string.IsNullOrEmpty(playerName) ? "Player" : playerName;
 
 		gameData.loadTrainData(_getString(SAVE_DATA.TRAIN_DATA));
 		gameData.loadTailData(_getString(SAVE_DATA.TAIL_DATA));

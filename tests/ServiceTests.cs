@@ -152,6 +152,9 @@ public class ServiceTests
 			Assert.Equal("kim-7", GPGSManager.getInstance().playerInfo.userID);
 			Assert.Equal(100, PlayGamesPlatform.Instance.AchievementProgress["ACHIEVEMENT_ID_1"]);
 			Assert.Contains("PLAY GAMES LEADERBOARD OPENED LEADERBOARD_ID", _log(() => TestHost.Click("MainUIManager.onSelectRankingButton")));
+			// the PvP lobby shows the signed-in name
+			TestHost.Click("MainUIManager.onSelectPvpButton");
+			Assert.Equal("Kim", TestHost.Label("pvpWorldPanel/nameLabel"));
 		}
 		finally
 		{
