@@ -87,9 +87,18 @@ namespace GameHost
 			_invoke(target, type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name == name).ToArray(), argument);
 		}
 
+		// The phone's messages: NativeConnect's base methods, less restoreItem, which only the store's
+		// restore sends (the billing stand-in); its helpers are never messages.
+		public static readonly string[] PHONE_MESSAGES = { "StartGame", "IsInstallInfiniteStaircase", "lockVideoAd", "isLoadedVideoAd", "completeVideoAd", "resumePurchaseItem", "completePurchaseItem", "failedPurchaseItem", "restoreEmpty" };
+
 		// The phone's message to NativeConnect (as the engine's SendMessage, private methods too).
 		public static void Native(string method, string argument = null)
 		{
+			if (Array.IndexOf(PHONE_MESSAGES, method) < 0)
+			{
+				Console.Error.WriteLine("native: " + method + " is not a message from the phone; refused");
+				return;
+			}
 			Component target = activeComponents(typeof(NativeConnect)).FirstOrDefault();
 			if (target == null) throw new InvalidOperationException("no NativeConnect");
 			_invoke(target, typeof(NativeConnect).GetMethods(ALL).Where(m => m.Name == method).ToArray(), argument ?? string.Empty);

@@ -48,6 +48,14 @@ public class ServiceTests
 		Assert.DoesNotContain("Purchase failed", _log(() => TestHost.Step(9f)));
 		Assert.Equal(0, GameData.getInstance().playData.dashTicket);
 		Assert.True(Singleton<RequestServer>.Instance.isProvideDic[0]);
+
+		// the store's restore and the item helper are not the phone's messages: refused, nothing given
+		log = _log(() => { TestHost.Native("restoreItem", "x"); TestHost.Native("_provideItem", "DASH_TICKET_3"); });
+		Assert.Contains("native: restoreItem is not a message from the phone; refused", log);
+		Assert.Contains("native: _provideItem is not a message from the phone; refused", log);
+		Assert.DoesNotContain("PROVIDE ITEM", log);
+		Assert.Equal(0, GameData.getInstance().playData.dashTicket);
+		Assert.False(GameData.getInstance().onOffDic[GameData.ONOFF_ID.IS_REMOVE_ADS]);
 	}
 
 	[Fact]
@@ -102,11 +110,10 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void BillingFailuresGiveNothingAndRestoredRemoveAdsStopsInterstitials()
+	public void BillingFailuresGiveNothingAndPaidRemoveAdsStopsInterstitials()
 	{
-		TestHost.NewSaveDir();
-		MainGame game = TestHost.Start();
-		TestHost.Step(0.5f);
+		_startWithServer(SERVER_URL);
+		MainGame game = GameScene.mainGame;
 		TestHost.Click("MainUIManager.onSelectSettingButton");
 		game.showConnectPanel();
 		Assert.True(game.connectPanel.activeSelf);
@@ -119,10 +126,11 @@ public class ServiceTests
 		Assert.True(game.adsBg.activeSelf);
 		Assert.Contains("PLUGIN SHOW INTERSTITIAL", _log(game.showInterstitial));
 
-		// the phone's restore of the remove-ads purchase
-		log = _log(() => TestHost.Native("restoreItem", "{\"itemIndex\":\"6\"}"));
+		// a paid remove-ads purchase (only this test's own call makes the server answer paid)
+		ReceiptServer.AnswerPaidForTests = true;
+		try { log = _log(() => { TestHost.Native("completePurchaseItem", "{\"itemIndex\":\"6\",\"receipt1\":\"a\",\"receipt2\":\"b\"}"); TestHost.Step(0.1f); }); }
+		finally { ReceiptServer.AnswerPaidForTests = false; }
 		Assert.Contains("INAPP PROVIDE ITEM = REMOVE_ADS", log);
-		Assert.DoesNotContain("Purchase complete", log);
 		Assert.False(game.adsBg.activeSelf);
 		Assert.Contains("settingPopup/removeAdsComplete : ui_setting_remove_ads_complete", TestHost.Show());
 		Assert.DoesNotContain("removeAdsButton", TestHost.Show());
