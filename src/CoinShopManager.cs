@@ -109,6 +109,7 @@ public class CoinShopManager : MonoBehaviour
 	public void initCoinShop(Action closeCoinShop = null)
 	{
 		_closeCoinShop = closeCoinShop;
+		_updateGemCoinLabel();
 	}
 
 	void OnEnable() 

@@ -198,6 +198,10 @@ public class MenuTests
 		TestHost.Back();
 		Assert.Empty(data.popupTypeList);
 		Assert.Equal("3800", TestHost.Label("mainPanel/mainCoinLabel"));
+
+		TestHost.Native("StartGame", "p1");	// the day's attendance: +100 coins
+		TestHost.Click("MainUIManager.onSelectCoinShop");
+		Assert.Equal("3900", TestHost.Label("coinShopUI/coinLabel"));
 	}
 
 	[Fact]
