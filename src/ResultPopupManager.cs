@@ -7,7 +7,8 @@ using System.Collections.Generic;
 /// Result screen of a normal, stage or bonus run: score, best (new best marked), medal, coins and
 /// tail cars of the run. It adds the run to the train's exp and best and to the player's best,
 /// counts it in the missions, announces what the run unlocked, and adds the run's tail cars to the
-/// bonus count; a full count turns retry into the bonus run. A bonus run's result offers the
+/// bonus count; a full count turns retry into the bonus run. A bonus run's result keeps a new best
+/// and checks the unlocks like any other, offers the
 /// doubled coins and clears the count.
 /// </summary>
 public class ResultPopupManager : MonoBehaviour
@@ -77,6 +78,7 @@ public class ResultPopupManager : MonoBehaviour
 
 		if(isBonusRun)
 		{
+			_updateBestScore(scoreData, isStageMode);
 			_updateBonusResult(scoreData);
 		}
 		else
@@ -109,10 +111,7 @@ public class ResultPopupManager : MonoBehaviour
 		}
 
 		StopAllCoroutines();
-		if(!isBonusRun)
-		{
-			StartCoroutine(_checkUnlock());
-		}
+		StartCoroutine(_checkUnlock());
 	}
 
 	/// <summary>
@@ -151,7 +150,7 @@ public class ResultPopupManager : MonoBehaviour
 	#region PRIVATE_FUNCTION
 
 	/// <summary>
-	/// Train exp (tails reaching their level open) and best, and the player's best in normal mode.
+	/// Train exp (tails reaching their level open) and best, then the player's best.
 	/// </summary>
 	private void _updateRunData(GameData.ScoreData scoreData, bool isStageMode)
 	{
@@ -164,6 +163,15 @@ public class ResultPopupManager : MonoBehaviour
 			gameData.updateTrainData(trainID, null, null, null, null, scoreData.score, false);
 		}
 
+		_updateBestScore(scoreData, isStageMode);
+	}
+
+	/// <summary>
+	/// The player's best in normal mode, bonus runs included.
+	/// </summary>
+	private void _updateBestScore(GameData.ScoreData scoreData, bool isStageMode)
+	{
+		GameData gameData = GameData.getInstance();
 		if(!isStageMode && scoreData.score > gameData.playData.bestScore)
 		{
 			gameData.playData.bestScore = scoreData.score;

@@ -104,7 +104,8 @@ public class ResultTests
 	[Fact]
 	public void FullTailCountLeadsIntoTheBonusRunAndItsDoubledCoins()
 	{
-		MainGame game = Begin("COIN_COUNT=500\nBONUS_TOTAL_COUNT=19\n");
+		MainGame game = Begin("COIN_COUNT=500\nBONUS_TOTAL_COUNT=19\nTOTAL_SCORE=4900\n");
+		string saveFile = Path.Combine(System.Environment.GetEnvironmentVariable("GAME_SAVE_DIR"), "savedata.txt");
 		Drive(game, 40);
 		TestHost.Step(3f);
 		Assert.Equal("20/20", TestHost.Label("resultPanel/bonusCountLabel"));
@@ -128,6 +129,10 @@ public class ResultTests
 		Assert.Equal(runCoins.ToString(), TestHost.Label("bonusPopup/coinLabel"));
 		Assert.Contains("bonusPopup/videoButton : ui_button_video", TestHost.Show());
 		Assert.Equal("0/20", TestHost.Label("resultPanel/bonusCountLabel"));
+		// the bonus run's best is saved, and its score takes the total past the desert's 5000
+		Assert.Contains("BEST_SCORE=" + game.getScore() + "\n", File.ReadAllText(saveFile));
+		Assert.Equal("Desert", TestHost.Label("unlockPanel/nameLabel"));
+		TestHost.Click("UnlockPopupManager.onSelectClose");
 
 		TestHost.Click("ResultBonusPopupManager.onSelectBonusVideo");
 		TestHost.Step(0.1f);
@@ -137,7 +142,7 @@ public class ResultTests
 		TestHost.Back();	// home: the map before comes back
 		Assert.Equal(GameData.MENU_TYPE.MAIN, GameData.getInstance().menuType);
 		Assert.Equal(GameData.MAP_ID.grassland, GameData.getInstance().selectedMap);
-		Assert.Contains("BONUS_TOTAL_COUNT=0", File.ReadAllText(Path.Combine(System.Environment.GetEnvironmentVariable("GAME_SAVE_DIR"), "savedata.txt")));
+		Assert.Contains("BONUS_TOTAL_COUNT=0", File.ReadAllText(saveFile));
 	}
 
 	[Fact]
