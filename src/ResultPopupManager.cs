@@ -8,8 +8,7 @@ using System.Collections.Generic;
 /// tail cars of the run. It adds the run to the train's exp and best and to the player's best,
 /// counts it in the missions, announces what the run unlocked, and adds the run's tail cars to the
 /// bonus count; a full count turns retry into the bonus run. A bonus run's result keeps a new best
-/// and checks the unlocks like any other, offers the
-/// doubled coins and clears the count.
+/// and checks the unlocks like any other, offers the doubled coins and clears the count.
 /// </summary>
 public class ResultPopupManager : MonoBehaviour
 {
