@@ -12,69 +12,442 @@ public class GameData
 {
 	#region ENUM
 
-	public enum TRAIN_ID { locomotive, tram, bullet, steam, subway, monorail, cable, rocket }
+	public enum TRAIN_ID
+	{
+		locomotive,
+		tram,
+		bullet,
+		steam,
+		subway,
+		monorail,
+		cable,
+		rocket,
+	}
+
 	public enum TAIL_ID
 	{
-		locomotive1, locomotive2, locomotive3, tram1, tram2, tram3, bullet1, bullet2, bullet3,
-		steam1, steam2, steam3, subway1, subway2, subway3, monorail1, monorail2, monorail3,
-		cable1, cable2, cable3, rocket1, rocket2, rocket3
+		locomotive1,
+		locomotive2,
+		locomotive3,
+		tram1,
+		tram2,
+		tram3,
+		bullet1,
+		bullet2,
+		bullet3,
+		steam1,
+		steam2,
+		steam3,
+		subway1,
+		subway2,
+		subway3,
+		monorail1,
+		monorail2,
+		monorail3,
+		cable1,
+		cable2,
+		cable3,
+		rocket1,
+		rocket2,
+		rocket3,
 	}
-	public enum MAP_ID { grassland, desert, snowfield, bonus }
-	public enum MODE_ID { NORMAL, STAGE, REALTIME }
+
+	public enum MAP_ID
+	{
+		grassland,
+		desert,
+		snowfield,
+		bonus,
+	}
+
+	public enum MODE_ID
+	{
+		NORMAL,
+		STAGE,
+		REALTIME,
+	}
+
 	public enum MODE_STAGE_ID
 	{
-		STAGE_1 = 0, STAGE_2, STAGE_3, STAGE_4, STAGE_5, STAGE_6, STAGE_7, STAGE_8, STAGE_9, STAGE_10,
-		STAGE_11, STAGE_12, STAGE_13, STAGE_14, STAGE_15, STAGE_16, STAGE_17, STAGE_18, STAGE_19, STAGE_20
+		STAGE_1 = 0,
+		STAGE_2,
+		STAGE_3,
+		STAGE_4,
+		STAGE_5,
+		STAGE_6,
+		STAGE_7,
+		STAGE_8,
+		STAGE_9,
+		STAGE_10,
+		STAGE_11,
+		STAGE_12,
+		STAGE_13,
+		STAGE_14,
+		STAGE_15,
+		STAGE_16,
+		STAGE_17,
+		STAGE_18,
+		STAGE_19,
+		STAGE_20,
 	}
-	public enum SCENE_ID { MAIN, GAME }
-	public enum MENU_TYPE { MAIN, GAME, RESULT, CHARACTER, MODE, COLLECTION, MAP, MISSION }
-	public enum MAIN_UI { MAIN, RESULT, GAME_TOP, MAIN_TRAIN, SETTING, MISSION, COIN_SHOP, GEM_SHOP }
+
+	public enum SCENE_ID
+	{
+		MAIN,
+		GAME,
+	}
+
+	public enum MENU_TYPE
+	{
+		MAIN,
+		GAME,
+		RESULT,
+		CHARACTER,
+		MODE,
+		COLLECTION,
+		MAP,
+		MISSION,
+	}
+
+	public enum MAIN_UI
+	{
+		MAIN,
+		RESULT,
+		GAME_TOP,
+		MAIN_TRAIN,
+		SETTING,
+		MISSION,
+		COIN_SHOP,
+		GEM_SHOP,
+	}
+
 	public enum POPUP_TYPE
 	{
-		ATTEND_POPUP, CHARACTER_SELECT, COIN_SHOP, COLLECTION, CONTINUE, GEM_SHOP, MAP_SELECT, MISSION,
-		MODE_SELECT, PAUSE, POPUP, PROMOTION_POPUP, PVP_POPUP, PVP_TIER, REWARD_POPUP, SETTING, SHARE,
-		SHOP, TUTORIAL, UNLOCK_POPUP
+		ATTEND_POPUP,
+		CHARACTER_SELECT,
+		COIN_SHOP,
+		COLLECTION,
+		CONTINUE,
+		GEM_SHOP,
+		MAP_SELECT,
+		MISSION,
+		MODE_SELECT,
+		PAUSE,
+		POPUP,
+		PROMOTION_POPUP,
+		PVP_POPUP,
+		PVP_TIER,
+		REWARD_POPUP,
+		SETTING,
+		SHARE,
+		SHOP,
+		TUTORIAL,
+		UNLOCK_POPUP,
 	}
+
 	/// <summary>Sorting orders of the game world; tail cars add their index to TAIL.</summary>
-	public enum GAME_LAYER { BG = 0, BLOCK = 1, BLOCK_OBJECT = 2, TAIL = 10, HERO = 40, COMBO_EFFECT = 50, MAIN_UI = 60 }
-	public enum BLOCK_WAY { CENTER, UP, LEFT, RIGHT }
-	public enum HERO_WAY { UP, LEFT, RIGHT }
-	public enum DRAG_WAY { NONE, UP, LEFT, RIGHT }
-	public enum RAIL_WAY { UP, LEFT, RIGHT, LEFT_UP, RIGHT_UP, UP_LEFT, UP_RIGHT }
-	public enum CORNER_TYPE { LEFT_UP, RIGHT_UP, UP_LEFT, UP_RIGHT }
-	public enum TRAP_WAY { LEFT_RIGHT, LEFT_UP, RIGHT_UP, UP_LEFT, UP_RIGHT, DOWN_LEFT }
+	public enum GAME_LAYER
+	{
+		BG = 0,
+		BLOCK = 1,
+		BLOCK_OBJECT = 2,
+		TAIL = 10,
+		HERO = 40,
+		COMBO_EFFECT = 50,
+		MAIN_UI = 60,
+	}
+
+	public enum BLOCK_WAY
+	{
+		CENTER,
+		UP,
+		LEFT,
+		RIGHT,
+	}
+
+	public enum HERO_WAY
+	{
+		UP,
+		LEFT,
+		RIGHT,
+	}
+
+	public enum DRAG_WAY
+	{
+		NONE,
+		UP,
+		LEFT,
+		RIGHT,
+	}
+
+	public enum RAIL_WAY
+	{
+		UP,
+		LEFT,
+		RIGHT,
+		LEFT_UP,
+		RIGHT_UP,
+		UP_LEFT,
+		UP_RIGHT,
+	}
+
+	public enum CORNER_TYPE
+	{
+		LEFT_UP,
+		RIGHT_UP,
+		UP_LEFT,
+		UP_RIGHT,
+	}
+
+	public enum TRAP_WAY
+	{
+		LEFT_RIGHT,
+		LEFT_UP,
+		RIGHT_UP,
+		UP_LEFT,
+		UP_RIGHT,
+		DOWN_LEFT,
+	}
+
 	/// <summary>A run of rails: "U4L5" is four UP rails then five LEFT rails (names are parsed).</summary>
 	public enum BLOCK_TYPE
 	{
-		U1, U2, U3, U4, U5, U6, L1, L2, L3, L4, L5, L6, R1, R2, R3, R4, R5, R6,
-		U1L1, U1L2, U1L3, U1L4, U1L5, U1L6, U2L1, U2L2, U2L3, U2L4, U2L5, U2L6, U3L1, U3L2, U3L3, U3L4, U3L5, U3L6,
-		U4L1, U4L2, U4L3, U4L4, U4L5, U4L6, U5L1, U5L2, U5L3, U5L4, U5L5, U5L6, U6L1, U6L2, U6L3, U6L4, U6L5, U6L6,
-		U1R1, U1R2, U1R3, U1R4, U1R5, U1R6, U2R1, U2R2, U2R3, U2R4, U2R5, U2R6, U3R1, U3R2, U3R3, U3R4, U3R5, U3R6,
-		U4R1, U4R2, U4R3, U4R4, U4R5, U4R6, U5R1, U5R2, U5R3, U5R4, U5R5, U5R6, U6R1, U6R2, U6R3, U6R4, U6R5, U6R6
+		U1,
+		U2,
+		U3,
+		U4,
+		U5,
+		U6,
+		L1,
+		L2,
+		L3,
+		L4,
+		L5,
+		L6,
+		R1,
+		R2,
+		R3,
+		R4,
+		R5,
+		R6,
+		U1L1,
+		U1L2,
+		U1L3,
+		U1L4,
+		U1L5,
+		U1L6,
+		U2L1,
+		U2L2,
+		U2L3,
+		U2L4,
+		U2L5,
+		U2L6,
+		U3L1,
+		U3L2,
+		U3L3,
+		U3L4,
+		U3L5,
+		U3L6,
+		U4L1,
+		U4L2,
+		U4L3,
+		U4L4,
+		U4L5,
+		U4L6,
+		U5L1,
+		U5L2,
+		U5L3,
+		U5L4,
+		U5L5,
+		U5L6,
+		U6L1,
+		U6L2,
+		U6L3,
+		U6L4,
+		U6L5,
+		U6L6,
+		U1R1,
+		U1R2,
+		U1R3,
+		U1R4,
+		U1R5,
+		U1R6,
+		U2R1,
+		U2R2,
+		U2R3,
+		U2R4,
+		U2R5,
+		U2R6,
+		U3R1,
+		U3R2,
+		U3R3,
+		U3R4,
+		U3R5,
+		U3R6,
+		U4R1,
+		U4R2,
+		U4R3,
+		U4R4,
+		U4R5,
+		U4R6,
+		U5R1,
+		U5R2,
+		U5R3,
+		U5R4,
+		U5R5,
+		U5R6,
+		U6R1,
+		U6R2,
+		U6R3,
+		U6R4,
+		U6R5,
+		U6R6,
 	}
-	public enum BLOCK_LEVEL { LEVEL1, LEVEL2, LEVEL3, LEVEL4 }
-	public enum DASH_TYPE { NORMAL, POWER }
-	public enum COMBO_TYPE { nice, wow, amazing, infinite }
-	public enum WEATHER_TYPE { RAIN, SNOW }
-	public enum MEDAL_TYPE { none, bronze, silver, gold }
-	public enum CURRENCY_TYPE { COIN, GEM }
+
+	public enum BLOCK_LEVEL
+	{
+		LEVEL1,
+		LEVEL2,
+		LEVEL3,
+		LEVEL4,
+	}
+
+	public enum DASH_TYPE
+	{
+		NORMAL,
+		POWER,
+	}
+
+	public enum COMBO_TYPE
+	{
+		nice,
+		wow,
+		amazing,
+		infinite,
+	}
+
+	public enum WEATHER_TYPE
+	{
+		RAIN,
+		SNOW,
+	}
+
+	public enum MEDAL_TYPE
+	{
+		none,
+		bronze,
+		silver,
+		gold,
+	}
+
+	public enum CURRENCY_TYPE
+	{
+		COIN,
+		GEM,
+	}
+
 	/// <summary>How a locked train opens; NONE = bought with its currency and price.</summary>
-	public enum CHARACTER_MISSION { NONE, SCORE, BEST, STAGE_MODE, ATTEND, DOWNLOAD_INFINTESTAIRS }
+	public enum CHARACTER_MISSION
+	{
+		NONE,
+		SCORE,
+		BEST,
+		STAGE_MODE,
+		ATTEND,
+		DOWNLOAD_INFINTESTAIRS,
+	}
+
 	/// <summary>How a map opens: TOTAL = total score reaches maxExp, ATTEND = maxExp days attended.</summary>
-	public enum MAP_MISSION { NONE, TOTAL, ATTEND }
-	public enum MISSION_TYPE { TRAIN_BEST, MAP_TOTAL, MEDAL_TOTAL, PVP_WIN }
-	public enum UNLOCK_TYPE { TRAIN, TAIL, MAP, STAGE_MODE, STAGE_ALLCLEAR }
-	public enum REWARD_TYPE { COIN, GEM, DASH_TICKET, PVP_TICKET }
-	public enum ONOFF_ID { IS_ON_BGM, IS_ON_SOUND, IS_ON_VIBRATOR, IS_REMOVE_ADS, IS_NEW_MODE }
-	public enum SPRITE_COLLECTION { CHARACTER, CHARACTER2 }
+	public enum MAP_MISSION
+	{
+		NONE,
+		TOTAL,
+		ATTEND,
+	}
+
+	public enum MISSION_TYPE
+	{
+		TRAIN_BEST,
+		MAP_TOTAL,
+		MEDAL_TOTAL,
+		PVP_WIN,
+	}
+
+	public enum UNLOCK_TYPE
+	{
+		TRAIN,
+		TAIL,
+		MAP,
+		STAGE_MODE,
+		STAGE_ALLCLEAR,
+	}
+
+	public enum REWARD_TYPE
+	{
+		COIN,
+		GEM,
+		DASH_TICKET,
+		PVP_TICKET,
+	}
+
+	public enum ONOFF_ID
+	{
+		IS_ON_BGM,
+		IS_ON_SOUND,
+		IS_ON_VIBRATOR,
+		IS_REMOVE_ADS,
+		IS_NEW_MODE,
+	}
+
+	public enum SPRITE_COLLECTION
+	{
+		CHARACTER,
+		CHARACTER2,
+	}
+
 	/// <summary>Store items; the receipt server answers with the index of one of these.</summary>
-	public enum INAPP_ID { GEM_1, GEM_2, GEM_3, DASH_TICKET_1, DASH_TICKET_2, DASH_TICKET_3, REMOVE_ADS }
-	public enum TRANSLATE_MESSAGE_TYPE { PURCHASE_COMPLETE, PURCHASE_FAILED, RESTORE_EMPTY, EXIT_USER, INPUT_ERROR }
+	public enum INAPP_ID
+	{
+		GEM_1,
+		GEM_2,
+		GEM_3,
+		DASH_TICKET_1,
+		DASH_TICKET_2,
+		DASH_TICKET_3,
+		REMOVE_ADS,
+	}
+
+	public enum TRANSLATE_MESSAGE_TYPE
+	{
+		PURCHASE_COMPLETE,
+		PURCHASE_FAILED,
+		RESTORE_EMPTY,
+		EXIT_USER,
+		INPUT_ERROR,
+	}
+
 	public enum ACHIEVEMENT_TYPE
 	{
-		ACHIEVEMENT_1, ACHIEVEMENT_2, ACHIEVEMENT_3, ACHIEVEMENT_4, ACHIEVEMENT_5, ACHIEVEMENT_6, ACHIEVEMENT_7,
-		ACHIEVEMENT_8, ACHIEVEMENT_9, ACHIEVEMENT_10, ACHIEVEMENT_11, ACHIEVEMENT_12, ACHIEVEMENT_13, ACHIEVEMENT_14,
-		ACHIEVEMENT_15, ACHIEVEMENT_16, ACHIEVEMENT_17, ACHIEVEMENT_18, ACHIEVEMENT_19, ACHIEVEMENT_20
+		ACHIEVEMENT_1,
+		ACHIEVEMENT_2,
+		ACHIEVEMENT_3,
+		ACHIEVEMENT_4,
+		ACHIEVEMENT_5,
+		ACHIEVEMENT_6,
+		ACHIEVEMENT_7,
+		ACHIEVEMENT_8,
+		ACHIEVEMENT_9,
+		ACHIEVEMENT_10,
+		ACHIEVEMENT_11,
+		ACHIEVEMENT_12,
+		ACHIEVEMENT_13,
+		ACHIEVEMENT_14,
+		ACHIEVEMENT_15,
+		ACHIEVEMENT_16,
+		ACHIEVEMENT_17,
+		ACHIEVEMENT_18,
+		ACHIEVEMENT_19,
+		ACHIEVEMENT_20,
 	}
 
 	#endregion
@@ -90,13 +463,23 @@ public class GameData
 		public int coinCount;
 		public bool isStageClear;
 		public MEDAL_TYPE medalType;
-		public int niceCount, wowCount, amazingCount, infiniteCount;
+		public int niceCount;
+		public int wowCount;
+		public int amazingCount;
+		public int infiniteCount;
 
 		public void initData()
 		{
-			score = 0; tailCount = 0; nowTailCount = 0; coinCount = 0; isStageClear = false;
+			score = 0;
+			tailCount = 0;
+			nowTailCount = 0;
+			coinCount = 0;
+			isStageClear = false;
 			medalType = MEDAL_TYPE.none;
-			niceCount = 0; wowCount = 0; amazingCount = 0; infiniteCount = 0;
+			niceCount = 0;
+			wowCount = 0;
+			amazingCount = 0;
+			infiniteCount = 0;
 		}
 	}
 
@@ -114,8 +497,14 @@ public class GameData
 
 		public void initInfo()
 		{
-			isActive = false; isBonusFinish = false; bonusTime = 0f; bonusFinishTime = 0f;
-			blockCount = 0; createCount = 0; heroPosX = 1; nowCoinPosX = 1;
+			isActive = false;
+			isBonusFinish = false;
+			bonusTime = 0f;
+			bonusFinishTime = 0f;
+			blockCount = 0;
+			createCount = 0;
+			heroPosX = 1;
+			nowCoinPosX = 1;
 		}
 	}
 
@@ -134,7 +523,9 @@ public class GameData
 
 		public SpeedInfo(int startBlock, int decreaseBlock, float decreaseSpeed)
 		{
-			this.startBlock = startBlock; this.decreaseBlock = decreaseBlock; this.decreaseSpeed = decreaseSpeed;
+			this.startBlock = startBlock;
+			this.decreaseBlock = decreaseBlock;
+			this.decreaseSpeed = decreaseSpeed;
 		}
 	}
 
@@ -147,7 +538,9 @@ public class GameData
 
 		public CombineBlockInfo(int posX, int posY, BLOCK_WAY blockWay)
 		{
-			this.posX = posX; this.posY = posY; this.blockWay = blockWay;
+			this.posX = posX;
+			this.posY = posY;
+			this.blockWay = blockWay;
 		}
 	}
 
@@ -165,8 +558,11 @@ public class GameData
 
 		public MissionInfo(MISSION_TYPE type, int condition, int conditionCount, int nowCount, int state)
 		{
-			this.type = type; this.condition = condition; this.conditionCount = conditionCount;
-			this.nowCount = nowCount; this.state = state;
+			this.type = type;
+			this.condition = condition;
+			this.conditionCount = conditionCount;
+			this.nowCount = nowCount;
+			this.state = state;
 		}
 
 		public bool isComplete()
@@ -190,12 +586,35 @@ public class GameData
 	/// <summary>The player's lasting numbers (the save file holds them).</summary>
 	public class PlayData
 	{
-		public int coinCount, gemCount, dashTicket, pvpTicket;
-		public int bestScore, totalScore, bestStage, bestTailCount, bonusTotalCount;
-		public int playCount, lowScoreCount, tutorialCount, reviewPopupCount;
-		public int accessDate, accessUpdateDate, attendDate;
-		public int pvpWinCount, pvpLoseCount, pvpPlayCount, pvpMaxPlayCount = 10;
-		public float interstitialStartTime, pvpInterstitialStartTime, pvpMaxInterstitialTime = 200f;
+		public int coinCount;
+		public int gemCount;
+		public int dashTicket;
+		public int pvpTicket;
+
+		public int bestScore;
+		public int totalScore;
+		public int bestStage;
+		public int bestTailCount;
+		public int bonusTotalCount;
+
+		public int playCount;
+		public int lowScoreCount;
+		public int tutorialCount;
+		public int reviewPopupCount;
+
+		public int accessDate;
+		public int accessUpdateDate;
+		public int attendDate;
+
+		public int pvpWinCount;
+		public int pvpLoseCount;
+		public int pvpPlayCount;
+		public int pvpMaxPlayCount = 10;
+
+		public float interstitialStartTime;
+		public float pvpInterstitialStartTime;
+		public float pvpMaxInterstitialTime = 200f;
+
 		/// <summary>The signed-in name (the play-games sign-in sets it on GPGSManager's player).</summary>
 		public string playerName
 		{
@@ -226,7 +645,8 @@ public class GameData
 		public int sequence;
 		public bool isActive;
 		public string name;
-		public string nameKo, nameEn;
+		public string nameKo;
+		public string nameEn;
 		public CHARACTER_MISSION missionType;
 		public int condition;
 		public CURRENCY_TYPE currencyType;
@@ -244,7 +664,8 @@ public class GameData
 		public TAIL_ID tailID;
 		public TRAIN_ID trainID;
 		public int sequence;
-		public string nameKo, nameEn;
+		public string nameKo;
+		public string nameEn;
 		public CURRENCY_TYPE currencyType;
 		public int price;
 		/// <summary>Train level that opens this tail for free (0: bought only).</summary>
@@ -263,7 +684,8 @@ public class GameData
 		public int cellMax;
 		public MAP_MISSION missionType;
 		public int maxExp;
-		public string nameKo, nameEn;
+		public string nameKo;
+		public string nameEn;
 
 		public string getNameText()
 		{
@@ -317,6 +739,7 @@ public class GameData
 	public const float RATIO_X = 4f;
 	public const float RATIO_Y = 4f;
 	private const int MAX_TRAIN_LEVEL = 10;
+	private const string VIDEO_PLACEMENT = "rewardedVideo";
 
 	public int MAX_BONUS_TAIL = 20;
 	public int CONTINUE_PRICE = 100;
@@ -326,12 +749,6 @@ public class GameData
 	public int ITEM_DASH_TICKET_2 = 15;
 	public int ITEM_DASH_TICKET_3 = 30;
 	public int MISSION_REWARD_COIN = 100;
-
-	/// <summary>Exp that the given train level needs to reach the next one.</summary>
-	private static int _getLevelExp(int level)
-	{
-		return level * 100;
-	}
 
 	#endregion
 
@@ -424,65 +841,6 @@ public class GameData
 			data.isActive = info.price == 0 && info.unlockLevel == 0;
 			_tailDataDic[info.tailID] = data;
 		}
-	}
-
-	/// <summary>Reads the trains, tails and maps tables.</summary>
-	private void _loadTable()
-	{
-		JsonData table = JsonMapper.ToObject(Resources.Load<TextAsset>("Data/gamedata").text);
-
-		JsonData trains = table["trains"];
-		for(int i = 0; i < trains.Count; i++)
-		{
-			JsonData d = trains[i];
-			TrainInfo info = new TrainInfo();
-			info.trainID = _parse<TRAIN_ID>(d["trainID"]);
-			info.sequence = (int)d["sequence"];
-			info.isActive = (bool)d["isActive"];
-			info.name = (string)d["name"];
-			info.nameKo = (string)d["nameKo"];
-			info.nameEn = (string)d["nameEn"];
-			info.missionType = _parse<CHARACTER_MISSION>(d["missionType"]);
-			info.condition = (int)d["condition"];
-			info.currencyType = _parse<CURRENCY_TYPE>(d["currencyType"]);
-			info.price = (int)d["price"];
-			trainInfoDic[info.trainID.ToString()] = info;
-		}
-
-		JsonData tails = table["tails"];
-		for(int i = 0; i < tails.Count; i++)
-		{
-			JsonData d = tails[i];
-			TailInfo info = new TailInfo();
-			info.tailID = _parse<TAIL_ID>(d["tailID"]);
-			info.trainID = _parse<TRAIN_ID>(d["trainID"]);
-			info.sequence = (int)d["sequence"];
-			info.nameKo = (string)d["nameKo"];
-			info.nameEn = (string)d["nameEn"];
-			info.currencyType = _parse<CURRENCY_TYPE>(d["currencyType"]);
-			info.price = (int)d["price"];
-			info.unlockLevel = (int)d["unlockLevel"];
-			tailInfoDic[info.tailID.ToString()] = info;
-		}
-
-		JsonData maps = table["maps"];
-		for(int i = 0; i < maps.Count; i++)
-		{
-			JsonData d = maps[i];
-			MapInfo info = new MapInfo();
-			info.mapID = _parse<MAP_ID>(d["mapID"]);
-			info.cellMax = (int)d["cellMax"];
-			info.missionType = _parse<MAP_MISSION>(d["missionType"]);
-			info.maxExp = (int)d["maxExp"];
-			info.nameKo = (string)d["nameKo"];
-			info.nameEn = (string)d["nameEn"];
-			mapInfoDic[info.mapID.ToString()] = info;
-		}
-	}
-
-	private static T _parse<T>(JsonData data)
-	{
-		return (T)Enum.Parse(typeof(T), (string)data);
 	}
 
 	#endregion
@@ -602,11 +960,19 @@ public class GameData
 			bool isOpen = false;
 			switch(info.missionType)
 			{
-				case CHARACTER_MISSION.SCORE:
-				case CHARACTER_MISSION.BEST: isOpen = playData.bestScore >= info.condition; break;
-				case CHARACTER_MISSION.STAGE_MODE: isOpen = playData.bestStage >= info.condition; break;
-				case CHARACTER_MISSION.ATTEND: isOpen = playData.accessDate >= info.condition; break;
-				case CHARACTER_MISSION.DOWNLOAD_INFINTESTAIRS: isOpen = isInstallInfiniteStaircase; break;
+			case CHARACTER_MISSION.SCORE:
+			case CHARACTER_MISSION.BEST:
+				isOpen = playData.bestScore >= info.condition;
+				break;
+			case CHARACTER_MISSION.STAGE_MODE:
+				isOpen = playData.bestStage >= info.condition;
+				break;
+			case CHARACTER_MISSION.ATTEND:
+				isOpen = playData.accessDate >= info.condition;
+				break;
+			case CHARACTER_MISSION.DOWNLOAD_INFINTESTAIRS:
+				isOpen = isInstallInfiniteStaircase;
+				break;
 			}
 			if(isOpen)
 			{
@@ -630,14 +996,20 @@ public class GameData
 	public string getTrainDataText()
 	{
 		List<string> list = new List<string>();
-		foreach(TrainData data in _trainDataDic.Values) list.Add(data.ToString());
+		foreach(TrainData data in _trainDataDic.Values)
+		{
+			list.Add(data.ToString());
+		}
 		return string.Join(",", list.ToArray());
 	}
 
 	public string getTailDataText()
 	{
 		List<string> list = new List<string>();
-		foreach(TailData data in _tailDataDic.Values) list.Add(data.tailID + ":" + (data.isActive ? 1 : 0));
+		foreach(TailData data in _tailDataDic.Values)
+		{
+			list.Add(data.tailID + ":" + (data.isActive ? 1 : 0));
+		}
 		return string.Join(",", list.ToArray());
 	}
 
@@ -758,7 +1130,10 @@ public class GameData
 	public string getOnOffText()
 	{
 		List<string> list = new List<string>();
-		foreach(KeyValuePair<ONOFF_ID, bool> item in onOffDic) list.Add(item.Key + ":" + (item.Value ? 1 : 0));
+		foreach(KeyValuePair<ONOFF_ID, bool> item in onOffDic)
+		{
+			list.Add(item.Key + ":" + (item.Value ? 1 : 0));
+		}
 		return string.Join(",", list.ToArray());
 	}
 
@@ -842,11 +1217,6 @@ public class GameData
 		if(_mainGame != null) _mainGame.activeMissionNew(isComplete);
 	}
 
-	private void _stageMission()
-	{
-		SaveData.getInstance().setData(SaveData.SAVE_DATA.MISSION_DATA, string.Join("|", missionStringDataList.ToArray()));
-	}
-
 	#endregion
 
 	#region SOUND_ADS
@@ -879,7 +1249,79 @@ public class GameData
 		UnityEngine.Advertisements.Advertisement.Show(VIDEO_PLACEMENT, options);
 	}
 
-	private const string VIDEO_PLACEMENT = "rewardedVideo";
+	#endregion
+
+	#region PRIVATE_FUNCTION
+
+	/// <summary>Reads the trains, tails and maps tables.</summary>
+	private void _loadTable()
+	{
+		JsonData table = JsonMapper.ToObject(Resources.Load<TextAsset>("Data/gamedata").text);
+
+		JsonData trains = table["trains"];
+		for(int i = 0; i < trains.Count; i++)
+		{
+			JsonData d = trains[i];
+			TrainInfo info = new TrainInfo();
+			info.trainID = _parse<TRAIN_ID>(d["trainID"]);
+			info.sequence = (int)d["sequence"];
+			info.isActive = (bool)d["isActive"];
+			info.name = (string)d["name"];
+			info.nameKo = (string)d["nameKo"];
+			info.nameEn = (string)d["nameEn"];
+			info.missionType = _parse<CHARACTER_MISSION>(d["missionType"]);
+			info.condition = (int)d["condition"];
+			info.currencyType = _parse<CURRENCY_TYPE>(d["currencyType"]);
+			info.price = (int)d["price"];
+			trainInfoDic[info.trainID.ToString()] = info;
+		}
+
+		JsonData tails = table["tails"];
+		for(int i = 0; i < tails.Count; i++)
+		{
+			JsonData d = tails[i];
+			TailInfo info = new TailInfo();
+			info.tailID = _parse<TAIL_ID>(d["tailID"]);
+			info.trainID = _parse<TRAIN_ID>(d["trainID"]);
+			info.sequence = (int)d["sequence"];
+			info.nameKo = (string)d["nameKo"];
+			info.nameEn = (string)d["nameEn"];
+			info.currencyType = _parse<CURRENCY_TYPE>(d["currencyType"]);
+			info.price = (int)d["price"];
+			info.unlockLevel = (int)d["unlockLevel"];
+			tailInfoDic[info.tailID.ToString()] = info;
+		}
+
+		JsonData maps = table["maps"];
+		for(int i = 0; i < maps.Count; i++)
+		{
+			JsonData d = maps[i];
+			MapInfo info = new MapInfo();
+			info.mapID = _parse<MAP_ID>(d["mapID"]);
+			info.cellMax = (int)d["cellMax"];
+			info.missionType = _parse<MAP_MISSION>(d["missionType"]);
+			info.maxExp = (int)d["maxExp"];
+			info.nameKo = (string)d["nameKo"];
+			info.nameEn = (string)d["nameEn"];
+			mapInfoDic[info.mapID.ToString()] = info;
+		}
+	}
+
+	private static T _parse<T>(JsonData data)
+	{
+		return (T)Enum.Parse(typeof(T), (string)data);
+	}
+
+	/// <summary>Exp that the given train level needs to reach the next one.</summary>
+	private static int _getLevelExp(int level)
+	{
+		return level * 100;
+	}
+
+	private void _stageMission()
+	{
+		SaveData.getInstance().setData(SaveData.SAVE_DATA.MISSION_DATA, string.Join("|", missionStringDataList.ToArray()));
+	}
 
 	#endregion
 }
