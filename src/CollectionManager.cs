@@ -39,7 +39,7 @@ public class CollectionManager : MonoBehaviour
 	public void initCollection()
 	{
 		List<GameData.TrainInfo> trainList = new List<GameData.TrainInfo>(GameData.getInstance().trainInfoDic.Values);
-		trainList.Sort((a, b) => a.sequence.CompareTo(b.sequence));
+		trainList.Sort((GameData.TrainInfo a, GameData.TrainInfo b) => a.sequence.CompareTo(b.sequence));
 
 		for(int i = 0; i < trainList.Count; i++)
 		{

@@ -78,17 +78,29 @@ public class CombineBlockManager
 	//segment types by block level: the higher the level, the shorter the straights and side runs
 	public void setPossibleBlockList(GameData.BLOCK_LEVEL level)
 	{
-		int minUp = 3, maxUp = 6, minSide = 3, maxSide = 6;
+		int minUp = 3;
+		int maxUp = 6;
+		int minSide = 3;
+		int maxSide = 6;
 		switch (level)
 		{
 			case GameData.BLOCK_LEVEL.LEVEL2:
-				minUp = 2; maxUp = 5; minSide = 2; maxSide = 5;
+				minUp = 2;
+				maxUp = 5;
+				minSide = 2;
+				maxSide = 5;
 				break;
 			case GameData.BLOCK_LEVEL.LEVEL3:
-				minUp = 1; maxUp = 4; minSide = 1; maxSide = 5;
+				minUp = 1;
+				maxUp = 4;
+				minSide = 1;
+				maxSide = 5;
 				break;
 			case GameData.BLOCK_LEVEL.LEVEL4:
-				minUp = 1; maxUp = 3; minSide = 1; maxSide = 4;
+				minUp = 1;
+				maxUp = 3;
+				minSide = 1;
+				maxSide = 4;
 				break;
 		}
 

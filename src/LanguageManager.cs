@@ -6,7 +6,11 @@ using UnityEngine;
 /// </summary>
 public class LanguageManager
 {
-	public enum LANGUAGE_TYPE { KOREAN, ENGLISH }
+	public enum LANGUAGE_TYPE
+	{
+		KOREAN,
+		ENGLISH,
+	}
 
 	public LANGUAGE_TYPE languageType = LANGUAGE_TYPE.ENGLISH;
 

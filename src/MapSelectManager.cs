@@ -53,9 +53,9 @@ public class MapSelectManager : MonoBehaviour
 				_mapList.Add(item.Value);
 			}
 		}
-		_mapList.Sort((a, b) => a.mapID.CompareTo(b.mapID));
+		_mapList.Sort((GameData.MapInfo a, GameData.MapInfo b) => a.mapID.CompareTo(b.mapID));
 
-		_mapIndex = Mathf.Max(0, _mapList.FindIndex(map => map.mapID == GameData.getInstance().selectedMap));
+		_mapIndex = Mathf.Max(0, _mapList.FindIndex((GameData.MapInfo map) => map.mapID == GameData.getInstance().selectedMap));
 		_showMap();
 	}
 

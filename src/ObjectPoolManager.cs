@@ -41,7 +41,7 @@ public class ObjectPoolManager
 		}
 
 		List<GameObject> objectList = _objectDic[type];
-		objectList.RemoveAll(obj => obj == null);
+		objectList.RemoveAll((GameObject obj) => obj == null);
 		return objectList;
 	}
 

@@ -33,7 +33,7 @@ public class RequestServer : Singleton<RequestServer>
 	#region base methods.
 	private void Update()
 	{
-		_postTaskList.RemoveAll(postTask => postTask.IsCompleted);
+		_postTaskList.RemoveAll((Task postTask) => postTask.IsCompleted);
 		TimeSpan waitTime = _answerWaitEnd - DateTime.UtcNow;
 		if(_postTaskList.Count > 0 && waitTime > TimeSpan.Zero)	Task.WaitAll(_postTaskList.ToArray(), waitTime);
 

@@ -12,11 +12,31 @@ public class SaveData
 {
 	public enum SAVE_DATA
 	{
-		COIN_COUNT, GEM_COUNT, DASH_TICKET, PVP_TICKET,
-		BEST_SCORE, TOTAL_SCORE, BEST_STAGE, BEST_TAIL, BONUS_TOTAL_COUNT, PLAY_COUNT, TUTORIAL_COUNT, REVIEW_POPUP_COUNT,
-		ACCESS_DATE, ACCESS_UPDATE_DATE, ATTEND_DATE, PVP_WIN_COUNT, PVP_LOSE_COUNT,
-		SELECTED_TRAIN, SELECTED_TAIL, SELECTED_MAP, SELECTED_MODE,
-		TRAIN_DATA, TAIL_DATA, MISSION_DATA, ONOFF_DATA
+		COIN_COUNT,
+		GEM_COUNT,
+		DASH_TICKET,
+		PVP_TICKET,
+		BEST_SCORE,
+		TOTAL_SCORE,
+		BEST_STAGE,
+		BEST_TAIL,
+		BONUS_TOTAL_COUNT,
+		PLAY_COUNT,
+		TUTORIAL_COUNT,
+		REVIEW_POPUP_COUNT,
+		ACCESS_DATE,
+		ACCESS_UPDATE_DATE,
+		ATTEND_DATE,
+		PVP_WIN_COUNT,
+		PVP_LOSE_COUNT,
+		SELECTED_TRAIN,
+		SELECTED_TAIL,
+		SELECTED_MAP,
+		SELECTED_MODE,
+		TRAIN_DATA,
+		TAIL_DATA,
+		MISSION_DATA,
+		ONOFF_DATA,
 	}
 
 	private const string FILE_NAME = "savedata.txt";
@@ -39,17 +59,6 @@ public class SaveData
 	#endregion
 
 	#region PUBLIC_FUNCTION
-
-	/// <summary>The save file: GAME_SAVE_DIR (default ./save) / savedata.txt.</summary>
-	private static string _getSavePath()
-	{
-		string folder = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
-		if(string.IsNullOrEmpty(folder))
-		{
-			folder = Path.Combine(Directory.GetCurrentDirectory(), "save");
-		}
-		return Path.Combine(folder, FILE_NAME);
-	}
 
 	/// <summary>Reads the save file and puts every value into GameData.</summary>
 	public void initSaveData()
@@ -160,6 +169,17 @@ public class SaveData
 	#endregion
 
 	#region PRIVATE_FUNCTION
+
+	/// <summary>The save file: GAME_SAVE_DIR (default ./save) / savedata.txt.</summary>
+	private static string _getSavePath()
+	{
+		string folder = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
+		if(string.IsNullOrEmpty(folder))
+		{
+			folder = Path.Combine(Directory.GetCurrentDirectory(), "save");
+		}
+		return Path.Combine(folder, FILE_NAME);
+	}
 
 	private string _getString(SAVE_DATA key)
 	{
