@@ -66,12 +66,16 @@ namespace GameHost
 			game.GPGSProcess.AddComponent<GPGSProcess>();
 
 			// the in-game top bar holds the run's labels and buttons, hidden on the menus
-			foreach (GameObject hud in new GameObject[] { game.gameTopNormal, game.gameTopStage, game.mainScoreLabel.gameObject,
-				game.mainStageLabel.gameObject, game.coinLabel.gameObject, game.infectionLabel.gameObject, game.tailGaugeBar.gameObject,
-				game.gameTopMoveUI, game.gameTopSinglePanel, game.gameTopPvpPanel, game.dashPanel, game.dashTicketLabel.gameObject,
+			foreach (GameObject hud in new GameObject[] { game.gameTopNormal, game.gameTopStage,
+				game.coinLabel.gameObject, game.infectionLabel.gameObject, game.tailGaugeBar.gameObject,
+				game.gameTopMoveUI, game.gameTopSinglePanel, game.gameTopPvpPanel, game.dashPanel,
 				game.dashButton, game.dashButtonBuy, game.dashButtonTicketPanel, game.dashButtonLock, game.powerDashButton,
 				game.powerDashButtonTicketPanel, game.powerDashButtonBuy, game.speedLabel.gameObject, game.touchLabel.gameObject })
 				hud.transform.SetParent(game.gameTopUI.transform, false);
+			// the normal run's score, the stage number and the dash tickets lie on the panels that _initGame switches
+			game.mainScoreLabel.transform.SetParent(game.gameTopNormal.transform, false);
+			game.mainStageLabel.transform.SetParent(game.gameTopStage.transform, false);
+			game.dashTicketLabel.transform.SetParent(game.dashPanel.transform, false);
 
 			// components that must be there before anything asks for them; false = hidden at the start
 			_add<MainTrainManager>(game.mainTrainPanel, true);
@@ -139,6 +143,10 @@ namespace GameHost
 			// the stage lock panel holds its text
 			ModeSelectManager modeSelect = _add<ModeSelectManager>(ui.modeSelectUI, false);
 			modeSelect.stageLockLabel.transform.SetParent(modeSelect.stageLock.transform, false);
+			// the chosen mode's marks, on mode select and on the menu (stage mode), are sprites
+			modeSelect.normalSelect.AddComponent<UISprite>().spriteName = "ui_mode_selected";
+			modeSelect.stageSelect.AddComponent<UISprite>().spriteName = "ui_mode_selected";
+			ui.modeFlag.AddComponent<UISprite>().spriteName = "ui_main_mode_stage";
 			_add<CollectionManager>(ui.collectionUI, false);
 			// each world level button holds its text and ticket count
 			PvpPopupWorldManager world = _add<PvpPopupManager>(ui.pvpUI, false).pvpWorldPanel.GetComponent<PvpPopupWorldManager>();

@@ -252,7 +252,7 @@ public class RunTests
 		Assert.Equal(1, GameData.getInstance().playData.dashTicket);
 
 		TestHost.Click("MainGame.onDashButton");
-		Assert.Equal("0", TestHost.Label("dashTicketLabel"));
+		Assert.Equal("0", game.dashTicketLabel.text);	// the dash panel that holds it hides during the dash
 		Assert.Contains("DASH_TICKET=0", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_SAVE_DIR"), "savedata.txt")));
 		TestHost.Step(8f);
 		// the dash ends at 200 and the train waits for the slide

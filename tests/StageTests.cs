@@ -43,12 +43,15 @@ public class StageTests
 		Assert.Equal("1", TestHost.Label("modeSelectUI/stageBestLabel"));
 		TestHost.Click("ModeSelectManager.onSelectStageMode");
 		Assert.False(popup(GameData.POPUP_TYPE.MODE_SELECT));
-		Assert.True(GameScene.mainUI.modeFlag.activeSelf);
+		Assert.Contains("mainPanel/modeFlag : ui_main_mode_stage", TestHost.Show());
 		Assert.Contains("SELECTED_MODE=STAGE", saved(dir));
 
 		TestHost.Click("MainUIManager.onSelectStartButton");
 		TestHost.Step(0.5f);
-		Assert.Equal("1", TestHost.Label("mainStageLabel"));
+		Assert.Equal("1", TestHost.Label("gameTopStage/mainStageLabel"));
+		// the normal run's score and dash tickets are hidden
+		Assert.DoesNotContain("mainScoreLabel", TestHost.Show());
+		Assert.DoesNotContain("dashTicketLabel", TestHost.Show());
 		Assert.Contains("next turn LEFT at block 9", TestHost.Map());
 		Assert.False(GameScene.mainGame.clearLine.activeSelf);
 
@@ -138,5 +141,13 @@ public class StageTests
 		Assert.True(popup(GameData.POPUP_TYPE.MODE_SELECT));
 		Assert.Equal(GameData.MODE_ID.NORMAL, GameData.getInstance().selectedMode);
 		Assert.Equal("20", TestHost.Label("modeSelectUI/stageBestLabel"));
+		Assert.Contains("modeSelectUI/normalSelect : ui_mode_selected", TestHost.Show());
+
+		// a normal run after the stage runs shows its score and no stage number
+		TestHost.Back();
+		TestHost.Click("MainUIManager.onSelectStartButton");
+		TestHost.Step(0.5f);
+		Assert.Contains("gameTopNormal/mainScoreLabel = ", TestHost.Show());
+		Assert.DoesNotContain("mainStageLabel", TestHost.Show());
 	}
 }
