@@ -89,7 +89,7 @@ namespace GameHost
 
 		// The phone's messages: NativeConnect's base methods, less restoreItem, which only the store's
 		// restore sends (the billing stand-in); its helpers are never messages.
-		public static readonly string[] PHONE_MESSAGES = { "StartGame", "IsInstallInfiniteStaircase", "lockVideoAd", "isLoadedVideoAd", "completeVideoAd", "resumePurchaseItem", "completePurchaseItem", "failedPurchaseItem", "restoreEmpty" };
+		static readonly string[] PHONE_MESSAGES = { "StartGame", "IsInstallInfiniteStaircase", "lockVideoAd", "isLoadedVideoAd", "completeVideoAd", "resumePurchaseItem", "completePurchaseItem", "failedPurchaseItem", "restoreEmpty" };
 
 		// The phone's message to NativeConnect (as the engine's SendMessage, private methods too).
 		public static void Native(string method, string argument = null)
