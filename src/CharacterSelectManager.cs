@@ -220,7 +220,7 @@ public class CharacterSelectManager : MonoBehaviour
 		GameObject trainUI = mainGame.getMainUI(GameData.MAIN_UI.MAIN_TRAIN);
 		GameObject trainObject = trainUI.GetComponent<MainTrainManager>().mainHeroObject;
 		GameData.TrainInfo trainInfo = GameData.getInstance().trainInfoDic[trainID.ToString()];
-		GameData.LevelInfo levelInfo = trainData.getTrainLevel();
+		GameData.LevelInfo levelInfo = trainData != null ? trainData.getTrainLevel() : null;
 
 		// 기본상태로 변경
 		infoBg.SetActive(false);

@@ -206,7 +206,6 @@ public class GameData
 		RIGHT_UP,
 		UP_LEFT,
 		UP_RIGHT,
-		DOWN_LEFT,
 	}
 
 	/// <summary>A run of rails: "U4L5" is four UP rails then five LEFT rails (names are parsed).</summary>

@@ -2494,7 +2494,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 
 			//함정이 올 방향에 의한 조합
-			if(trapWay == GameData.TRAP_WAY.LEFT_UP || trapWay == GameData.TRAP_WAY.DOWN_LEFT)
+			if(trapWay == GameData.TRAP_WAY.LEFT_UP || trapWay == GameData.TRAP_WAY.UP_LEFT)
 			{
 				_trapInfo.isUpLeftOn = true;
 			}
@@ -2638,8 +2638,9 @@ public class MainGame : MonoBehaviour, IMainGame{
 	private void _checkGetCoinBonus(){
 		for(int i=0; i<_bonusCoinList.Count; i++)
 		{
-			if(_bonusCoinList[i].posY == _heroIndex && _bonusCoinList[i].posX == _bonusInfo.heroPosX)
+			if(!_bonusCoinList[i].isGet && _bonusCoinList[i].posY == _heroIndex && _bonusCoinList[i].posX == _bonusInfo.heroPosX)
 			{
+				_bonusCoinList[i].isGet = true;
 				int count = _bonusCoinList[i].count;
 
 				if(count == 5)
@@ -2744,7 +2745,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 			else if(blockWay == GameData.BLOCK_WAY.RIGHT)
 			{
-				zombie.GetComponent<ZombieManager>().playLeftStandByAnimation();
+				zombie.GetComponent<ZombieManager>().playRightStandByAnimation();
 			}
 
 			_createTail.nowCount = 0;
@@ -3291,15 +3292,16 @@ public class MainGame : MonoBehaviour, IMainGame{
 				}
 			}
 
+			bool isGetTrain = false;
 			if(!_trapInfo.isOn)
 			{
-				_checkGetTrain();
+				isGetTrain = _checkGetTrain();
 				_checkGetCoin();
 				_checkGetPvpTicket();
 			}
 
 			//기차가 떨어지지 않을 때만 꼬리 움직이기
-			if(!_checkGetTrain())
+			if(!isGetTrain)
 			{
 				_moveZombies();	
 			}
@@ -5063,6 +5065,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		public int posX;
 		public int posY;
 		public int count;
+		public bool isGet;
 
 		public BonusCoinInfo(int _posX, int _posY, GameObject _obj, int _count){
 			posX = _posX;

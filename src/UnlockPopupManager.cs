@@ -161,12 +161,13 @@ public class UnlockPopupManager : MonoBehaviour
 			// puts it back at x = -5.
 			train.transform.localPosition = new Vector3(12f, 14f, 0);
 			
-			// Calling setAnimation on every open appends the frames to the same list again. This
-			// makes the list, and so the loop length, grow.
-			tail.GetComponent<AnimationManager>().setAnimation(AnimationManager.SPRITE_TYPE.TK2D, tailAniName, 4, 0.15f, false);
+			// The frames are registered once, on the first open, and reused when it opens again.
+			if (!tail.GetComponent<AnimationManager>().existAnimationName(tailAniName))
+				tail.GetComponent<AnimationManager>().setAnimation(AnimationManager.SPRITE_TYPE.TK2D, tailAniName, 4, 0.15f, false);
 			tail.GetComponent<AnimationManager>().playAnimationLoop(tailAniName);
 			
-			train.GetComponent<AnimationManager>().setAnimation(AnimationManager.SPRITE_TYPE.TK2D, trainAniName, 4, 0.15f, false);
+			if (!train.GetComponent<AnimationManager>().existAnimationName(trainAniName))
+				train.GetComponent<AnimationManager>().setAnimation(AnimationManager.SPRITE_TYPE.TK2D, trainAniName, 4, 0.15f, false);
 			train.GetComponent<AnimationManager>().playAnimationLoop(trainAniName);
 			
 			string descriptionText = string.Empty;

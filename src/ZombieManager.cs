@@ -58,6 +58,12 @@ public class ZombieManager : MonoBehaviour
 		_play("tail_" + _tailID.ToString() + "_standby" + _zombieType + "_left");
 	}
 
+	public void playRightStandByAnimation()
+	{
+		_way = GameData.BLOCK_WAY.RIGHT;
+		_play("tail_" + _tailID.ToString() + "_standby" + _zombieType + "_right");
+	}
+
 	//the train is on the car's rail: the car boards
 	public void playGetAnimation()
 	{

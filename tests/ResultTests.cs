@@ -1,10 +1,14 @@
 // After a run (jobs 4, 5, 8): the result, continue after a fall, the bonus run; the unlock check and the medal bounds.
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class ResultTests
 {
+	static object F(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
+
 	static MainGame Begin(string save)
 	{
 		File.WriteAllText(Path.Combine(TestHost.NewSaveDir(), "savedata.txt"), "TUTORIAL_COUNT=3\n" + save);
@@ -115,12 +119,31 @@ public class ResultTests
 		Assert.Equal(GameData.MAP_ID.bonus, GameData.getInstance().selectedMap);
 		Assert.Equal(GameData.MAP_ID.grassland, GameData.getInstance().beforeSelectedMap);
 
-		// left and right change lane, coins are collected, 15 seconds
+		// left and right change lane, coins are collected, 15 seconds; away and back in one row takes its coin once
 		int coins = GameData.getInstance().playData.coinCount;
-		TestHost.Swipe("left");
-		Assert.Contains("bonus run, lane 0", TestHost.Map());
-		TestHost.Swipe("right");
-		Assert.Contains("bonus run, lane 1", TestHost.Map());
+		IList bonusCoins = (IList)F(game, "_bonusCoinList");
+		int Coins(int row, int lane)
+		{
+			int n = 0;
+			foreach (object coin in bonusCoins)
+				if ((int)F(coin, "posY") == row && (int)F(coin, "posX") == lane) n += (int)F(coin, "count");
+			return n;
+		}
+		for (bool rowChecked = false; !rowChecked; )
+		{
+			int row = game.getHeroIndex();
+			for (int frame = 0; game.getHeroIndex() == row; frame++) { Assert.True(frame < 60); TestHost.Step(1f / 60f); }
+			row = game.getHeroIndex();
+			int taken = GameData.getInstance().playData.coinCount;
+			TestHost.Swipe("left");
+			Assert.Contains("bonus run, lane 0", TestHost.Map());
+			TestHost.Swipe("right");
+			Assert.Contains("bonus run, lane 1", TestHost.Map());
+			// the step to the next row, if the swipes took that long, takes its coin as usual
+			int next = game.getHeroIndex() == row ? 0 : Coins(row + 1, 1);
+			rowChecked = Coins(row, 1) > 0;
+			if (rowChecked) Assert.Equal(taken + Coins(row, 0) + next, GameData.getInstance().playData.coinCount);
+		}
 		TestHost.Step(13f);
 		Assert.Null(TestHost.Label("resultPanel/scoreLabel"));
 		TestHost.Step(4f);

@@ -212,6 +212,38 @@ public class RunTests
 	}
 
 	[Fact]
+	public void ATrapMarksItsSideSoTheNextSegmentRisesClearOfItsEnd()
+	{
+		// the trap's link sprite names its way: an up-left or left-up trap marks the left side, up-right or right-up the right
+		var seen = new System.Collections.Generic.HashSet<object>();
+		int types = 0, upLeft = 0;
+		PowerDash(score =>
+		{
+			MainGame game = GameScene.mainGame;
+			int count = ((IList)F(game, "_blockTypeList")).Count;
+			bool oneSegment = count == types + 1;
+			types = count;
+			foreach (object trap in (IList)F(game, "_trapBlockList"))
+			{
+				if (!seen.Add(trap) || !oneSegment) continue;
+				int x = (int)F(trap, "posX"), y = (int)F(trap, "posY");
+				GameData.BLOCK_WAY w = (GameData.BLOCK_WAY)F(trap, "blockWay");
+				x -= w == GameData.BLOCK_WAY.RIGHT ? 1 : w == GameData.BLOCK_WAY.LEFT ? -1 : 0;
+				y -= w == GameData.BLOCK_WAY.UP ? 1 : 0;
+				foreach (object rail in (IList)F(game, "_blockList"))
+				{
+					if ((int)F(rail, "posX") != x || (int)F(rail, "posY") != y) continue;
+					string link = (string)F(((GameObject)F(rail, "obj")).GetComponent<tk2dSprite>(), "_spriteName");
+					if (link.EndsWith("_ul")) upLeft++;
+					if (link.EndsWith("_ul") || link.EndsWith("_lu")) Assert.True((bool)F(F(game, "_trapInfo"), "isUpLeftOn"));
+					if (link.EndsWith("_ur") || link.EndsWith("_ru")) Assert.True((bool)F(F(game, "_trapInfo"), "isUpRightOn"));
+				}
+			}
+		});
+		Assert.True(upLeft > 0);
+	}
+
+	[Fact]
 	public void ATailCarIsAttachedAndFollowsTheTrain()
 	{
 		StartRun("TUTORIAL_COUNT=1");
