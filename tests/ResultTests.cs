@@ -1,14 +1,11 @@
 // After a run (jobs 4, 5, 8): the result, continue after a fall, the bonus run; the unlock check and the medal bounds.
 using System.Collections;
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class ResultTests
 {
-	static object F(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
-
 	static MainGame Begin(string save)
 	{
 		File.WriteAllText(Path.Combine(TestHost.NewSaveDir(), "savedata.txt"), "TUTORIAL_COUNT=3\n" + save);
@@ -121,12 +118,12 @@ public class ResultTests
 
 		// left and right change lane, coins are collected, 15 seconds; away and back in one row takes its coin once
 		int coins = GameData.getInstance().playData.coinCount;
-		IList bonusCoins = (IList)F(game, "_bonusCoinList");
+		IList bonusCoins = (IList)TestHost.Field(game, "_bonusCoinList");
 		int Coins(int row, int lane)
 		{
 			int n = 0;
 			foreach (object coin in bonusCoins)
-				if ((int)F(coin, "posY") == row && (int)F(coin, "posX") == lane) n += (int)F(coin, "count");
+				if ((int)TestHost.Field(coin, "posY") == row && (int)TestHost.Field(coin, "posX") == lane) n += (int)TestHost.Field(coin, "count");
 			return n;
 		}
 		for (bool rowChecked = false; !rowChecked; )

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using GameHost;
 using UnityEngine;
@@ -11,9 +10,6 @@ using Xunit;
 
 public class RunTests
 {
-	const BindingFlags ALL = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-	static object F(object o, string name) { return o.GetType().GetField(name, ALL).GetValue(o); }
 	static int Hero() { return GameScene.mainGame.getHeroIndex(); }
 	static GameData.BLOCK_WAY Way(int block) { return GameScene.mainGame.getBlockWayList()[block + 1]; }
 	static bool IsCorner(int block) { return block > 0 && Way(block) != Way(block - 1); }
@@ -34,7 +30,7 @@ public class RunTests
 	static void Next()
 	{
 		int from = Hero(), frames = 0;
-		while (Hero() == from && !(bool)F(GameScene.mainGame, "_isRunDropAction"))
+		while (Hero() == from && !(bool)TestHost.Field(GameScene.mainGame, "_isRunDropAction"))
 		{
 			if (IsCorner(from) && frames++ % 60 == 0)
 			{
@@ -73,18 +69,18 @@ public class RunTests
 		_holds = 0;
 		while (Score() < 60) Next();
 		Assert.Equal(2, _holds);
-		Assert.False((bool)F(GameScene.mainGame, "_isShowTutorial"));
+		Assert.False((bool)TestHost.Field(GameScene.mainGame, "_isShowTutorial"));
 		Assert.True(Score() > score);
 		int coins = 0;
-		foreach (object coin in (IList)F(GameScene.mainGame, "_coinList"))
-			if ((int)F(coin, "index") <= Hero()) coins += (int)F(coin, "count");
+		foreach (object coin in (IList)TestHost.Field(GameScene.mainGame, "_coinList"))
+			if ((int)TestHost.Field(coin, "index") <= Hero()) coins += (int)TestHost.Field(coin, "count");
 		Assert.True(coins > 0);
 		Assert.Equal(coins.ToString(), TestHost.Label("gameTopUI/coinLabel"));
 
 		// no swipe at the next corner: the train falls and the run ends
 		score = Score();
 		TestHost.Step(5f);
-		Assert.True(((GameObject)F(GameScene.mainGame, "_heroObj")).transform.localScale.x < GameData.RATIO_X / 2);
+		Assert.True(((GameObject)TestHost.Field(GameScene.mainGame, "_heroObj")).transform.localScale.x < GameData.RATIO_X / 2);
 		Assert.False(GameData.getInstance().isStartGame);
 		Assert.Equal(score.ToString(), TestHost.Label("resultPanel/scoreLabel"));
 	}
@@ -101,15 +97,15 @@ public class RunTests
 
 		StartRun("TUTORIAL_COUNT=1");
 		TestHost.Step(0.5f);
-		IList blocks = (IList)F(GameScene.mainGame, "_blockList");
+		IList blocks = (IList)TestHost.Field(GameScene.mainGame, "_blockList");
 		Assert.True(blocks.Count > 20);
 		for (int i = 1; i + 1 < blocks.Count; i++)
 		{
-			int x = (int)F(blocks[i], "posX"), y = (int)F(blocks[i], "posY");
+			int x = (int)TestHost.Field(blocks[i], "posX"), y = (int)TestHost.Field(blocks[i], "posY");
 			GameData.BLOCK_WAY w = Way(i);
-			Assert.Equal(x + (w == GameData.BLOCK_WAY.RIGHT ? 1 : w == GameData.BLOCK_WAY.LEFT ? -1 : 0), (int)F(blocks[i + 1], "posX"));
-			Assert.Equal(y + (w == GameData.BLOCK_WAY.UP ? 1 : 0), (int)F(blocks[i + 1], "posY"));
-			Assert.Equal(IsCorner(i), F(blocks[i], "cornerType") != null);
+			Assert.Equal(x + (w == GameData.BLOCK_WAY.RIGHT ? 1 : w == GameData.BLOCK_WAY.LEFT ? -1 : 0), (int)TestHost.Field(blocks[i + 1], "posX"));
+			Assert.Equal(y + (w == GameData.BLOCK_WAY.UP ? 1 : 0), (int)TestHost.Field(blocks[i + 1], "posY"));
+			Assert.Equal(IsCorner(i), TestHost.Field(blocks[i], "cornerType") != null);
 		}
 	}
 
@@ -151,7 +147,7 @@ public class RunTests
 		bool level2 = false, u1 = false;
 		PowerDash(score =>
 		{
-			types = types ?? (IList)F(GameScene.mainGame, "_blockTypeList");
+			types = types ?? (IList)TestHost.Field(GameScene.mainGame, "_blockTypeList");
 			for (; seen < types.Count; seen++)
 			{
 				string t = types[seen].ToString();
@@ -185,26 +181,26 @@ public class RunTests
 	{
 		StartRun("TUTORIAL_COUNT=1");
 		MainGame game = GameScene.mainGame;
-		IList traps = (IList)F(game, "_trapBlockList");
+		IList traps = (IList)TestHost.Field(game, "_trapBlockList");
 		for (int n = 0; n < 200; n++)
 		{
 			Next();
-			HeroManager hero = ((GameObject)F(game, "_heroObj")).GetComponent<HeroManager>();
+			HeroManager hero = ((GameObject)TestHost.Field(game, "_heroObj")).GetComponent<HeroManager>();
 			foreach (object trap in traps)
 				foreach (GameData.HERO_WAY w in new[] { GameData.HERO_WAY.UP, GameData.HERO_WAY.LEFT, GameData.HERO_WAY.RIGHT })
 				{
 					int x = hero.heroPosX + (w == GameData.HERO_WAY.LEFT ? -1 : w == GameData.HERO_WAY.RIGHT ? 1 : 0);
 					int y = hero.heroPosY + (w == GameData.HERO_WAY.UP ? 1 : 0);
-					if ((int)F(trap, "posX") != x || (int)F(trap, "posY") - 1 != y) continue;
+					if ((int)TestHost.Field(trap, "posX") != x || (int)TestHost.Field(trap, "posY") - 1 != y) continue;
 					// off the rails into the trap end: swipe that way, or run on straight
 					int at = Hero();
-					if (w != (GameData.HERO_WAY)F(game, "_heroWay")) TestHost.Swipe(w.ToString());
+					if (w != (GameData.HERO_WAY)TestHost.Field(game, "_heroWay")) TestHost.Swipe(w.ToString());
 					while (Hero() == at) TestHost.Step(1f / 60f);
-					Assert.False((bool)F(game, "_isRunDropAction"));
+					Assert.False((bool)TestHost.Field(game, "_isRunDropAction"));
 					Assert.Equal(y, hero.heroPosY);
 					Assert.Equal(x, hero.heroPosX);
-					TestHost.Step((float)F(game, "_moveTime") + 0.05f);
-					Assert.True((bool)F(game, "_isRunDropAction"));
+					TestHost.Step((float)TestHost.Field(game, "_moveTime") + 0.05f);
+					Assert.True((bool)TestHost.Field(game, "_isRunDropAction"));
 					return;
 				}
 		}
@@ -220,23 +216,23 @@ public class RunTests
 		PowerDash(score =>
 		{
 			MainGame game = GameScene.mainGame;
-			int count = ((IList)F(game, "_blockTypeList")).Count;
+			int count = ((IList)TestHost.Field(game, "_blockTypeList")).Count;
 			bool oneSegment = count == types + 1;
 			types = count;
-			foreach (object trap in (IList)F(game, "_trapBlockList"))
+			foreach (object trap in (IList)TestHost.Field(game, "_trapBlockList"))
 			{
 				if (!seen.Add(trap) || !oneSegment) continue;
-				int x = (int)F(trap, "posX"), y = (int)F(trap, "posY");
-				GameData.BLOCK_WAY w = (GameData.BLOCK_WAY)F(trap, "blockWay");
+				int x = (int)TestHost.Field(trap, "posX"), y = (int)TestHost.Field(trap, "posY");
+				GameData.BLOCK_WAY w = (GameData.BLOCK_WAY)TestHost.Field(trap, "blockWay");
 				x -= w == GameData.BLOCK_WAY.RIGHT ? 1 : w == GameData.BLOCK_WAY.LEFT ? -1 : 0;
 				y -= w == GameData.BLOCK_WAY.UP ? 1 : 0;
-				foreach (object rail in (IList)F(game, "_blockList"))
+				foreach (object rail in (IList)TestHost.Field(game, "_blockList"))
 				{
-					if ((int)F(rail, "posX") != x || (int)F(rail, "posY") != y) continue;
-					string link = (string)F(((GameObject)F(rail, "obj")).GetComponent<tk2dSprite>(), "_spriteName");
+					if ((int)TestHost.Field(rail, "posX") != x || (int)TestHost.Field(rail, "posY") != y) continue;
+					string link = (string)TestHost.Field(((GameObject)TestHost.Field(rail, "obj")).GetComponent<tk2dSprite>(), "_spriteName");
 					if (link.EndsWith("_ul")) upLeft++;
-					if (link.EndsWith("_ul") || link.EndsWith("_lu")) Assert.True((bool)F(F(game, "_trapInfo"), "isUpLeftOn"));
-					if (link.EndsWith("_ur") || link.EndsWith("_ru")) Assert.True((bool)F(F(game, "_trapInfo"), "isUpRightOn"));
+					if (link.EndsWith("_ul") || link.EndsWith("_lu")) Assert.True((bool)TestHost.Field(TestHost.Field(game, "_trapInfo"), "isUpLeftOn"));
+					if (link.EndsWith("_ur") || link.EndsWith("_ru")) Assert.True((bool)TestHost.Field(TestHost.Field(game, "_trapInfo"), "isUpRightOn"));
 				}
 			}
 		});
@@ -248,20 +244,20 @@ public class RunTests
 	{
 		StartRun("TUTORIAL_COUNT=1");
 		MainGame game = GameScene.mainGame;
-		IList cars = (IList)F(game, "_zombieList");
-		while (cars.Count == 0 || !((GameObject)F(cars[0], "obj")).GetComponent<ZombieManager>().isGetTail) Next();
-		GameObject car = (GameObject)F(cars[0], "obj");
-		Assert.Equal(Hero() - 1, (int)F(cars[0], "index"));
+		IList cars = (IList)TestHost.Field(game, "_zombieList");
+		while (cars.Count == 0 || !((GameObject)TestHost.Field(cars[0], "obj")).GetComponent<ZombieManager>().isGetTail) Next();
+		GameObject car = (GameObject)TestHost.Field(cars[0], "obj");
+		Assert.Equal(Hero() - 1, (int)TestHost.Field(cars[0], "index"));
 		Assert.Equal("1/20", TestHost.Label("infectionLabel"));
 		Assert.Contains("o", string.Concat(TestHost.Map().Split('\n')[1..16]));
 
-		IList blocks = (IList)F(game, "_blockList");
+		IList blocks = (IList)TestHost.Field(game, "_blockList");
 		for (int checks = 0; checks < 8; )
 		{
 			Next();
 			if (IsCorner(Hero())) continue;
 			TestHost.Step(0.25f);
-			Vector3 rail = ((GameObject)F(blocks[Hero() - 1], "obj")).transform.localPosition;
+			Vector3 rail = ((GameObject)TestHost.Field(blocks[Hero() - 1], "obj")).transform.localPosition;
 			Assert.Equal(rail.x, car.transform.localPosition.x, 3);
 			Assert.Equal(rail.y, car.transform.localPosition.y, 3);
 			checks++;

@@ -1,6 +1,7 @@
 // Shared helper for the tests: a fresh save folder, the host's scene, frames and input.
 using System;
 using System.IO;
+using System.Reflection;
 using GameHost;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,9 @@ public static class TestHost
 		Step(1f);
 		return dir;
 	}
+
+	// A field of the game's, public or private, as the screen and the map read it.
+	public static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
 
 	public static void Step(float seconds) { HostCommands.Wait(seconds); }
 	public static void Click(string componentAndMethod, string argument = null) { HostCommands.Click(componentAndMethod, argument); }
