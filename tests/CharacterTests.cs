@@ -1,4 +1,4 @@
-// Character select (job 11): browse, tails, buying, choosing; then the train level rule and the save round trip.
+// Character select: browse, tails, buying, choosing; then the train level rule and the save round trip.
 using System.IO;
 using GameHost;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// The start (job 1): the host's scene loads the save and the main menu shows its coins, gems and best score;
-// the phone's start message (job 2): language, title and the score analytics (job 15).
+// The start: the host's scene loads the save and the main menu shows its coins, gems and best score;
+// the phone's start message: language, title and the score analytics.
 using System;
 using System.IO;
 using Xunit;

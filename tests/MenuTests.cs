@@ -1,4 +1,4 @@
-// Menus and popups (issue 7): pause and the count, yes/no, leave, settings, missions and rewards,
+// Menus and popups: pause and the count, yes/no, leave, settings, missions and rewards,
 // map select, collection, shops, attendance and the back key, each through the host's scene.
 using System.IO;
 using GameHost;

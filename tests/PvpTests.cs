@@ -1,4 +1,4 @@
-// Two-player matches (issue 9): a world match handshake against a peer played over the room
+// Two-player matches: a world match handshake against a peer played over the room
 // stand-in, the first-player choice, the round outcome rules, tiers and textToUInt.
 using System;
 using System.Collections.Concurrent;

@@ -1,4 +1,4 @@
-// After a run (jobs 4, 5, 8): the result, continue after a fall, the bonus run; the unlock check and the medal bounds.
+// After a run: the result, continue after a fall, the bonus run; the unlock check and the medal bounds.
 using System.Collections;
 using System.IO;
 using System.Text.RegularExpressions;

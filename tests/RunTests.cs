@@ -1,4 +1,4 @@
-// A normal run (job 3, with dash 6 and the first-run tutorial and turn tutorial popup 9): rails, corners, score, speed, coins, traps, tail cars, dash.
+// A normal run, with dash, the first-run tutorial and the turn tutorial popup: rails, corners, score, speed, coins, traps, tail cars, dash.
 using System;
 using System.Collections;
 using System.Globalization;

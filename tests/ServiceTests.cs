@@ -1,5 +1,5 @@
-// Services (job 8): the receipt check as the phone's purchase message drives it, the billing's
-// failures and restores (job 14), the play-games sign-in at the start with its first achievement,
+// Services: the receipt check as the phone's purchase message drives it, the billing's
+// failures and restores, the play-games sign-in at the start with its first achievement,
 // and achievements only while signed in.
 using System;
 using System.IO;

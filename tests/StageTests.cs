@@ -1,4 +1,4 @@
-// Stage mode (issue 6): mode select, a stage run to the clear line, the stage lists of city.json,
+// Stage mode: mode select, a stage run to the clear line, the stage lists of city.json,
 // the next stage saved on a clear only, the stage tutorials and the all-clear popup.
 using System.Collections.Generic;
 using System.IO;
