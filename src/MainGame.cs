@@ -209,11 +209,11 @@ public class MainGame : MonoBehaviour, IMainGame{
 	private int _tutorialSequence;
 	private bool _isActiveMainBestText;
 	private DROP_WAY _dropWay;
-	private int _minRailPositionX;
-	private int _maxRailPositionX;
-	private int _minRailPositionY;
-	private int _maxRailPositionY;
-	private int _maxRailCell;
+	private int _minTilePositionX;
+	private int _maxTilePositionX;
+	private int _minTilePositionY;
+	private int _maxTilePositionY;
+	private int _maxTileCell;
 	private bool _isCharacterBest;
 	//캐릭터 위치 보정
 	private float _characterPositionY;
@@ -1430,49 +1430,49 @@ public class MainGame : MonoBehaviour, IMainGame{
 		{
 			for(int i=0; i<_bgTileList.Count; i++)
 			{
-				if(_bgTileList[i].posY == _minRailPositionY)
+				if(_bgTileList[i].posY == _minTilePositionY)
 				{
 					int nextPosX = _bgTileList[i].posX;
-					int nextPosY = _maxRailPositionY;
+					int nextPosY = _maxTilePositionY;
 					_bgTileList[i].obj.transform.localPosition = new Vector3(nextPosX * GameData.BLOCK_WIDTH, _getBlockPositionY(nextPosY), 0);
 					_bgTileList[i].posY = nextPosY;
 					_bgTileList[i].obj.GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID));
 				}
 			}
-			_minRailPositionY ++;
-			_maxRailPositionY ++;
+			_minTilePositionY ++;
+			_maxTilePositionY ++;
 		}
 		else if(heroWay == GameData.HERO_WAY.LEFT)
 		{
 			for(int i=0; i<_bgTileList.Count; i++)
 			{
-				if(_bgTileList[i].posX == _maxRailPositionX)
+				if(_bgTileList[i].posX == _maxTilePositionX)
 				{
-					int nextPosX = _minRailPositionX;
+					int nextPosX = _minTilePositionX;
 					int nextPosY = _bgTileList[i].posY;
 					_bgTileList[i].obj.transform.localPosition = new Vector3(nextPosX * GameData.BLOCK_WIDTH, _getBlockPositionY(nextPosY), 0);
 					_bgTileList[i].posX = nextPosX;
 					_bgTileList[i].obj.GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID));
 				}
 			}
-			_minRailPositionX --;
-			_maxRailPositionX --;
+			_minTilePositionX --;
+			_maxTilePositionX --;
 		}
 		else if(heroWay == GameData.HERO_WAY.RIGHT)
 		{
 			for(int i=0; i<_bgTileList.Count; i++)
 			{
-				if(_bgTileList[i].posX == _minRailPositionX)
+				if(_bgTileList[i].posX == _minTilePositionX)
 				{
-					int nextPosX = _maxRailPositionX;
+					int nextPosX = _maxTilePositionX;
 					int nextPosY = _bgTileList[i].posY;
 					_bgTileList[i].obj.transform.localPosition = new Vector3(nextPosX * GameData.BLOCK_WIDTH, _getBlockPositionY(nextPosY), 0);
 					_bgTileList[i].posX = nextPosX;
 					_bgTileList[i].obj.GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID));
 				}
 			}
-			_minRailPositionX ++;
-			_maxRailPositionX ++;
+			_minTilePositionX ++;
+			_maxTilePositionX ++;
 		}
 	}
 
@@ -1485,10 +1485,10 @@ public class MainGame : MonoBehaviour, IMainGame{
 		int nowMaxY = 12;
 
 		//현재 위치한 지점에서 타일의 범위를 지정해줌
-		_minRailPositionX = nowMinX;
-		_maxRailPositionX = nowMaxX;
-		_minRailPositionY = nowMinY;
-		_maxRailPositionY = nowMaxY;
+		_minTilePositionX = nowMinX;
+		_maxTilePositionX = nowMaxX;
+		_minTilePositionY = nowMinY;
+		_maxTilePositionY = nowMaxY;
 		//보너스 모드일때에는 10개
 		int cellMax = 0;
 		if(mapID == GameData.MAP_ID.bonus)
@@ -1501,7 +1501,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			cellMax = mapInfo.cellMax;
 		}
 		//특정 맵에서 사용되는 타일의 종류
-		_maxRailCell = cellMax;
+		_maxTileCell = cellMax;
 
 		//처음 생성일 때에는 일반 생성
 		if(_bgTileList.Count == 0)
@@ -1563,7 +1563,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		{
 			// cellMax must be at least 3, because Range(3, cellMax+1) would otherwise be empty or
 			// reversed.
-			cell = UnityEngine.Random.Range(3, _maxRailCell + 1);
+			cell = UnityEngine.Random.Range(3, _maxTileCell + 1);
 		}
 		else if(random >= 95)
 		{

@@ -11,7 +11,7 @@ public class MainTileManager : MonoBehaviour
 	public void initTile(GameData.MAP_ID mapID, bool isOff)
 	{
 		GameData.MapInfo mapInfo = GameData.getInstance().mapInfoDic[mapID.ToString()];
-		int railMaxCell = mapInfo.cellMax;
+		int tileMaxCell = mapInfo.cellMax;
 		
 		if(_tileList.Count == 0)
 		{
@@ -22,7 +22,7 @@ public class MainTileManager : MonoBehaviour
 					GameObject tile = Instantiate(tilePrefab) as GameObject;
 					tile.transform.parent = transform;
 					tile.transform.localScale = new Vector3(400f, 400f, 1f);
-					tile.GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID, railMaxCell, isOff));
+					tile.GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID, tileMaxCell, isOff));
 					tile.transform.localPosition = new Vector3(-400 + (i * 120), 600 - (j * 120), 0f);
 					tile.GetComponent<tk2dSprite>().SortingOrder = -3;
 					_tileList.Add(tile);
@@ -33,20 +33,20 @@ public class MainTileManager : MonoBehaviour
 		{
 			for(int i = 0; i < _tileList.Count; i++)
 			{
-				_tileList[i].GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID, railMaxCell, isOff));
+				_tileList[i].GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID, tileMaxCell, isOff));
 			}
 		}
 	}
 	#endregion
 	
 	#region private methods.
-	private string _getRandomTileName(GameData.MAP_ID mapID, int maxRailCell, bool isOff = false)
+	private string _getRandomTileName(GameData.MAP_ID mapID, int maxTileCell, bool isOff = false)
 	{
 		int cellNum = 1;
 		int rand = Random.Range(0, 100);
 		if(rand <= 5)
 		{
-			cellNum = Random.Range(3, maxRailCell + 1);
+			cellNum = Random.Range(3, maxTileCell + 1);
 		}
 		else if(rand >= 95)
 		{
