@@ -198,7 +198,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 	private GameObject _weatherObject;
 	private GameObject _missObject;
 	//블록 생성을 위한 변수
-	private int _createCombinBlockIndex;
+	private int _createCombineBlockIndex;
 	//사운드
 	private AudioSource _audio;
 	//블록 생성을 랜덤으로 조합하기 위한 변수
@@ -409,10 +409,10 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 		_moveHero(getDropWay(), 0);
 
-		_playPvpFailedAniamtion();
+		_playPvpFailedAnimation();
 	}
 
-	private void _playPvpFailedAniamtion()
+	private void _playPvpFailedAnimation()
 	{
 		stageResultAnimation.GetComponent<StageResultAnimationManager>().playFailedAnimation();
 		gameTopPvpPanel.GetComponent<PvpGameUIManager>().setEnemyResult(PvpGameUIManager.PVP_RESULT.FAILED);
@@ -992,7 +992,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		return false;
 	}
 
-	private bool _checkShowTotirialPopup()
+	private bool _checkShowTutorialPopup()
 	{
 		if(_isActiveTutorialPopup())
 		{
@@ -1048,7 +1048,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		GameData.getInstance().isPause = false;
 
 		//check tutorial
-		if(_checkShowTotirialPopup())
+		if(_checkShowTutorialPopup())
 		{
 			_showTutorialPopup();
 		}
@@ -1767,7 +1767,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		_createTrap.nowCount ++;
 		_bonusInfo.blockCount ++;
 		_createPvpTicketInfo.nowIndex ++;
-		_createCombinBlockIndex ++;
+		_createCombineBlockIndex ++;
 	}
 
 	private GameData.RAIL_WAY _getRailWay(GameData.BLOCK_WAY beforeWay, GameData.BLOCK_WAY nowWay)
@@ -1844,7 +1844,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		_trapInfo.isUpRightOn = false;
 		
 		// _createTrapBlock reads this counter to skip the first blocks of each new segment.
-		_createCombinBlockIndex = 0;
+		_createCombineBlockIndex = 0;
 		//넘겨줘야하는 값 : nowX, nowY, type, addUpCount
 		List<GameData.CombineBlockInfo> combineBlockList = CombineBlockManager.getInstance().getCombineBlockList(type, _nowBlockPosX, _nowBlockPosY, addUpCount);
 			
@@ -2379,7 +2379,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			return false;
 		}
 
-		if(_createCombinBlockIndex < 2)
+		if(_createCombineBlockIndex < 2)
 		{
 			return false;
 		}
@@ -3205,7 +3205,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 				if(GPGSManager.getInstance().enemyInfo.isDrop)
 				{
 					_heroWay = getDropWay();
-					_playPvpFailedAniamtion();
+					_playPvpFailedAnimation();
 					GPGSManager.getInstance().enemyInfo.isDrop = false;
 				}
 			}
@@ -3242,8 +3242,8 @@ public class MainGame : MonoBehaviour, IMainGame{
 		//플레이어 캐릭터 이동
 		_heroObj.GetComponent<HeroManager>().moveHero(_heroWay, isQuickly, isDash);
 		
-		int heroIndexPosX = _heroObj.GetComponent<HeroManager>().heroPosX;
-		int heroIndexPosY = _heroObj.GetComponent<HeroManager>().heroPosY;
+		int heroPosX = _heroObj.GetComponent<HeroManager>().heroPosX;
+		int heroPosY = _heroObj.GetComponent<HeroManager>().heroPosY;
 
 		//트레일 애니메이션
 		_createTrainDust();
@@ -3258,7 +3258,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			블럭 방향(우, 좌, 상)
 			클릭 방향(우, 좌, 상)
 		*/
-		if(!compareWay(_blockWayList[_heroIndex], _heroWay, heroIndexPosX, heroIndexPosY))
+		if(!compareWay(_blockWayList[_heroIndex], _heroWay, heroPosX, heroPosY))
 		{
 			if(_heroWay == GameData.HERO_WAY.LEFT)
 			{
@@ -3318,7 +3318,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 	//zombie move
 	private void _moveZombies(){
 		//zombie move
-		int zombieLoopCnt = _heroIndex;
+		int aheadIndex = _heroIndex;
 		//heroIndex에 따른 zombie move
 		for(int i = _zombieList.Count-1; i >= 0; i--)
 		{
@@ -3326,13 +3326,13 @@ public class MainGame : MonoBehaviour, IMainGame{
 			{
 				// Each attached car moves one block only while it trails its predecessor by more
 				// than one. For example, with hero at 30, the first car at 28 moves to 29.
-				if(zombieLoopCnt > _zombieList[i].index+1){
+				if(aheadIndex > _zombieList[i].index+1){
 					GameData.BLOCK_WAY nextBlockWay = _blockWayList[_zombieList[i].index+1];
 					_zombieList[i].obj.GetComponent<ZombieManager>().moveZombie(nextBlockWay, 0.05f * (i+1));
 					_zombieList[i].index ++;
 				}
 				
-				zombieLoopCnt--;
+				aheadIndex--;
 			}
 		}
 	}
@@ -4323,14 +4323,14 @@ public class MainGame : MonoBehaviour, IMainGame{
 		string nowStr = touchLabel.text;
 		if(isMiss)
 		{
-			int index = (int)dragRange;
-			nowStr = dragWay.ToString() + "   " + index.ToString() + "\n" + nowStr;
+			int dragDistance = (int)dragRange;
+			nowStr = dragWay.ToString() + "   " + dragDistance.ToString() + "\n" + nowStr;
 			touchLabel.text = nowStr;
 		}
 		else
 		{
-			int index = (int)dragRange;
-			nowStr = dragWay.ToString() + "   " + index.ToString() + "\n" + nowStr;
+			int dragDistance = (int)dragRange;
+			nowStr = dragWay.ToString() + "   " + dragDistance.ToString() + "\n" + nowStr;
 			touchLabel.text = nowStr;	
 		}
 	}
