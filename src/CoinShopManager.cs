@@ -89,7 +89,7 @@ public class CoinShopManager : MonoBehaviour
 		{
 			CoinShopItemInfo itemInfo = _itemList[i];
 
-			GameObject obj = Instantiate(cellPrefab) as GameObject;
+			GameObject obj = Instantiate(cellPrefab);
 			obj.transform.parent = shopBg.transform;
 			obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 			// Stacks the cells downward 43 units apart from y=27: 27, -16, -59.

@@ -45,7 +45,7 @@ public class CollectionManager : MonoBehaviour
 		{
 			if(i >= _cellList.Count)
 			{
-				GameObject obj = Instantiate(cellPrefab) as GameObject;
+				GameObject obj = Instantiate(cellPrefab);
 				obj.transform.parent = grid.transform;
 				obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 				_cellList.Add(obj.GetComponent<CollectionCellManager>());

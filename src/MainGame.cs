@@ -526,7 +526,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	private GameObject _setTileObject()
 	{
-		GameObject block = GameObject.Instantiate(bgCellPrefab) as GameObject;
+		GameObject block = GameObject.Instantiate(bgCellPrefab);
 		block.transform.parent = transform;
 		ObjectPoolManager.getInstance().setObject(ObjectPoolManager.OBJECT_TYPE.TILE, block);
 		return block;
@@ -534,7 +534,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	private GameObject _setCoinObject()
 	{
-		GameObject coin = GameObject.Instantiate(coinPrefab) as GameObject;
+		GameObject coin = GameObject.Instantiate(coinPrefab);
 		coin.transform.parent = transform;
 		ObjectPoolManager.getInstance().setObject(ObjectPoolManager.OBJECT_TYPE.COIN, coin);
 		return coin;
@@ -542,7 +542,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	private GameObject _setPvpTicketObject()
 	{
-		GameObject ticket = GameObject.Instantiate(pvpTicketPrefab) as GameObject;
+		GameObject ticket = GameObject.Instantiate(pvpTicketPrefab);
 		ticket.transform.parent = transform;
 		ObjectPoolManager.getInstance().setObject(ObjectPoolManager.OBJECT_TYPE.PVP_TICKET, ticket);
 		return ticket;
@@ -550,7 +550,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	private GameObject _setRailObject()
 	{
-		GameObject block = GameObject.Instantiate(blockPrefab) as GameObject;
+		GameObject block = GameObject.Instantiate(blockPrefab);
 		block.transform.parent = transform;
 		ObjectPoolManager.getInstance().setObject(ObjectPoolManager.OBJECT_TYPE.RAIL, block);
 		return block;
@@ -558,7 +558,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	private GameObject _setTrainDustObject()
 	{
-		GameObject smoke = GameObject.Instantiate(trainDustPrefab) as GameObject;
+		GameObject smoke = GameObject.Instantiate(trainDustPrefab);
 		smoke.transform.parent = transform;
 		smoke.transform.localScale = new Vector3(4, 4, 1);
 		smoke.GetComponent<tk2dSprite>().SortingOrder = 10;
@@ -568,7 +568,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	private GameObject _setTrainEffectObject()
 	{
-		GameObject effect = GameObject.Instantiate(trainEffectPrefab) as GameObject;
+		GameObject effect = GameObject.Instantiate(trainEffectPrefab);
 		effect.transform.parent = transform;
 		effect.transform.localScale = new Vector3(4, 4, 1);
 		ObjectPoolManager.getInstance().setObject(ObjectPoolManager.OBJECT_TYPE.TRAIN_EFFECT, effect);
@@ -1377,7 +1377,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		}
 		else
 		{
-			block = GameObject.Instantiate(blockPrefab) as GameObject;
+			block = GameObject.Instantiate(blockPrefab);
             block.transform.parent = transform;
 		}
 
@@ -1399,7 +1399,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		for(int i=0; i<3; i++)
 		{
 			string railFileName = "rail_bonus_u" + UnityEngine.Random.Range(1, 10);
-			GameObject block = GameObject.Instantiate(blockPrefab) as GameObject;
+			GameObject block = GameObject.Instantiate(blockPrefab);
 			block.GetComponent<tk2dSprite>().SetSprite(railFileName);
 			block.transform.parent = transform;
 			block.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
@@ -1542,7 +1542,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 	{
 		if(!_existBgTile(posX, posY))
 		{
-			GameObject block = GameObject.Instantiate(bgCellPrefab) as GameObject;
+			GameObject block = GameObject.Instantiate(bgCellPrefab);
 			block.transform.parent = transform;
 			block.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 			block.GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID, isOff));
@@ -2031,7 +2031,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		if(_heroObj == null)
 		{
 			//주인공 생성
-			GameObject hero = GameObject.Instantiate(heroPrefab) as GameObject;
+			GameObject hero = GameObject.Instantiate(heroPrefab);
 			hero.transform.parent = transform;
 			hero.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 			//기차 레이어 지정
@@ -2081,7 +2081,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		{
 			for(int i=0; i<3; i++)
 			{
-				GameObject turnPoint = GameObject.Instantiate(turnPointPrefab) as GameObject;
+				GameObject turnPoint = GameObject.Instantiate(turnPointPrefab);
 				turnPoint.transform.parent = transform;
 				turnPoint.GetComponent<tk2dSprite>().SortingOrder = Convert.ToInt32(GameData.GAME_LAYER.BLOCK_OBJECT);
 				turnPoint.transform.localScale = new Vector3(4, 4, 1);
@@ -2103,7 +2103,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 	{
 		if(_missObject == null)
 		{
-			GameObject miss = GameObject.Instantiate(missPrefab) as GameObject;
+			GameObject miss = GameObject.Instantiate(missPrefab);
 			miss.transform.parent = transform;
 			miss.transform.localScale = new Vector3(4f, 4f, 1);
 			miss.transform.localPosition = new Vector3(0f, 0f, 0);
@@ -2132,7 +2132,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 		if(_weatherObject == null)
 		{
-			GameObject weather = GameObject.Instantiate(weatherPrefab) as GameObject;
+			GameObject weather = GameObject.Instantiate(weatherPrefab);
 			//gameCamera의 자식으로 추가하니 카메라 줌을 조절해도 크기에 영향을 받아 gameTopUI에 추가로 변경
 			weather.transform.parent = gameTopUI.transform;
 			weather.transform.localScale = new Vector3(1000, 1000, 1);
@@ -2228,7 +2228,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		}
 
 		int gold = UnityEngine.Random.Range(0, 100);
-		GameObject coin = GameObject.Instantiate(coinPrefab) as GameObject;
+		GameObject coin = GameObject.Instantiate(coinPrefab);
 		coin.GetComponent<MemoryPoolObject>().setUse(true);
 		coin.transform.parent = transform;
 		coin.transform.localScale = new Vector3(4, 4, 1);
@@ -2280,7 +2280,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 			else
 			{
-				pvpTicket = GameObject.Instantiate(pvpTicketPrefab) as GameObject;
+				pvpTicket = GameObject.Instantiate(pvpTicketPrefab);
 				pvpTicket.transform.parent = transform;
 			}
 			
@@ -2338,7 +2338,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 			else
 			{
-				coin = GameObject.Instantiate(coinPrefab) as GameObject;
+				coin = GameObject.Instantiate(coinPrefab);
 				coin.transform.parent = transform;
 			}
 			
@@ -2411,7 +2411,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 			else
 			{
-				blockTrap = GameObject.Instantiate(blockPrefab) as GameObject;
+				blockTrap = GameObject.Instantiate(blockPrefab);
                 blockTrap.transform.parent = transform;
 			}
 		
@@ -2709,7 +2709,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		// blockCount 150 skips creating a car on that exact block.
 		if(_createTail.nowCount >= _createTail.createCount && _bonusInfo.blockCount != 150)
 		{
-			GameObject zombie = GameObject.Instantiate(zombiePrefab) as GameObject;
+			GameObject zombie = GameObject.Instantiate(zombiePrefab);
 			zombie.transform.parent = transform;
 			zombie.transform.localScale = new Vector3(4, 4, 1);
 			//계산
@@ -2776,7 +2776,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 		}
 
-		GameObject trainDust = GameObject.Instantiate(trainDustPrefab) as GameObject;
+		GameObject trainDust = GameObject.Instantiate(trainDustPrefab);
 		trainDust.transform.parent = transform;
 		trainDust.transform.localScale = new Vector3(4, 4, 1);
 		trainDust.GetComponent<tk2dSprite>().SortingOrder = 10;
@@ -2794,7 +2794,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 		}
 
-		GameObject trainEffect = GameObject.Instantiate(trainEffectPrefab) as GameObject;
+		GameObject trainEffect = GameObject.Instantiate(trainEffectPrefab);
 		trainEffect.transform.parent = transform;
 		trainEffect.transform.localScale = new Vector3(4, 4, 1);
 		_trainEffectList.Add(trainEffect);
@@ -2980,7 +2980,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	//게임 시작 표시
 	private void _showGameStart(){
-		GameObject obj = GameObject.Instantiate(gameStartPrefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(gameStartPrefab);
 		obj.transform.parent = gameTopUI.transform;
 		obj.transform.localPosition = new Vector3(0, 120, 0);
 		obj.transform.localScale = new Vector3(400, 400, 1);
@@ -3653,7 +3653,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 		if(_reviveEffect == null)
 		{
-			GameObject reviveEffect = GameObject.Instantiate(reviveEffectPrefab) as GameObject;
+			GameObject reviveEffect = GameObject.Instantiate(reviveEffectPrefab);
 			reviveEffect.transform.parent = transform;
 			reviveEffect.transform.localScale = new Vector3(4, 4, 1);
 			_reviveEffect = reviveEffect;
@@ -3720,7 +3720,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 	{
 		if(_reviveSlide == null)
 		{
-			GameObject reviveSlide = GameObject.Instantiate(reviveSlidePrefab) as GameObject;
+			GameObject reviveSlide = GameObject.Instantiate(reviveSlidePrefab);
 			reviveSlide.transform.parent = transform;
 			reviveSlide.transform.localScale = new Vector3(4, 4, 1);
 			reviveSlide.transform.localPosition = new Vector3(0, 0, 0);
@@ -4266,7 +4266,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 				_dashInfo.nowSpeed = 0;
 				BlockInfo blockInfo = _blockList[_heroIndex];
 				//이펙트 생성
-				GameObject dashEffect = GameObject.Instantiate(dashBlockPrafab) as GameObject;
+				GameObject dashEffect = GameObject.Instantiate(dashBlockPrafab);
 				dashEffect.transform.parent = transform;
 				dashEffect.transform.localScale = _blockList[_heroIndex].obj.transform.localScale;
 				dashEffect.transform.localPosition = _blockList[_heroIndex].obj.transform.localPosition;

@@ -19,7 +19,7 @@ public class MainTileManager : MonoBehaviour
 			{
 				for(int j = 0; j < 12; j++)
 				{
-					GameObject tile = Instantiate(tilePrefab) as GameObject;
+					GameObject tile = Instantiate(tilePrefab);
 					tile.transform.parent = transform;
 					tile.transform.localScale = new Vector3(400f, 400f, 1f);
 					tile.GetComponent<tk2dSprite>().SetSprite(_getRandomTileName(mapID, tileMaxCell, isOff));

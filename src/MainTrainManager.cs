@@ -112,7 +112,7 @@ public class MainTrainManager : MonoBehaviour
 		GameData.TrainInfo trainInfo = GameData.getInstance().trainInfoDic[GameData.getInstance().selectedTrain.ToString()];
 		
 		spriteName = "train_" + _dustTrainID + "_smoke";
-		GameObject smokeObject = Instantiate(mainDustPrefab) as GameObject;
+		GameObject smokeObject = Instantiate(mainDustPrefab);
 		smokeObject.transform.parent = transform;
 		smokeObject.transform.localScale = new Vector3(500f, 500f, 1f);
 		smokeObject.transform.localPosition = new Vector3(_dustPositionX, -100f, 0f);

@@ -98,7 +98,7 @@ public class MainUIManager : MonoBehaviour
 		
 		if(date != GameData.getInstance().playData.attendDate)
 		{
-			GameObject attendPopup = Instantiate(attendPopupPrefab) as GameObject;
+			GameObject attendPopup = Instantiate(attendPopupPrefab);
 			attendPopup.transform.parent = transform;
 			attendPopup.transform.localScale = new Vector3(1f, 1f, 1f);
 			attendPopup.transform.localPosition = new Vector3(0f, -50f, 0f);

@@ -180,7 +180,7 @@ public class PvpPopupManager : MonoBehaviour {
 
     public void onSelectPvpTierPopupButton () {
 
-        GameObject pvpTierPopupObject = Instantiate (pvpTierPopupPrefab) as GameObject;
+        GameObject pvpTierPopupObject = Instantiate (pvpTierPopupPrefab);
         pvpTierPopupObject.transform.parent = transform;
         pvpTierPopupObject.transform.localPosition = new Vector3 (0, 0, 0);
         pvpTierPopupObject.transform.localScale = new Vector3 (1, 1, 1);
