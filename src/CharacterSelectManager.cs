@@ -419,7 +419,7 @@ public class CharacterSelectManager : MonoBehaviour
                     SaveData.getInstance().setData(SaveData.SAVE_DATA.SELECTED_TAIL, GameData.getInstance().selectedTail.ToString());
                     // i is the slot index, which counts as the tail's 0-based sequence only when
                     // the slots were filled in that order by selectTrain.
-                    GameData.getInstance().updateTrainData(_selectTrainID, null, null, false, (int)i);
+                    GameData.getInstance().updateTrainData(_selectTrainID, null, null, false, i);
                 }
 				else
 				{
@@ -460,7 +460,7 @@ public class CharacterSelectManager : MonoBehaviour
 		_selectTrainID = (GameData.TRAIN_ID)getTrainID(_trainSequence);
 		Debug.Log("SELECTED TRAIN ID = " + _selectTrainID);
 
-		selectTrain((GameData.TRAIN_ID)_selectTrainID);
+		selectTrain(_selectTrainID);
     }
 
 	/// <summary>
@@ -513,7 +513,7 @@ public class CharacterSelectManager : MonoBehaviour
 		_isActiveTailLockSelect = false;
 		_selectTrainID = (GameData.TRAIN_ID)getTrainID(_trainSequence);
 
-		selectTrain((GameData.TRAIN_ID)_selectTrainID);
+		selectTrain(_selectTrainID);
     }
 
 	private void _unlockTail(GameData.TAIL_ID tailID)
@@ -522,7 +522,7 @@ public class CharacterSelectManager : MonoBehaviour
 
 		// Saves the bought tail as the train's chosen slot (sequence 1 becomes slot 0) before
 		// marking the tail active.
-		GameData.getInstance().updateTrainData(_selectTrainID, null, null, null, (int)tailInfo.sequence - 1);
+		GameData.getInstance().updateTrainData(_selectTrainID, null, null, null, tailInfo.sequence - 1);
 		GameData.getInstance().updateTailData(tailID, true);
 	}
 
@@ -560,7 +560,7 @@ public class CharacterSelectManager : MonoBehaviour
 			GameData.TailInfo tailInfo = GameData.getInstance().tailInfoDic[_selectTailID.ToString()];
 			if(tailInfo.currencyType == GameData.CURRENCY_TYPE.COIN)
 			{
-				int price = (int)tailInfo.price;
+				int price = tailInfo.price;
 				GameData.getInstance().playData.coinCount = GameData.getInstance().playData.coinCount - price;
 				GameData.getInstance().updateCoinCount(true);
 
@@ -572,7 +572,7 @@ public class CharacterSelectManager : MonoBehaviour
 			}
 			else
 			{
-				int price = (int)tailInfo.price;
+				int price = tailInfo.price;
 				GameData.getInstance().playData.gemCount = GameData.getInstance().playData.gemCount - price;
 				GameData.getInstance().updateGemCount(true);
 
@@ -630,7 +630,7 @@ public class CharacterSelectManager : MonoBehaviour
 			GameData.TailInfo tailInfo = GameData.getInstance().tailInfoDic[_selectTailID.ToString()];
 			if(tailInfo.currencyType == GameData.CURRENCY_TYPE.COIN)
 			{
-				int price = (int)tailInfo.price;
+				int price = tailInfo.price;
 				// When the balance is enough the buy confirmation opens; otherwise the player is
 				// sent to earn coins or to the gem shop.
 				if(GameData.getInstance().playData.coinCount >= price)
@@ -645,7 +645,7 @@ public class CharacterSelectManager : MonoBehaviour
 			}
 			else
 			{
-				int price = (int)tailInfo.price;
+				int price = tailInfo.price;
 				if(GameData.getInstance().playData.gemCount >= price)
 				{
 					_isActiveTailBuyButton = true;

@@ -63,7 +63,7 @@ public class CharacterTailCellManager : MonoBehaviour
 
 	public void onSelectTail()
 	{
-		_selectTail((GameData.TAIL_ID)_tailID);
+		_selectTail(_tailID);
 	}
 
 	#endregion

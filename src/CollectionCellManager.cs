@@ -186,7 +186,7 @@ public class CollectionCellManager : MonoBehaviour
             if(item.Value.trainID == trainID)
             {
                 GameData.TAIL_ID tailID = (GameData.TAIL_ID)System.Enum.Parse(typeof(GameData.TAIL_ID), item.Key);
-                int seq = (int)item.Value.sequence - 1;		// 내부적으로는 -1 해줌. 0부터 시작
+                int seq = item.Value.sequence - 1;		// 내부적으로는 -1 해줌. 0부터 시작
                 // Sequence 1 goes to slot 0; the list needs a slot for every sequence a train's
                 // tails use, or this indexing throws.
                 tailObjList[seq].tailID = tailID;

@@ -112,7 +112,7 @@ public class CollectionManager : MonoBehaviour
 		{
 			if(item.Value.trainID == trainID)
 			{
-				maxSequence = Mathf.Max(maxSequence, (int)item.Value.sequence);
+				maxSequence = Mathf.Max(maxSequence, item.Value.sequence);
 			}
 		}
 

@@ -103,7 +103,7 @@ public class PvpPopupManager : MonoBehaviour {
             pvpMatchPanel.SetActive (true);
             // activeMatching is handed over so that the match panel can lock the close button once
             // an enemy has joined.
-            pvpMatchPanel.GetComponent<PvpPopupMatchManager>().initPvpMatch (new Action(activeMatching), 
+            pvpMatchPanel.GetComponent<PvpPopupMatchManager>().initPvpMatch (activeMatching, 
                 GPGSManager.getInstance().pvpData.isFriendPvp, _roomName);
         }
     }

@@ -141,7 +141,7 @@ public class UnlockPopupManager : MonoBehaviour
 			// Here the nullable itself is turned into a string. For a non-null value this gives
 			// the same key as trainID.Value.ToString().
 			nameLabel.text = GameData.getInstance().trainInfoDic[trainID.ToString()].getNameText(); //  name
-			descriptionLabel.text = descriptionText.ToString();
+			descriptionLabel.text = descriptionText;
 		}
 		else if (unlockType == GameData.UNLOCK_TYPE.TAIL)
 		{
@@ -177,7 +177,7 @@ public class UnlockPopupManager : MonoBehaviour
 			nameLabel.text = GameData.getInstance().tailInfoDic[tailID.ToString()].getNameText();
 			
 			// description
-			descriptionLabel.text = descriptionText.ToString();
+			descriptionLabel.text = descriptionText;
 		}
 		else if (unlockType == GameData.UNLOCK_TYPE.MAP)
 		{
