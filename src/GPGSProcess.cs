@@ -110,11 +110,11 @@ public class GPGSProcess : MonoBehaviour {
             GPGSManager.PVP_STATE pvpState = GPGSManager.getInstance().pvpData.pvpState;
             // The state's integer value indexes connectStepList, so the enum order has to match
             // the order of that list.
-            int pvpStateCount = Convert.ToInt32 (pvpState);
+            int pvpStateIndex = Convert.ToInt32 (pvpState);
             // A step finishes only when both our send and the enemy's reply are confirmed. Until
             // then the same state is retried on each tick.
-            if (GPGSManager.getInstance().connectStepList[pvpStateCount][GPGSManager.REQUEST_STATE.RECEIVE_OK] && 
-                GPGSManager.getInstance().connectStepList[pvpStateCount][GPGSManager.REQUEST_STATE.SEND_OK]) {
+            if (GPGSManager.getInstance().connectStepList[pvpStateIndex][GPGSManager.REQUEST_STATE.RECEIVE_OK] && 
+                GPGSManager.getInstance().connectStepList[pvpStateIndex][GPGSManager.REQUEST_STATE.SEND_OK]) {
 
                 Debug.Log ("GPGS PROCESS NOW STATE = " + pvpState.ToString());
 
@@ -166,8 +166,8 @@ public class GPGSProcess : MonoBehaviour {
 
                 // Both flags are cleared so that a later pass through this state, such as a
                 // rematch, starts its handshake again.
-                GPGSManager.getInstance().connectStepList[pvpStateCount][GPGSManager.REQUEST_STATE.RECEIVE_OK] = false;
-                GPGSManager.getInstance().connectStepList[pvpStateCount][GPGSManager.REQUEST_STATE.SEND_OK] = false;
+                GPGSManager.getInstance().connectStepList[pvpStateIndex][GPGSManager.REQUEST_STATE.RECEIVE_OK] = false;
+                GPGSManager.getInstance().connectStepList[pvpStateIndex][GPGSManager.REQUEST_STATE.SEND_OK] = false;
 
                 if (isNextStep) {
                     // Relies on the enum order: each state is followed by the next handshake step.

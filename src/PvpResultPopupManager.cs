@@ -317,8 +317,8 @@ public class PvpResultPopupManager : MonoBehaviour {
 		// An interstitial is shown once the time since the last one reaches the limit, or once
 		// enough matches have been played; both counters then start again at 10 matches and 200
 		// seconds.
-		float gepTime = Time.time - GameData.getInstance().playData.pvpInterstitialStartTime;
-		if(gepTime >= GameData.getInstance().playData.pvpMaxInterstitialTime ||
+		float elapsedTime = Time.time - GameData.getInstance().playData.pvpInterstitialStartTime;
+		if(elapsedTime >= GameData.getInstance().playData.pvpMaxInterstitialTime ||
 			GameData.getInstance().playData.pvpPlayCount >= GameData.getInstance().playData.pvpMaxPlayCount) {
 
 			GameData.getInstance().getMainGame().showInterstitial();

@@ -124,18 +124,18 @@ public class UnlockPopupManager : MonoBehaviour
 			
 			string descriptionText = string.Empty; // description
 			// type, value
-			GameData.TrainInfo tempTrainData = GameData.getInstance().trainInfoDic[trainID.Value.ToString()];
-			if (tempTrainData.missionType == GameData.CHARACTER_MISSION.BEST)
+			GameData.TrainInfo trainInfo = GameData.getInstance().trainInfoDic[trainID.Value.ToString()];
+			if (trainInfo.missionType == GameData.CHARACTER_MISSION.BEST)
 			{
-				descriptionText = LanguageManager.getInstance().getMissionBest(tempTrainData.condition);
+				descriptionText = LanguageManager.getInstance().getMissionBest(trainInfo.condition);
 			}
-			else if (tempTrainData.missionType == GameData.CHARACTER_MISSION.ATTEND)
+			else if (trainInfo.missionType == GameData.CHARACTER_MISSION.ATTEND)
 			{
-				descriptionText = LanguageManager.getInstance().getAttendReward(tempTrainData.condition);
+				descriptionText = LanguageManager.getInstance().getAttendReward(trainInfo.condition);
 			}
-			else if (tempTrainData.missionType == GameData.CHARACTER_MISSION.STAGE_MODE)
+			else if (trainInfo.missionType == GameData.CHARACTER_MISSION.STAGE_MODE)
 			{
-				descriptionText = LanguageManager.getInstance().getStageModeClear(tempTrainData.condition);
+				descriptionText = LanguageManager.getInstance().getStageModeClear(trainInfo.condition);
 			}
 			
 			// Here the nullable itself is turned into a string. For a non-null value this gives
@@ -146,14 +146,14 @@ public class UnlockPopupManager : MonoBehaviour
 		else if (unlockType == GameData.UNLOCK_TYPE.TAIL)
 		{
 			// The tail lookup throws if the tail id is not in tailInfoDic.
-			GameData.TailInfo tempTailData = GameData.getInstance().tailInfoDic[tailID.Value.ToString()];
+			GameData.TailInfo tailInfo = GameData.getInstance().tailInfoDic[tailID.Value.ToString()];
 			
 			// icon train
 			train.SetActive(true);
 			
 			// icon tail
 			string tailAniName = "tail_" + tailID.Value + "_left";
-			string trainAniName = "train_" + tempTailData.trainID + "_left";
+			string trainAniName = "train_" + tailInfo.trainID + "_left";
 			
 			tail.SetActive(true);
 			
@@ -171,7 +171,7 @@ public class UnlockPopupManager : MonoBehaviour
 			train.GetComponent<AnimationManager>().playAnimationLoop(trainAniName);
 			
 			string descriptionText = string.Empty;
-			descriptionText = LanguageManager.getInstance().getTailUnlock(GameData.getInstance().trainInfoDic[tempTailData.trainID.ToString()].getNameText(), tempTailData.unlockLevel);
+			descriptionText = LanguageManager.getInstance().getTailUnlock(GameData.getInstance().trainInfoDic[tailInfo.trainID.ToString()].getNameText(), tailInfo.unlockLevel);
 			
 			// name
 			nameLabel.text = GameData.getInstance().tailInfoDic[tailID.ToString()].getNameText();
@@ -190,14 +190,14 @@ public class UnlockPopupManager : MonoBehaviour
 			
 			// Only the TOTAL and ATTEND mission types set a description. Any other type leaves the
 			// description empty.
-			GameData.MapInfo tempMap = GameData.getInstance().mapInfoDic[mapID.Value.ToString()];
-			if (tempMap.missionType == GameData.MAP_MISSION.TOTAL)
+			GameData.MapInfo mapInfo = GameData.getInstance().mapInfoDic[mapID.Value.ToString()];
+			if (mapInfo.missionType == GameData.MAP_MISSION.TOTAL)
 			{
-				descriptionText = LanguageManager.getInstance().getMissionMapTotal(mapID.Value, tempMap.maxExp);
+				descriptionText = LanguageManager.getInstance().getMissionMapTotal(mapID.Value, mapInfo.maxExp);
 			}
-			else if (tempMap.missionType == GameData.MAP_MISSION.ATTEND)
+			else if (mapInfo.missionType == GameData.MAP_MISSION.ATTEND)
 			{
-				descriptionText = LanguageManager.getInstance().getAttendReward(tempMap.maxExp);
+				descriptionText = LanguageManager.getInstance().getAttendReward(mapInfo.maxExp);
 			}
 			
 			nameLabel.text = GameData.getInstance().mapInfoDic[mapID.ToString()].getNameText(); // name
