@@ -21,81 +21,81 @@ public class AchievementManager
 	
 	public void setAchievement(GameData.ACHIEVEMENT_TYPE type)
 	{
-		string root = string.Empty;
+		string achievementID = string.Empty;
 		
 		// Achievements are reported only while signed in. Otherwise a login is started and this
 		// achievement is not reported.
 		if (GPGSManager.getInstance().isLoginGPGS)
 		{
-			// An enum value with no case leaves root empty, yet it is still passed to
+			// An enum value with no case leaves achievementID empty, yet it is still passed to
 			// ReportProgress.
 			switch(type)
 			{
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_1:
-				root = "ACHIEVEMENT_ID_1";
+				achievementID = "ACHIEVEMENT_ID_1";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_2:
-				root = "ACHIEVEMENT_ID_2";
+				achievementID = "ACHIEVEMENT_ID_2";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_3:
-				root = "ACHIEVEMENT_ID_3";
+				achievementID = "ACHIEVEMENT_ID_3";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_4:
-				root = "ACHIEVEMENT_ID_4";
+				achievementID = "ACHIEVEMENT_ID_4";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_5:
-				root = "ACHIEVEMENT_ID_5";
+				achievementID = "ACHIEVEMENT_ID_5";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_6:
-				root = "ACHIEVEMENT_ID_6";
+				achievementID = "ACHIEVEMENT_ID_6";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_7:
-				root = "ACHIEVEMENT_ID_7";
+				achievementID = "ACHIEVEMENT_ID_7";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_8:
-				root = "ACHIEVEMENT_ID_8";
+				achievementID = "ACHIEVEMENT_ID_8";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_9:
-				root = "ACHIEVEMENT_ID_9";
+				achievementID = "ACHIEVEMENT_ID_9";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_10:
-				root = "ACHIEVEMENT_ID_10";
+				achievementID = "ACHIEVEMENT_ID_10";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_11:
-				root = "ACHIEVEMENT_ID_11";
+				achievementID = "ACHIEVEMENT_ID_11";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_12:
-				root = "ACHIEVEMENT_ID_12";
+				achievementID = "ACHIEVEMENT_ID_12";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_13:
-				root = "ACHIEVEMENT_ID_13";
+				achievementID = "ACHIEVEMENT_ID_13";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_14:
-				root = "ACHIEVEMENT_ID_14";
+				achievementID = "ACHIEVEMENT_ID_14";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_15:
-				root = "ACHIEVEMENT_ID_15";
+				achievementID = "ACHIEVEMENT_ID_15";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_16:
-				root = "ACHIEVEMENT_ID_16";
+				achievementID = "ACHIEVEMENT_ID_16";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_17:
-				root = "ACHIEVEMENT_ID_17";
+				achievementID = "ACHIEVEMENT_ID_17";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_18:
-				root = "ACHIEVEMENT_ID_18";
+				achievementID = "ACHIEVEMENT_ID_18";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_19:
-				root = "ACHIEVEMENT_ID_19";
+				achievementID = "ACHIEVEMENT_ID_19";
 				break;
 			case GameData.ACHIEVEMENT_TYPE.ACHIEVEMENT_20:
-				root = "ACHIEVEMENT_ID_20";
+				achievementID = "ACHIEVEMENT_ID_20";
 				break;
 			}
 			
 			// 100 means fully unlocked. The result callback is ignored, so a failed report is not
 			// retried.
-			Social.ReportProgress(root, 100, (bool isSuccess) => {});
+			Social.ReportProgress(achievementID, 100, (bool isSuccess) => {});
 		}
 		else
 		{
@@ -116,7 +116,7 @@ public class AchievementManager
 		});
 	}
 	
-	public void showAchiement()
+	public void showAchievement()
 	{
 		Social.ShowAchievementsUI();
 	}
