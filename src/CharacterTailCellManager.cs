@@ -23,16 +23,16 @@ public class CharacterTailCellManager : MonoBehaviour
 
 	#region PUBLIC_FUNCTION
 
-	public void initTailCell(GameData.TAIL_ID tailID, bool isLock, bool isSelected, Action<GameData.TAIL_ID> selectedTail)
+	public void initTailCell(GameData.TAIL_ID tailID, bool isLock, bool isSelected, Action<GameData.TAIL_ID> selectTail)
 	{
 		levelText.SetActive(false);
 		levelLabel.SetActive(false);
 
 		cellOn.SetActive(false);
-		_selectTail = selectedTail;
+		_selectTail = selectTail;
 
 		_tailID = tailID;
-		_selectTail = selectedTail;
+		_selectTail = selectTail;
 
 		if(isLock)
 		{

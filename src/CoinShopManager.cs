@@ -132,7 +132,7 @@ public class CoinShopManager : MonoBehaviour
 
 	#endregion
 
-	#region Public_FUNCTION
+	#region PUBLIC_FUNCTION
 
 	/// <summary>
 	/// Remembers the index before opening the Yes/No popup, because the popup's callback takes no

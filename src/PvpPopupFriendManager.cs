@@ -25,7 +25,7 @@ public class PvpPopupFriendManager : MonoBehaviour {
         // The keyboard is polled each frame until it reports done, because TouchScreenKeyboard
         // does not give a callback.
         if (_isOpenKeyboard) {
-            _openKeyboard ();       
+            _updateKeyboard ();       
         }
     }
 
@@ -41,7 +41,7 @@ public class PvpPopupFriendManager : MonoBehaviour {
         }
     }
 
-    void _openKeyboard () {
+    void _updateKeyboard () {
         
         if (_keyboard.done) {
             

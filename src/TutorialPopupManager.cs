@@ -41,7 +41,7 @@ public class TutorialPopupManager : MonoBehaviour
 	private System.Action _completeClosePopup;
 	
 	// Open Tutorial 완료되었는지
-	private bool _isOpenTutorial = false;
+	private bool _isCompleteOpenTutorial = false;
 	
 	/// <summary>
 	/// Activates the popup, restarts its tweens and sets isPause to true. The matching unpause
@@ -52,7 +52,7 @@ public class TutorialPopupManager : MonoBehaviour
 		gameObject.SetActive(true);
 		// Cleared on every open so the close button stays inactive until completeOpenTutorial is
 		// called again.
-		_isOpenTutorial = false;
+		_isCompleteOpenTutorial = false;
 		_completeClosePopup = completeClosePopup;
 		
 		tutorialBg.GetComponent<TweenPosition>().enabled = true;
@@ -109,13 +109,13 @@ public class TutorialPopupManager : MonoBehaviour
 	/// </summary>
 	public void completeOpenTutorial()
 	{
-		_isOpenTutorial = true;
+		_isCompleteOpenTutorial = true;
 	}
 	
 	public void onClose() // 닫기버튼
 	{
 		// 애니메이션이 모두 완료 된후에 x버튼 클릭 가능
-		if (_isOpenTutorial)
+		if (_isCompleteOpenTutorial)
 		{
 			// The close callback runs before the unpause and before the popup is deactivated.
 			if (_completeClosePopup != null)
