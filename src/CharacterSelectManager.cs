@@ -242,12 +242,9 @@ public class CharacterSelectManager : MonoBehaviour
 
 			infoBg.SetActive(true);
 			selectButton.GetComponent<UISprite>().spriteName = "ui_button_select";
-			string iconName = "ui_character_icon_" + trainID.ToString() ;
-			infoIcon.spriteName = iconName;
+			infoIcon.spriteName = "ui_character_icon_" + trainID.ToString() ;
 			infoLevelLabel.text = levelInfo.level.ToString();
-        	string gaugeLabel = levelInfo.restExp.ToString() + "/" + levelInfo.maxExp.ToString();
-			
-			infoGaugeLabel.text = gaugeLabel;
+			infoGaugeLabel.text = levelInfo.restExp.ToString() + "/" + levelInfo.maxExp.ToString();
 			
 			Debug.Log("LEVEL INFO EXP = "+levelInfo.restExp + "   MAX EXP = "+levelInfo.maxExp);
 			
@@ -298,8 +295,7 @@ public class CharacterSelectManager : MonoBehaviour
 
 
 
-			string aniName = "train_" + trainInfo.name + "_left";
-			trainObject.GetComponent<tk2dSpriteAnimator>().Play(aniName);
+			trainObject.GetComponent<tk2dSpriteAnimator>().Play("train_" + trainInfo.name + "_left");
 		}
 		else	// LOCK
 		{
@@ -342,13 +338,11 @@ public class CharacterSelectManager : MonoBehaviour
 			tailUI.SetActive(false);
 			GameData.getInstance().getMainGame().getMainUI(GameData.MAIN_UI.MAIN_TRAIN).GetComponent<MainTrainManager>().moveCenterTrainObject();
 
-			string modelIconName = "ui_character_icon_" + trainID.ToString() + "_off";
-			lockIcon.spriteName = modelIconName;
+			lockIcon.spriteName = "ui_character_icon_" + trainID.ToString() + "_off";
 
 			
 
-			string aniName = "train_" + trainInfo.name + "_lock";
-			trainObject.GetComponent<tk2dSpriteAnimator>().Play(aniName);
+			trainObject.GetComponent<tk2dSpriteAnimator>().Play("train_" + trainInfo.name + "_lock");
 
 			isTrainDustON = false;
 		}

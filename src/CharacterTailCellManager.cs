@@ -37,13 +37,11 @@ public class CharacterTailCellManager : MonoBehaviour
 		if(isLock)
 		{
 			// Locked tails use the "_off" variant of the icon sprite.
-			string tailIconName = "ui_tail_icon_" + tailID.ToString() + "_off";
-			tailIcon.GetComponent<UISprite>().spriteName = tailIconName;
+			tailIcon.GetComponent<UISprite>().spriteName = "ui_tail_icon_" + tailID.ToString() + "_off";
 		}
 		else
 		{
-			string tailIconName = "ui_tail_icon_" + tailID.ToString();
-			tailIcon.GetComponent<UISprite>().spriteName = tailIconName;
+			tailIcon.GetComponent<UISprite>().spriteName = "ui_tail_icon_" + tailID.ToString();
 		}
 
 		updateTailCell(isSelected);

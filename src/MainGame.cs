@@ -695,28 +695,24 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	public void playBuySound()
 	{
-		string fileName = "sound_buy";
-		_playSound(fileName);
+		_playSound("sound_buy");
 	}
 
 	public void playGameOverSound()
 	{
 		stopBGM();
-		string fileName = "sound_gameover";
-		_playSound(fileName);
+		_playSound("sound_gameover");
 	}
 
 	public void playClearSound()
 	{
 		stopBGM();
-		string fileName = "sound_stageclear";
-		_playSound(fileName);
+		_playSound("sound_stageclear");
 	}
 
 	public void playSlideSound()
 	{
-		string fileName = "sound_slide1";
-		_playSound(fileName);
+		_playSound("sound_slide1");
 	}
 
 	private void _setTrainSpeed(string data)
@@ -725,8 +721,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		// appended to the shared list, so calling this twice leaves duplicate tiers.
 		data = data.Replace("\\", string.Empty);
 		var jsonMap = LitJson.JsonMapper.ToObject(data);
-		float startSpeed = Convert.ToSingle(jsonMap["startspeed"].ToString());
-		START_MOVE_SPEED = startSpeed;
+		START_MOVE_SPEED = Convert.ToSingle(jsonMap["startspeed"].ToString());
 		LitJson.JsonData speedInfoList = jsonMap["speedinfo"];
 		for(int i=0; i<speedInfoList.Count; i++)
 		{
@@ -755,8 +750,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		//이어달리기 정보 데이터
 		else
 		{
-			string data 	= jsonMap["data"].ToString();
-			_setTrainSpeed(data);
+			_setTrainSpeed(jsonMap["data"].ToString());
 		}
 
 		hideConnectPanel();
@@ -1864,8 +1858,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 			// Bonus mode keeps at least 10 rows of bonus rails ahead of the train.
 			while(offsetY < 10){
-				GameData.BLOCK_TYPE type = GameData.BLOCK_TYPE.U5;
-				_combineBlock(type, 0);
+				_combineBlock(GameData.BLOCK_TYPE.U5, 0);
 				createBonusBlockPosY = _bonusBlockList[_bonusBlockList.Count - 1].posY;
 				offsetY = createBonusBlockPosY - nowBlockPosY;
 			}
@@ -2021,8 +2014,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			nowCount = GameData.getInstance().MAX_BONUS_TAIL;
 		}
 		int maxCount = GameData.getInstance().MAX_BONUS_TAIL;
-		string tailCountStr = nowCount.ToString() + "/" + maxCount.ToString();
-		infectionLabel.text = tailCountStr;
+		infectionLabel.text = nowCount.ToString() + "/" + maxCount.ToString();
 		tailGaugeBar.fillAmount = (float)nowCount / maxCount;
 	}
 
@@ -2939,8 +2931,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 	public void playComboSound(GameData.COMBO_TYPE comboType) 
 	{
-		string fileName = "sound_combo_" + comboType.ToString();
-		_playSound(fileName);
+		_playSound("sound_combo_" + comboType.ToString());
 	}
 
 	//콤보 체크

@@ -177,8 +177,7 @@ public class PvpResultPopupManager : MonoBehaviour {
 		GPGSManager.PlayerInfo playerInfo = GPGSManager.getInstance().playerInfo;
 		GPGSManager.PlayerInfo enemyInfo = GPGSManager.getInstance().enemyInfo;
 
-		string resultText = GPGSManager.getInstance().pvpData.playerWinCount + ":" + GPGSManager.getInstance().pvpData.playerLoseCount;
-		resultLabel.text = resultText;
+		resultLabel.text = GPGSManager.getInstance().pvpData.playerWinCount + ":" + GPGSManager.getInstance().pvpData.playerLoseCount;
 
 		playerIcon.spriteName = "ui_character_icon_" + GameData.getInstance().selectedTrain;
 		playerNameLabel.text = playerInfo.name;

@@ -77,8 +77,7 @@ public class PvpTierPopupManager : MonoBehaviour {
 			// Progress is the lifetime win count against the win count needed for the next tier,
 			// e.g. 12 of 20 gives a 0.6 fill.
 			int nextPvpExp = GPGSManager.getInstance().getPvpTierMaxExp(nextTier);
-			string nowTierText = nowPvpExp + "/" + nextPvpExp;
-			nowTierLabel.text = nowTierText;
+			nowTierLabel.text = nowPvpExp + "/" + nextPvpExp;
 			
 			nowTierGauge.fillAmount = (float)nowPvpExp / (float)nextPvpExp;
 		}

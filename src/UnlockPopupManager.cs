@@ -170,8 +170,7 @@ public class UnlockPopupManager : MonoBehaviour
 				train.GetComponent<AnimationManager>().setAnimation(AnimationManager.SPRITE_TYPE.TK2D, trainAniName, 4, 0.15f, false);
 			train.GetComponent<AnimationManager>().playAnimationLoop(trainAniName);
 			
-			string descriptionText = string.Empty;
-			descriptionText = LanguageManager.getInstance().getTailUnlock(GameData.getInstance().trainInfoDic[tailInfo.trainID.ToString()].getNameText(), tailInfo.unlockLevel);
+			string descriptionText = LanguageManager.getInstance().getTailUnlock(GameData.getInstance().trainInfoDic[tailInfo.trainID.ToString()].getNameText(), tailInfo.unlockLevel);
 			
 			// name
 			nameLabel.text = GameData.getInstance().tailInfoDic[tailID.ToString()].getNameText();
