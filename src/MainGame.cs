@@ -560,7 +560,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 	{
 		GameObject smoke = GameObject.Instantiate(trainDustPrefab);
 		smoke.transform.parent = transform;
-		smoke.transform.localScale = new Vector3(4, 4, 1);
+		smoke.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 		smoke.GetComponent<tk2dSprite>().SortingOrder = 10;
 		ObjectPoolManager.getInstance().setObject(ObjectPoolManager.OBJECT_TYPE.TRAIN_DUST, smoke);
 		return smoke;
@@ -570,7 +570,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 	{
 		GameObject effect = GameObject.Instantiate(trainEffectPrefab);
 		effect.transform.parent = transform;
-		effect.transform.localScale = new Vector3(4, 4, 1);
+		effect.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 		ObjectPoolManager.getInstance().setObject(ObjectPoolManager.OBJECT_TYPE.TRAIN_EFFECT, effect);
 		return effect;
 	}
@@ -2076,7 +2076,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 				GameObject turnPoint = GameObject.Instantiate(turnPointPrefab);
 				turnPoint.transform.parent = transform;
 				turnPoint.GetComponent<tk2dSprite>().SortingOrder = Convert.ToInt32(GameData.GAME_LAYER.BLOCK_OBJECT);
-				turnPoint.transform.localScale = new Vector3(4, 4, 1);
+				turnPoint.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 				turnPoint.SetActive(false);
 				_turnPointEffectList.Add(turnPoint);
 			}
@@ -2097,7 +2097,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		{
 			GameObject miss = GameObject.Instantiate(missPrefab);
 			miss.transform.parent = transform;
-			miss.transform.localScale = new Vector3(4f, 4f, 1);
+			miss.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 			miss.transform.localPosition = new Vector3(0f, 0f, 0);
 			miss.GetComponent<tk2dSprite>().SortingOrder = Convert.ToInt32(GameData.GAME_LAYER.COMBO_EFFECT);
 			miss.SetActive(false);
@@ -2223,7 +2223,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		GameObject coin = GameObject.Instantiate(coinPrefab);
 		coin.GetComponent<MemoryPoolObject>().setUse(true);
 		coin.transform.parent = transform;
-		coin.transform.localScale = new Vector3(4, 4, 1);
+		coin.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 		coin.transform.localPosition = blockObjList[_bonusInfo.nowCoinPosX].transform.localPosition + new Vector3(0f, 0.5f, 0);
 		//layer 지정
 		coin.GetComponent<tk2dSprite>().SortingOrder = _layerInfo.blockObject;
@@ -2277,7 +2277,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 			
 			pvpTicket.GetComponent<MemoryPoolObject>().setUse(true);
-			pvpTicket.transform.localScale = new Vector3(4, 4, 1);
+			pvpTicket.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 			pvpTicket.transform.localPosition = blockObj.transform.localPosition + new Vector3(0f, 0.5f, 0);
 			//layer 지정
 			pvpTicket.GetComponent<tk2dSprite>().SortingOrder = _layerInfo.blockObject;
@@ -2335,7 +2335,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 			}
 			
 			coin.GetComponent<MemoryPoolObject>().setUse(true);
-			coin.transform.localScale = new Vector3(4, 4, 1);
+			coin.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 			coin.transform.localPosition = blockObj.transform.localPosition + new Vector3(0f, 0.5f, 0);
 			//layer 지정
 			coin.GetComponent<tk2dSprite>().SortingOrder = _layerInfo.blockObject;
@@ -2703,7 +2703,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		{
 			GameObject zombie = GameObject.Instantiate(zombiePrefab);
 			zombie.transform.parent = transform;
-			zombie.transform.localScale = new Vector3(4, 4, 1);
+			zombie.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 			//계산
 			if(_scoreData.score <= 300)
 			{
@@ -2770,7 +2770,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 		GameObject trainDust = GameObject.Instantiate(trainDustPrefab);
 		trainDust.transform.parent = transform;
-		trainDust.transform.localScale = new Vector3(4, 4, 1);
+		trainDust.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 		trainDust.GetComponent<tk2dSprite>().SortingOrder = 10;
 		_trainDustList.Add(trainDust);
 		return trainDust;
@@ -2788,7 +2788,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 
 		GameObject trainEffect = GameObject.Instantiate(trainEffectPrefab);
 		trainEffect.transform.parent = transform;
-		trainEffect.transform.localScale = new Vector3(4, 4, 1);
+		trainEffect.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 		_trainEffectList.Add(trainEffect);
 		return trainEffect;
 	}
@@ -3646,7 +3646,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		{
 			GameObject reviveEffect = GameObject.Instantiate(reviveEffectPrefab);
 			reviveEffect.transform.parent = transform;
-			reviveEffect.transform.localScale = new Vector3(4, 4, 1);
+			reviveEffect.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 			_reviveEffect = reviveEffect;
 		}
 
@@ -3713,7 +3713,7 @@ public class MainGame : MonoBehaviour, IMainGame{
 		{
 			GameObject reviveSlide = GameObject.Instantiate(reviveSlidePrefab);
 			reviveSlide.transform.parent = transform;
-			reviveSlide.transform.localScale = new Vector3(4, 4, 1);
+			reviveSlide.transform.localScale = new Vector3(GameData.RATIO_X, GameData.RATIO_Y, 1);
 			reviveSlide.transform.localPosition = new Vector3(0, 0, 0);
 			reviveSlide.GetComponent<tk2dSprite>().SortingOrder = Convert.ToInt32(GameData.GAME_LAYER.MAIN_UI);
 			reviveSlide.GetComponent<tk2dSpriteAnimator>().AnimationEventTriggered = AniEventTrigger;
