@@ -29,20 +29,20 @@ public class CombineBlockManager
 	//stage lists: segment types and speed (seconds per block) of each stage
 	private List<List<GameData.BLOCK_TYPE>> _stageBlockList = new List<List<GameData.BLOCK_TYPE>>();
 	private List<float> _stageSpeedList = new List<float>();
-	private string _loadFileName = string.Empty;
+	private string _loadedFileName = string.Empty;
 
 	#region public methods.
 	public void initBlockTypeList()
 	{
 		// The file is read once per name; a run that starts again keeps the loaded lists.
-		if (_loadFileName == stageFileName)
+		if (_loadedFileName == stageFileName)
 		{
 			return;
 		}
 
 		_stageBlockList.Clear();
 		_stageSpeedList.Clear();
-		_loadFileName = stageFileName;
+		_loadedFileName = stageFileName;
 
 		TextAsset textAsset = Resources.Load<TextAsset>("Data/" + stageFileName);
 		LitJson.JsonData stageList = LitJson.JsonMapper.ToObject(textAsset.text)["stages"];

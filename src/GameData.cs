@@ -576,9 +576,9 @@ public class GameData
 
 		public static MissionInfo parse(string text)
 		{
-			string[] v = text.Split(',');
-			return new MissionInfo((MISSION_TYPE)Enum.Parse(typeof(MISSION_TYPE), v[0]), Convert.ToInt32(v[1]),
-				Convert.ToInt32(v[2]), Convert.ToInt32(v[3]), Convert.ToInt32(v[4]));
+			string[] fields = text.Split(',');
+			return new MissionInfo((MISSION_TYPE)Enum.Parse(typeof(MISSION_TYPE), fields[0]), Convert.ToInt32(fields[1]),
+				Convert.ToInt32(fields[2]), Convert.ToInt32(fields[3]), Convert.ToInt32(fields[4]));
 		}
 	}
 
@@ -1017,15 +1017,15 @@ public class GameData
 	{
 		foreach(string item in text.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries))
 		{
-			string[] v = item.Split(':');
+			string[] fields = item.Split(':');
 			TRAIN_ID id;
-			if(v.Length < 6 || !Enum.TryParse(v[0], out id) || !_trainDataDic.ContainsKey(id)) continue;
+			if(fields.Length < 6 || !Enum.TryParse(fields[0], out id) || !_trainDataDic.ContainsKey(id)) continue;
 			TrainData data = _trainDataDic[id];
-			data.isGet = v[1] == "1";
-			data.exp = Convert.ToInt32(v[2]);
-			data.isNew = v[3] == "1";
-			data.selectedSequence = Convert.ToInt32(v[4]);
-			data.bestScore = Convert.ToInt32(v[5]);
+			data.isGet = fields[1] == "1";
+			data.exp = Convert.ToInt32(fields[2]);
+			data.isNew = fields[3] == "1";
+			data.selectedSequence = Convert.ToInt32(fields[4]);
+			data.bestScore = Convert.ToInt32(fields[5]);
 		}
 	}
 
@@ -1033,10 +1033,10 @@ public class GameData
 	{
 		foreach(string item in text.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries))
 		{
-			string[] v = item.Split(':');
+			string[] fields = item.Split(':');
 			TAIL_ID id;
-			if(v.Length < 2 || !Enum.TryParse(v[0], out id) || !_tailDataDic.ContainsKey(id)) continue;
-			_tailDataDic[id].isActive = v[1] == "1";
+			if(fields.Length < 2 || !Enum.TryParse(fields[0], out id) || !_tailDataDic.ContainsKey(id)) continue;
+			_tailDataDic[id].isActive = fields[1] == "1";
 		}
 	}
 
@@ -1140,9 +1140,9 @@ public class GameData
 	{
 		foreach(string item in text.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries))
 		{
-			string[] v = item.Split(':');
+			string[] fields = item.Split(':');
 			ONOFF_ID id;
-			if(v.Length == 2 && Enum.TryParse(v[0], out id)) onOffDic[id] = v[1] == "1";
+			if(fields.Length == 2 && Enum.TryParse(fields[0], out id)) onOffDic[id] = fields[1] == "1";
 		}
 	}
 
@@ -1260,53 +1260,53 @@ public class GameData
 		JsonData trains = table["trains"];
 		for(int i = 0; i < trains.Count; i++)
 		{
-			JsonData d = trains[i];
+			JsonData row = trains[i];
 			TrainInfo info = new TrainInfo();
-			info.trainID = _parse<TRAIN_ID>(d["trainID"]);
-			info.sequence = (int)d["sequence"];
-			info.isActive = (bool)d["isActive"];
-			info.name = (string)d["name"];
-			info.nameKo = (string)d["nameKo"];
-			info.nameEn = (string)d["nameEn"];
-			info.missionType = _parse<CHARACTER_MISSION>(d["missionType"]);
-			info.condition = (int)d["condition"];
-			info.currencyType = _parse<CURRENCY_TYPE>(d["currencyType"]);
-			info.price = (int)d["price"];
+			info.trainID = _parseEnum<TRAIN_ID>(row["trainID"]);
+			info.sequence = (int)row["sequence"];
+			info.isActive = (bool)row["isActive"];
+			info.name = (string)row["name"];
+			info.nameKo = (string)row["nameKo"];
+			info.nameEn = (string)row["nameEn"];
+			info.missionType = _parseEnum<CHARACTER_MISSION>(row["missionType"]);
+			info.condition = (int)row["condition"];
+			info.currencyType = _parseEnum<CURRENCY_TYPE>(row["currencyType"]);
+			info.price = (int)row["price"];
 			trainInfoDic[info.trainID.ToString()] = info;
 		}
 
 		JsonData tails = table["tails"];
 		for(int i = 0; i < tails.Count; i++)
 		{
-			JsonData d = tails[i];
+			JsonData row = tails[i];
 			TailInfo info = new TailInfo();
-			info.tailID = _parse<TAIL_ID>(d["tailID"]);
-			info.trainID = _parse<TRAIN_ID>(d["trainID"]);
-			info.sequence = (int)d["sequence"];
-			info.nameKo = (string)d["nameKo"];
-			info.nameEn = (string)d["nameEn"];
-			info.currencyType = _parse<CURRENCY_TYPE>(d["currencyType"]);
-			info.price = (int)d["price"];
-			info.unlockLevel = (int)d["unlockLevel"];
+			info.tailID = _parseEnum<TAIL_ID>(row["tailID"]);
+			info.trainID = _parseEnum<TRAIN_ID>(row["trainID"]);
+			info.sequence = (int)row["sequence"];
+			info.nameKo = (string)row["nameKo"];
+			info.nameEn = (string)row["nameEn"];
+			info.currencyType = _parseEnum<CURRENCY_TYPE>(row["currencyType"]);
+			info.price = (int)row["price"];
+			info.unlockLevel = (int)row["unlockLevel"];
 			tailInfoDic[info.tailID.ToString()] = info;
 		}
 
 		JsonData maps = table["maps"];
 		for(int i = 0; i < maps.Count; i++)
 		{
-			JsonData d = maps[i];
+			JsonData row = maps[i];
 			MapInfo info = new MapInfo();
-			info.mapID = _parse<MAP_ID>(d["mapID"]);
-			info.cellMax = (int)d["cellMax"];
-			info.missionType = _parse<MAP_MISSION>(d["missionType"]);
-			info.maxExp = (int)d["maxExp"];
-			info.nameKo = (string)d["nameKo"];
-			info.nameEn = (string)d["nameEn"];
+			info.mapID = _parseEnum<MAP_ID>(row["mapID"]);
+			info.cellMax = (int)row["cellMax"];
+			info.missionType = _parseEnum<MAP_MISSION>(row["missionType"]);
+			info.maxExp = (int)row["maxExp"];
+			info.nameKo = (string)row["nameKo"];
+			info.nameEn = (string)row["nameEn"];
 			mapInfoDic[info.mapID.ToString()] = info;
 		}
 	}
 
-	private static T _parse<T>(JsonData data)
+	private static T _parseEnum<T>(JsonData data)
 	{
 		return (T)Enum.Parse(typeof(T), (string)data);
 	}

@@ -113,8 +113,8 @@ public class SaveData
 		{
 			gameData.selectedTrain = GameData.TRAIN_ID.locomotive;
 		}
-		GameData.TailInfo firstTail = gameData.getSelectTail(gameData.selectedTrain, gameData.getTrainData(gameData.selectedTrain).selectedSequence);
-		gameData.selectedTail = _getEnum(SAVE_DATA.SELECTED_TAIL, firstTail.tailID);
+		GameData.TailInfo defaultTail = gameData.getSelectTail(gameData.selectedTrain, gameData.getTrainData(gameData.selectedTrain).selectedSequence);
+		gameData.selectedTail = _getEnum(SAVE_DATA.SELECTED_TAIL, defaultTail.tailID);
 		gameData.selectedMap = _getEnum(SAVE_DATA.SELECTED_MAP, GameData.MAP_ID.grassland);
 		if(gameData.selectedMap == GameData.MAP_ID.bonus)
 		{

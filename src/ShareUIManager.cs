@@ -15,12 +15,12 @@ public class ShareUIManager : MonoBehaviour
 
 	public void initShareUI(bool isCharacterBest, int score)
 	{
-		string language = LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN ? "_kr" : "_en";
+		string languageSuffix = LanguageManager.getInstance().languageType == LanguageManager.LANGUAGE_TYPE.KOREAN ? "_kr" : "_en";
 		GameData.TRAIN_ID trainID = GameData.getInstance().selectedTrain;
 
 		scoreLabel.text = score.ToString();
-		bestSprite.spriteName = (isCharacterBest ? "ui_share_best_train" : "ui_share_best") + language;
-		titleSprite.spriteName = "ui_share_title" + language;
+		bestSprite.spriteName = (isCharacterBest ? "ui_share_best_train" : "ui_share_best") + languageSuffix;
+		titleSprite.spriteName = "ui_share_title" + languageSuffix;
 		train.Play("train_" + trainID.ToString() + "_left");
 	}
 
