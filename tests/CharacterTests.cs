@@ -6,7 +6,7 @@ using Xunit;
 
 public class CharacterTests
 {
-	static CharacterSelectManager _select() { return GameScene.mainUI.characterSelectUI.GetComponent<CharacterSelectManager>(); }
+	static CharacterSelectManager _characterSelect() { return GameScene.mainUI.characterSelectUI.GetComponent<CharacterSelectManager>(); }
 
 	static void _open()
 	{
@@ -33,7 +33,7 @@ public class CharacterTests
 		Assert.Equal("Rocket Train", TestHost.Label("trainNameLabel"));
 		Assert.Equal("Unlocks when the partner game is installed", TestHost.Label("lockDescriptionLabel"));
 		TestHost.Click("CharacterSelectManager.onSelectButton");
-		Assert.False(_select().buyButton.activeSelf);
+		Assert.False(_characterSelect().buyButton.activeSelf);
 		Assert.False(GameScene.mainUI.mainCoinLabel.GetComponent<TweenColor>().enabled);
 
 		// right wraps back, then the coin train: too few coins flash the coin label and buy nothing
@@ -44,7 +44,7 @@ public class CharacterTests
 		Assert.Equal("1000", TestHost.Label("selectButtonLabel"));
 		TestHost.Click("CharacterSelectManager.onSelectButton");
 		Assert.True(GameScene.mainUI.mainCoinLabel.GetComponent<TweenColor>().enabled);
-		Assert.False(_select().buyButton.activeSelf);
+		Assert.False(_characterSelect().buyButton.activeSelf);
 		TestHost.Step(1f);
 		Assert.False(GameScene.mainUI.mainCoinLabel.GetComponent<TweenColor>().enabled);
 		Assert.Equal("999", TestHost.Label("mainCoinLabel"));
@@ -56,7 +56,7 @@ public class CharacterTests
 		_open();
 		TestHost.Click("CharacterSelectManager.onRightButton");
 		TestHost.Click("CharacterSelectManager.onSelectButton");
-		Assert.True(_select().buyButton.activeSelf);
+		Assert.True(_characterSelect().buyButton.activeSelf);
 		TestHost.Click("CharacterSelectManager.onBuyButton");
 		Assert.Equal("300", TestHost.Label("mainCoinLabel"));
 		Assert.Equal("1", TestHost.Label("infoLevelLabel"));

@@ -119,7 +119,7 @@ public class PvpTests
 	}
 
 	// One side's CHECK_FIRST step through GPGSProcess; gives whether this side plays first.
-	static bool first(int random, int enemyRandom, int wins, int enemyWins, string name, string enemyName, string id = "a", string enemyId = "b")
+	static bool playsFirst(int random, int enemyRandom, int wins, int enemyWins, string name, string enemyName, string id = "a", string enemyId = "b")
 	{
 		G.playerInfo.randomCount = random; G.enemyInfo.randomCount = enemyRandom;
 		GameData.getInstance().playData.pvpWinCount = wins; G.enemyInfo.winCount = enemyWins;
@@ -140,20 +140,20 @@ public class PvpTests
 	{
 		TestHost.NewSaveDir();
 		TestHost.Start();
-		Assert.True(first(7, 3, 0, 9, "Bob", "Alice"));
-		Assert.False(first(3, 7, 9, 0, "Alice", "Bob"));
-		Assert.True(first(5, 5, 4, 2, "Bob", "Alice"));
-		Assert.False(first(5, 5, 2, 4, "Alice", "Bob"));
+		Assert.True(playsFirst(7, 3, 0, 9, "Bob", "Alice"));
+		Assert.False(playsFirst(3, 7, 9, 0, "Alice", "Bob"));
+		Assert.True(playsFirst(5, 5, 4, 2, "Bob", "Alice"));
+		Assert.False(playsFirst(5, 5, 2, 4, "Alice", "Bob"));
 		// equal counts: the name as a number, then the user id
 		bool aliceFirst = G.textToUInt("Alice") > G.textToUInt("Bob");
-		Assert.Equal(aliceFirst, first(5, 5, 3, 3, "Alice", "Bob"));
-		Assert.Equal(!aliceFirst, first(5, 5, 3, 3, "Bob", "Alice"));
+		Assert.Equal(aliceFirst, playsFirst(5, 5, 3, 3, "Alice", "Bob"));
+		Assert.Equal(!aliceFirst, playsFirst(5, 5, 3, 3, "Bob", "Alice"));
 		bool idFirst = G.textToUInt("p2") > G.textToUInt("p1");
-		Assert.Equal(idFirst, first(5, 5, 3, 3, "Sam", "Sam", "p2", "p1"));
-		Assert.Equal(!idFirst, first(5, 5, 3, 3, "Sam", "Sam", "p1", "p2"));
+		Assert.Equal(idFirst, playsFirst(5, 5, 3, 3, "Sam", "Sam", "p2", "p1"));
+		Assert.Equal(!idFirst, playsFirst(5, 5, 3, 3, "Sam", "Sam", "p1", "p2"));
 
 		// all equal: nobody can be first, the room is left with a message
-		Assert.False(first(5, 5, 3, 3, "Sam", "Sam", "p1", "p1"));
+		Assert.False(playsFirst(5, 5, 3, 3, "Sam", "Sam", "p1", "p1"));
 		Assert.False(GameData.getInstance().isActiveGPGSProcess);
 		Assert.Contains(LanguageManager.getInstance().getTranslateMessage(GameData.TRANSLATE_MESSAGE_TYPE.EXIT_USER), TestHost.Show());
 	}

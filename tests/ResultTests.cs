@@ -2,6 +2,7 @@
 using System.Collections;
 using System.IO;
 using System.Text.RegularExpressions;
+using GameHost;
 using Xunit;
 
 public class ResultTests
@@ -25,7 +26,7 @@ public class ResultTests
 			Match m = Regex.Match(TestHost.Map(), @"block (\d+), next turn (?:(\w+) at block (\d+))?");
 			if (int.Parse(m.Groups[1].Value) == turn) { TestHost.Swipe(way); turn = -1; continue; }
 			if (m.Groups[3].Success) { way = m.Groups[2].Value.ToLower(); turn = int.Parse(m.Groups[3].Value); }
-			TestHost.Step(1f / 60f);
+			TestHost.Step(HostCommands.FRAME);
 		}
 	}
 
@@ -129,17 +130,17 @@ public class ResultTests
 		for (bool rowChecked = false; !rowChecked; )
 		{
 			int row = game.getHeroIndex();
-			for (int frame = 0; game.getHeroIndex() == row; frame++) { Assert.True(frame < 60); TestHost.Step(1f / 60f); }
+			for (int frame = 0; game.getHeroIndex() == row; frame++) { Assert.True(frame < 60); TestHost.Step(HostCommands.FRAME); }
 			row = game.getHeroIndex();
-			int taken = GameData.getInstance().playData.coinCount;
+			int coinsBefore = GameData.getInstance().playData.coinCount;
 			TestHost.Swipe("left");
 			Assert.Contains("bonus run, lane 0", TestHost.Map());
 			TestHost.Swipe("right");
 			Assert.Contains("bonus run, lane 1", TestHost.Map());
 			// the step to the next row, if the swipes took that long, takes its coin as usual
-			int next = game.getHeroIndex() == row ? 0 : Coins(row + 1, 1);
+			int nextRowCoins = game.getHeroIndex() == row ? 0 : Coins(row + 1, 1);
 			rowChecked = Coins(row, 1) > 0;
-			if (rowChecked) Assert.Equal(taken + Coins(row, 0) + next, GameData.getInstance().playData.coinCount);
+			if (rowChecked) Assert.Equal(coinsBefore + Coins(row, 0) + nextRowCoins, GameData.getInstance().playData.coinCount);
 		}
 		TestHost.Step(13f);
 		Assert.Null(TestHost.Label("resultPanel/scoreLabel"));

@@ -37,7 +37,7 @@ public class RunTests
 				if (frames > 1) _holds++;
 				TestHost.Swipe(Way(from).ToString());
 			}
-			else TestHost.Step(1f / 60f);
+			else TestHost.Step(HostCommands.FRAME);
 		}
 	}
 
@@ -118,7 +118,7 @@ public class RunTests
 		int last = -1;
 		for (int i = 0; i < 60 * 20 && GameData.getInstance().isStartGame; i++)
 		{
-			TestHost.Step(1f / 60f);
+			TestHost.Step(HostCommands.FRAME);
 			if (Score() != last) onScore(last = Score());
 		}
 		Assert.Equal(400, Score());
@@ -127,19 +127,19 @@ public class RunTests
 	[Fact]
 	public void NextTypesFollowTheBlockLevelAndWidenU1AfterASideChange()
 	{
-		CombineBlockManager blocks = CombineBlockManager.getInstance();
-		blocks.setPossibleBlockList(GameData.BLOCK_LEVEL.LEVEL1);
+		CombineBlockManager blockManager = CombineBlockManager.getInstance();
+		blockManager.setPossibleBlockList(GameData.BLOCK_LEVEL.LEVEL1);
 		GameData.BLOCK_TYPE last = GameData.BLOCK_TYPE.U4L4;
-		int zig = 0;
+		int sideChanges = 0;
 		for (int i = 0; i < 300; i++)
 		{
-			GameData.BLOCK_TYPE next = blocks.getPossibleBlockList(GameData.BLOCK_WAY.LEFT, last);
+			GameData.BLOCK_TYPE next = blockManager.getPossibleBlockList(GameData.BLOCK_WAY.LEFT, last);
 			Assert.Matches("^U[3-6][LR][3-6]$", next.ToString());
 			Assert.NotEqual(last, next);
-			if (next.ToString().Contains("R")) zig++;
+			if (next.ToString().Contains("R")) sideChanges++;
 			last = next;
 		}
-		Assert.True(zig > 170);
+		Assert.True(sideChanges > 170);
 
 		// in a run: level 1 types, then level 2 from 100, U1 from 300, never right after a change of side
 		IList types = null;
@@ -195,7 +195,7 @@ public class RunTests
 					// off the rails into the trap end: swipe that way, or run on straight
 					int at = Hero();
 					if (w != (GameData.HERO_WAY)TestHost.Field(game, "_heroWay")) TestHost.Swipe(w.ToString());
-					while (Hero() == at) TestHost.Step(1f / 60f);
+					while (Hero() == at) TestHost.Step(HostCommands.FRAME);
 					Assert.False((bool)TestHost.Field(game, "_isRunDropAction"));
 					Assert.Equal(y, hero.heroPosY);
 					Assert.Equal(x, hero.heroPosX);
@@ -211,17 +211,17 @@ public class RunTests
 	public void ATrapMarksItsSideSoTheNextSegmentRisesClearOfItsEnd()
 	{
 		// the trap's link sprite names its way: an up-left or left-up trap marks the left side, up-right or right-up the right
-		var seen = new System.Collections.Generic.HashSet<object>();
-		int types = 0, upLeft = 0;
+		var seenTraps = new System.Collections.Generic.HashSet<object>();
+		int typeCount = 0, upLeft = 0;
 		PowerDash(score =>
 		{
 			MainGame game = GameScene.mainGame;
 			int count = ((IList)TestHost.Field(game, "_blockTypeList")).Count;
-			bool oneSegment = count == types + 1;
-			types = count;
+			bool oneSegment = count == typeCount + 1;
+			typeCount = count;
 			foreach (object trap in (IList)TestHost.Field(game, "_trapBlockList"))
 			{
-				if (!seen.Add(trap) || !oneSegment) continue;
+				if (!seenTraps.Add(trap) || !oneSegment) continue;
 				int x = (int)TestHost.Field(trap, "posX"), y = (int)TestHost.Field(trap, "posY");
 				GameData.BLOCK_WAY w = (GameData.BLOCK_WAY)TestHost.Field(trap, "blockWay");
 				x -= w == GameData.BLOCK_WAY.RIGHT ? 1 : w == GameData.BLOCK_WAY.LEFT ? -1 : 0;
